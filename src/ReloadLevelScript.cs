@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ReloadLevelScript : MonoBehaviour {
+	void OnMouseDown(){
+		Application.LoadLevel (Application.loadedLevel);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SettingsScript : MonoBehaviour {
+	public Settings settings;
+
+	void Awake(){
+		DontDestroyOnLoad(this);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SkinScript : MonoBehaviour {
+	
+	public Skin[] Skins;
+
+	void Awake()
+	{
+		DontDestroyOnLoad(this);
+	}
+}

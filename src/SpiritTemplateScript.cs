@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SpiritTemplateScript : MonoBehaviour {
+	
+	public SpiritTemplate[] SpiritCardsList;
+	public SpiritInstance[] SpiritCardsInstance;
+	
+	void Awake()
+	{
+		DontDestroyOnLoad(this);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using Blaze;
+
+public class TestLinq : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TicketScript : MonoBehaviour {
+
+	public Ticket[] Tickets;
+
+	void Awake()
+	{
+		DontDestroyOnLoad(this);
+	}
+}

@@ -1,0 +1,15 @@
+public class UIHealthBarScript : UnityEngine.MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+
+}
