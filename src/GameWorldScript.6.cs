@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System;
-using Shapes;
 
 public partial class GameWorldScript : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using Blaze;
 using DG.Tweening;
-using VolumetricFogAndMist;
 
 
 

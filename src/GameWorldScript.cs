@@ -1,5 +1,4 @@
 using UnityEngine;
-using InApp;
 using System;
 using DG.Tweening;
 using UnityEngine.UI;
@@ -139,7 +138,7 @@ public partial class GameWorldScript : MonoBehaviour {
 		CameraRoot = GameObject.FindGameObjectWithTag ("CameraRoot");
 		audiomanager = GameObject.FindGameObjectWithTag ("Init").GetComponent<AudioManagerScript> ();
 		audiomanager.StopFade (0, 2);
-		audiomanager.SetupClip (1, AudioTag.ambient);
+		audiomanager.SetupClip (1, AudioTag.ambient, 1);
 		audiomanager.Loop (1, true);
 		audiomanager.StartFade (1, 2, 1);
 		

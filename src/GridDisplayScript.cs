@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Blaze;
 using DG.Tweening;
-using VolumetricFogAndMist;
 
 public class GridDisplayScript : MonoBehaviour 
 {

@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using DG.Tweening;
 using Blaze;
-using Blaze.BehaviorTree;
 #if UNITY_PURCHASING
 using UnityEngine.Purchasing;
 #endif //UNITY_PURCHASING

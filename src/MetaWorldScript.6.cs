@@ -1,6 +1,5 @@
 using Blaze;
 using GalviVia;
-using MetaWorldEnums;
 using System;
 using System.Collections;
 using System.Collections.Generic;

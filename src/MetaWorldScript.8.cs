@@ -74,20 +74,20 @@ public partial class MetaWorldScript : MonoBehaviour
         {
             if (this.sMissionsList.mission[activemissionindex].RewardType1 == rewardtype)
             {
-                if(rewardtype != RewardType.NONE){
+                if(rewardtype != RewardType.None){
                     sConfigGO.ingameinput.rewards.Add(rewardtype.ToString(), this.sMissionsList.mission[activemissionindex].RewardQty1);
                 }
             }
             if (this.sMissionsList.mission[activemissionindex].RewardType2 == rewardtype)
             {
-                if (rewardtype != RewardType.NONE)
+                if (rewardtype != RewardType.None)
                 {
                     sConfigGO.ingameinput.rewards.Add(rewardtype.ToString(), this.sMissionsList.mission[activemissionindex].RewardQty2);
                 }
             }
             if (this.sMissionsList.mission[activemissionindex].RewardType3 == rewardtype)
             {
-                if (rewardtype != RewardType.NONE)
+                if (rewardtype != RewardType.None)
                 {
                     sConfigGO.ingameinput.rewards.Add(rewardtype.ToString(), this.sMissionsList.mission[activemissionindex].RewardQty3);
                 }

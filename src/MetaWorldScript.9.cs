@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UnityStandardAssets.ImageEffects;
 using Blaze;
 using GalviVia;
 using DG.Tweening;

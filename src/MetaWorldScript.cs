@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using LitJson;
 using System.Collections;
 using System.Collections.Generic;
 using System;

@@ -265,7 +265,7 @@ public class StoreItem
 
 	private static void DEV_Log(string text, params object[] args)
 	{
-		Blaze.Logger.DEV_Log("[StoreItem] " + text, args);
+		Logger.DEV_Log("[StoreItem] " + text, args);
 	}
 
 	#endregion

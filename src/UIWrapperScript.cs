@@ -39,7 +39,7 @@ public class UIWrapperScript : MonoBehaviour {
 	}
 
     public void wSaveGame(string context) {
-		sMeta.SavePlayerInfo(context, File: false);
+		sMeta.SavePlayerInfo(context, immediately: false);
 	}
 
     public void wDialogContinue() {
@@ -50,7 +50,7 @@ public class UIWrapperScript : MonoBehaviour {
 	}
 
     public void wStartLevel(int levelindex) {
-		sMeta.StartLevel(levelindex, 0, SynergyVisualUnlock: false);
+		sMeta.StartLevel(levelindex, 0, NoZoneUpdate: false);
 	}
 
     public void wTestComplete(int index) {
@@ -93,7 +93,7 @@ public class UIWrapperScript : MonoBehaviour {
 		
 					audiomanager.Play(2);
 		Window.GetComponent<CanvasGroup>().interactable = true;
-		sMeta.ToggleWithOverlay(Window, fromPosition: UIState_StartPosition, delay: 0);
+		sMeta.ToggleWithOverlay(Window, Position: UIState_StartPosition, delay: 0);
 
 	}
     public void wRefresh(GameObject Window) {

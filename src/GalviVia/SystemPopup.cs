@@ -55,7 +55,7 @@ namespace GalviVia
             {
                 InitManager.Instance.Shade.SetActive(false);
                 InitManager.Instance.RetryPing();
-                AccountManager.Restart();
+                Blaze.AccountManager.Restart();
                 return;
             }
 

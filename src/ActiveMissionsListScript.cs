@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ActiveMissionsListScript : MonoBehaviour
+{
+	public ActiveMission[] activemission;
+
+	void Awake()
+	{
+		DontDestroyOnLoad(this);
+	}
+}

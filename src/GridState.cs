@@ -1,0 +1,4 @@
+public static class GridState
+{
+	public const int Ability = 1;
+}

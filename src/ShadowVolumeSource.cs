@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ShadowVolumeSource : MonoBehaviour {
+
+	public Color ShadowColor;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class StatsCard
+{
+	public int MetaSpiritIndex;
+}

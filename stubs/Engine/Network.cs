@@ -1,0 +1,37 @@
+// Stand-in for Unity's WWW and Ping. WWW reads a local file (a path or file:// URL) or a
+// loopback http URL, and nothing else; Ping answers nothing here (no network).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public class WWW
+	{
+		public string url { get; private set; }
+		public string text { get; private set; } = "";
+		public string error { get; private set; }
+		public bool isDone { get { return true; } }
+		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+
+		public WWW(string url)
+		{
+			this.url = url;
+			try
+			{
+				Uri uri;
+				if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || uri.IsFile) text = File.ReadAllText(uri != null ? uri.LocalPath : url);
+				else if (uri.IsLoopback) using (var http = new System.Net.Http.HttpClient()) text = http.GetStringAsync(uri).Result;
+				else error = "no network: " + url;
+			}
+			catch (Exception e) { error = e.GetBaseException().Message; }
+		}
+	}
+
+	public class Ping
+	{
+		public Ping(string address) { ip = address; }
+		public string ip { get; private set; }
+		public bool isDone { get { return false; } }
+		public int time { get { return -1; } }
+	}
+}

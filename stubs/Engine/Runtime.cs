@@ -1,0 +1,179 @@
+// Stand-in for Unity's runtime services: Time (fixed step driven by the player), Application
+// (levels, persistentDataPath, language), Debug (one printed line a call), PlayerPrefs (a file
+// under persistentDataPath), Resources (what the player registered; blank placeholders for art),
+// Input (mouse state set by the player) and Screen.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time { get; private set; }
+		public static float deltaTime { get; private set; }
+		public static float unscaledTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
+		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static float timeScale { get; set; } = 1;
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static int frameCount { get; private set; }
+		internal static void Advance(float step)
+		{
+			unscaledDeltaTime = step; unscaledTime += step;
+			deltaTime = step * timeScale; time += deltaTime;
+			frameCount++;
+		}
+		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
+	}
+
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, LinuxEditor, IPhonePlayer, Android, LinuxPlayer }
+
+	public enum SystemLanguage { English, French, German, Spanish, Italian, Unknown }
+
+	public static class Application
+	{
+		static string dataPath;
+		/// <summary>Set by the player (argument or environment); a folder under the home by default.</summary>
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (dataPath == null) dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".galvivia");
+				Directory.CreateDirectory(dataPath);
+				return dataPath;
+			}
+			set { dataPath = value; PlayerPrefs.Load(); }
+		}
+		public static int loadedLevel { get; internal set; }
+		public static string loadedLevelName { get; internal set; }
+		public static bool isPlaying { get { return true; } }
+		public static bool isEditor { get { return false; } }
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static string version { get; set; } = "1.0";
+		public static int targetFrameRate { get; set; }
+		public static void LoadLevel(string name) { Engine.RequestScene(name); }
+		public static void LoadLevel(int index) { Engine.RequestScene(index); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+		public static void Quit() { Debug.Log("Application.Quit"); }
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { Console.WriteLine(message); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogException(Exception e)
+		{
+			string at = (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim();
+			Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + " " + at);
+		}
+		public static void DrawLine(Vector3 a, Vector3 b) { }
+		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+		public static void DrawRay(Vector3 a, Vector3 d) { }
+		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
+		public static void Break() { }
+	}
+
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string> values = new Dictionary<string, string>();
+		static string File { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.xml"); } }
+		internal static void Load()
+		{
+			values = System.IO.File.Exists(File)
+				? XElement.Load(File).Elements("pref").ToDictionary(e => (string)e.Attribute("key"), e => e.Value)
+				: new Dictionary<string, string>();
+		}
+		public static void Save()
+		{
+			new XElement("prefs", values.Select(p => new XElement("pref", new XAttribute("key", p.Key), p.Value))).Save(File);
+		}
+		static void Set(string key, string v) { values[key] = v; Save(); }
+		public static bool HasKey(string key) { return values.ContainsKey(key); }
+		public static void DeleteKey(string key) { values.Remove(key); Save(); }
+		public static void DeleteAll() { values.Clear(); Save(); }
+		public static void SetString(string key, string v) { Set(key, v); }
+		public static string GetString(string key) { return GetString(key, ""); }
+		public static string GetString(string key, string d) { string v; return values.TryGetValue(key, out v) ? v : d; }
+		public static void SetInt(string key, int v) { Set(key, v.ToString()); }
+		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key, int d) { int v; return int.TryParse(GetString(key, null), out v) ? v : d; }
+		public static void SetFloat(string key, float v) { Set(key, v.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+		public static float GetFloat(string key) { return GetFloat(key, 0); }
+		public static float GetFloat(string key, float d)
+		{
+			float v;
+			return float.TryParse(GetString(key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : d;
+		}
+	}
+
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		/// <summary>Registers what Resources.Load(path) gives: a prefab or an asset.</summary>
+		public static void Register(string path, Object asset) { assets[path] = asset; }
+		static readonly List<string> artFolders = new List<string>();
+		/// <summary>Makes any path under the folder give a blank art placeholder named after the path.</summary>
+		public static void RegisterArt(string folder) { artFolders.Add(folder + "/"); }
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+		public static Object Load(string path, Type type)
+		{
+			Object o;
+			if (!assets.TryGetValue(path, out o) && artFolders.Exists(path.StartsWith)) assets[path] = o = new Placeholder(path);
+			if (o == null) return null;
+			if (type.IsInstanceOfType(o)) return o;
+			// A blank art placeholder serves as whatever kind of art is asked for.
+			if (o is Placeholder && typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+			{
+				Object art = (Object)Activator.CreateInstance(type, true);
+				art.name = o.name;
+				return art;
+			}
+			return null;
+		}
+	}
+
+	/// <summary>A blank art asset (sprite, texture, material, clip, font) named after its path.</summary>
+	public class Placeholder : Object
+	{
+		public Placeholder(string path) { name = path; }
+	}
+
+	public static class Input
+	{
+		static bool down, held, up;
+		public static Vector3 mousePosition { get; set; }
+		public static bool multiTouchEnabled { get; set; }
+		public static int touchCount { get { return 0; } }
+		/// <summary>The player presses or releases the mouse button for the next frame.</summary>
+		public static void SetMouse(bool pressed, Vector3 position)
+		{
+			mousePosition = position;
+			if (pressed && !held) down = true;
+			if (!pressed && held) up = true;
+			held = pressed;
+		}
+		public static bool GetMouseButtonDown(int b) { return b == 0 && down; }
+		public static bool GetMouseButtonUp(int b) { return b == 0 && up; }
+		public static bool GetMouseButton(int b) { return b == 0 && held; }
+		internal static void EndFrame() { down = up = false; }
+		internal static void Reset() { down = up = held = false; }
+	}
+
+	public static class Screen
+	{
+		public static int width { get; set; } = 1280;
+		public static int height { get; set; } = 720;
+		public static float dpi { get { return 160; } }
+		public static int sleepTimeout { get; set; }
+	}
+}

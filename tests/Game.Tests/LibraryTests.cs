@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using Blaze;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 33, 36, 37, 38: the libraries' calls, run on the engine stand-in's frames.
+public class LibraryTests
+{
+	public LibraryTests() { Engine.Reset(); }
+
+	static void Frames(float seconds) { Scene.Frames(seconds); }
+	static void Set(object target, string field, object value) { Scene.Set(target, field, value); }
+
+	[Fact]
+	public void PopInRunsItsCurvesThenCallsBackOnTheNextFrame()
+	{
+		GameObject go = new GameObject("Window", typeof(RectTransform), typeof(CanvasGroup));
+		Animatable anim = go.AddComponent<Animatable>();
+		anim.pop.alpha = AnimationCurve.Linear(0, 0, 0.5f, 1);
+		anim.pop.scale = AnimationCurve.Linear(0, 0.2f, 0.5f, 1);
+		int called = 0;
+		go.PopIn(() => called++);
+		Assert.Equal(0f, go.GetComponent<CanvasGroup>().alpha);
+		Frames(0.3f);
+		Assert.InRange(go.GetComponent<CanvasGroup>().alpha, 0.3f, 0.9f);
+		int frames = 0;
+		while (go.GetComponent<CanvasGroup>().alpha < 1 && frames++ < 30) Engine.Frame();
+		Assert.InRange(Time.time, 0.5f, 0.5f + Engine.Step);
+		Assert.Equal(0, called);
+		Assert.Equal(1f, go.GetComponent<CanvasGroup>().alpha);
+		Assert.Equal(Vector3.one, go.transform.localScale);
+		Engine.Frame();
+		Assert.Equal(1, called);
+	}
+
+	[Fact]
+	public void DelayedActionFiresAfterItsDelayAndNotOnceCancelled()
+	{
+		MonoBehaviour owner = new GameObject("Owner").AddComponent<MonoBehaviour>();
+		int fired = 0, cancelled = 0;
+		owner.DelayedAction(() => fired++, 0.5f);
+		owner.DelayedAction(() => cancelled++, 0.5f).Cancel();
+		Frames(0.4f);
+		Assert.Equal(0, fired);
+		Frames(0.2f);
+		Assert.Equal(1, fired);
+		Assert.Equal(0, cancelled);
+		owner.DelayedAction(() => fired++, 0);
+		Assert.Equal(2, fired);
+	}
+
+	[Fact]
+	public void OnEnableTweenScaleReachesItsScaleThroughTheTweensAndCompletes()
+	{
+		GameObject go = new GameObject("Badge");
+		go.SetActive(false);
+		OnEnableTweenScale tween = go.AddComponent<OnEnableTweenScale>();
+		tween.destination = new Vector3(2, 2, 2);
+		tween.duration = 0.5f;
+		tween.animationCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		bool done = false;
+		tween.onCompleteAction = () => done = true;
+		go.SetActive(true);
+		Frames(0.25f);
+		Assert.InRange(go.transform.localScale.x, 1.3f, 1.7f);
+		Frames(0.3f);
+		Assert.Equal(new Vector3(2, 2, 2), go.transform.localScale);
+		Assert.True(done);
+		Assert.False(tween.enabled);
+	}
+
+	[Fact]
+	public void LoggerShowsItsBufferAndHides()
+	{
+		GameObject go = new GameObject("Logger");
+		go.SetActive(false);
+		Logger logger = go.AddComponent<Logger>();
+		Text text = go.AddComponent<Text>();
+		GameObject button = new GameObject("LogButton");
+		Set(logger, "text", text);
+		Set(logger, "logButton", button);
+		Logger.DEV_Log("bought {0}", "crystals");
+		go.SetActive(true);
+		Assert.Contains("bought crystals\n", text.text);
+		Logger.DEV_Log("second");
+		Assert.EndsWith("bought crystals\nsecond\n", text.text);
+		logger.Hide();
+		Assert.False(go.activeSelf);
+		Assert.True(button.activeSelf);
+		logger.Clear();
+		Assert.Equal("", text.text);
+	}
+
+	[Fact]
+	public void ListAndGraphicsExtensions()
+	{
+		var list = new List<int> { 1, 2, 2, 3 };
+		Assert.Equal(3, list.UniqueCount());
+		Assert.True(list.Contains(9, 3));
+		Assert.False(list.ContainsAll(1, 9));
+		list.Resize(6, 7);
+		Assert.Equal(new[] { 1, 2, 2, 3, 7, 7 }, list);
+		list.Resize(2);
+		Assert.Equal(new[] { 1, 2 }, list);
+		Image image = new GameObject("Icon").AddComponent<Image>();
+		image.SetAlpha(0.25f);
+		Assert.Equal(0.25f, image.color.a);
+	}
+}
