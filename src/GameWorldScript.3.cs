@@ -409,15 +409,15 @@ public partial class GameWorldScript : MonoBehaviour
 
             sConfig.ingameinput.playerInfoInput.SoftCash += softCashGained;
 
-            if (sConfig.ingameinput.globalparam.XP_BasePerMatch + (sConfig.ingameinput.globalparam.XP_ModifierPerLevelDifference * (sConfig.ingameinput.OpponentLevel - sConfig.ingameinput.playerInfoInput.PlayerLevel)) + sConfig.ingameinput.playerInfoInput.Experience >= sConfig.ingameinput.globalparam.PlayerXP_Level[sConfig.ingameinput.playerInfoInput.PlayerLevel - 1])
+            if (xpGained + sConfig.ingameinput.playerInfoInput.Experience >= sConfig.ingameinput.globalparam.PlayerXP_Level[sConfig.ingameinput.playerInfoInput.PlayerLevel - 1])
             {
-                sConfig.ingameinput.playerInfoInput.Experience += sConfig.ingameinput.globalparam.XP_BasePerMatch + sConfig.ingameinput.globalparam.XP_ModifierPerLevelDifference * (sConfig.ingameinput.OpponentLevel - sConfig.ingameinput.playerInfoInput.PlayerLevel);
+                sConfig.ingameinput.playerInfoInput.Experience += xpGained;
                 sConfig.ingameinput.playerInfoInput.WaitingToLevelUp = true;
                 StartCoroutine(WaitSceneChange(1.2f));
             }
             else
             {
-                sConfig.ingameinput.playerInfoInput.Experience += sConfig.ingameinput.globalparam.XP_BasePerMatch + sConfig.ingameinput.globalparam.XP_ModifierPerLevelDifference * (sConfig.ingameinput.OpponentLevel - sConfig.ingameinput.playerInfoInput.PlayerLevel);
+                sConfig.ingameinput.playerInfoInput.Experience += xpGained;
                 StartCoroutine(WaitSceneChange(1.2f));
             }
 

@@ -457,7 +457,7 @@ public partial class GameWorldScript : MonoBehaviour {
 	}
 	public void ShowRetreatAndTimer(){
 
-		GameObject.Find ("RetreatButton").SetActive(false);
-		GameObject.Find ("Timer").SetActive (false);
+		HUD_DuringGame.transform.FindChild ("RetreatButton").gameObject.SetActive(true);
+		HUD_DuringGame.transform.FindChild ("Timer").gameObject.SetActive (true);
 	}
 }

@@ -6,8 +6,15 @@ namespace Blaze
     // Stand-in for sign-in and Facebook: a local account that is signed in at once; Facebook is not reachable here.
     public static class AccountManager
     {
-        public static bool accountconnected = true;
+        public static bool accountconnected;
         public static string userGroup;
+
+        // The sign-in: done at once on first use.
+        static AccountManager()
+        {
+            accountconnected = true;
+            Debug.Log("[Account] signed in (local account)");
+        }
 
         public static bool IsFacebookInProductionConfiguration
         {

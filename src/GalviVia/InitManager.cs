@@ -41,6 +41,7 @@ namespace GalviVia
         private bool pingInProgress;
         private DateTime lastPingTime;
         private Ping latencyTest;
+        public string pingAddress;
         private const bool doNotPing = true;
         private bool gameIsReady;
 
@@ -231,7 +232,7 @@ namespace GalviVia
             pingEnable = true; ;
             lastPingTime = DateTime.Now;
             pingInProgress = true;
-            latencyTest = new Ping("8.8.8.8");
+            latencyTest = new Ping(pingAddress);
 
 
         }
@@ -266,7 +267,36 @@ namespace GalviVia
 
         private void ClientGetTitleData()
         {
-            
+            Dictionary<string, string> data = TitleDataServer.GetTitleData();
+            if (data == null)
+            {
+                ShowSystemPopup(Popup_owner.initManager_ServerOffline, "Server offline", "The game server can't be reached. Please try again.", "Retry");
+                return;
+            }
+
+            string minimumversion;
+            if (data.TryGetValue("minimumversion", out minimumversion) && new Version(minimumversion) > new Version(CurrentBundleVersion.version))
+            {
+                ShowSystemPopup(Popup_owner.initManager_TitleUpdateRequired, "Update required", "A new version of the game is available. Please update to continue.", "Update");
+                return;
+            }
+
+            remoteversion = data["remoteversion"];
+            remotedirectory = data["remotedirectory"];
+            UnityEngine.Debug.Log("Title data: version " + remoteversion + ", directory " + remotedirectory);
+            VerifyIfDownloadNeeded();
+        }
+
+        private void ShowSystemPopup(Popup_owner owner, string title, string message, string button)
+        {
+            SystemPopup popup = pSystemPopUp.GetComponent<SystemPopup>();
+            popup.popup_owner = owner;
+            popup.title = title;
+            popup.message = message;
+            popup.button = button;
+            pSystemPopUp.SetActive(true);
+            popup.Show();
+            UnityEngine.Debug.Log("System popup: " + title);
         }
 
         public void RetryGetTitleData()
@@ -365,6 +395,27 @@ namespace GalviVia
         private void GenerateCRC32FromDownloadedFiles()
         {
             CloudCSVCRC32 = new int[CloudCSVname.Length];
+
+            // MetaData holds no row for itself: its own entry stays 0
+            for (int i = 0; i < CloudCSVname.Length - 1; i++)
+            {
+                CloudCSVCRC32[i] = CRC32(File.ReadAllBytes(Application.persistentDataPath + "/" + remotedirectory + CloudCSVname[i] + ".csv"));
+            }
+        }
+
+        // CRC-32 (IEEE), as a signed int like MetaData's CRC32INT column
+        private static int CRC32(byte[] bytes)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in bytes)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++)
+                {
+                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+                }
+            }
+            return unchecked((int)~crc);
         }
 
         private void LoadCSVs()
@@ -444,6 +495,9 @@ namespace GalviVia
 
         private void GetContentDownloadURL()
         {
+            string url = TitleDataServer.GetContentDownloadUrl(remotedirectory + CloudCSVname[currentPosition] + ".csv");
+            UnityEngine.Debug.Log("GET " + url);
+            StartCoroutine(GetFile(url, currentPosition));
         }
 
         public IEnumerator GetFile(string getURL, int index)

@@ -227,7 +227,9 @@ namespace UnityEngine
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool isPlaying { get; private set; }
+		float playingUntil = -1;
+		// A clip plays for its length (a second when it has none).
+		public bool isPlaying { get { return Time.time < playingUntil; } }
 		public string playing { get; private set; }
 		public AnimationState this[string n]
 		{
@@ -235,11 +237,17 @@ namespace UnityEngine
 		}
 		public void AddClip(AnimationClip c, string n) { this[n].clip = c; }
 		public bool Play() { return Play(clip != null ? clip.name : ""); }
-		public bool Play(string n) { isPlaying = true; playing = n; return true; }
+		public bool Play(string n)
+		{
+			AnimationState s = this[n];
+			playing = n;
+			playingUntil = Time.time + (s.clip != null ? s.clip.length : s.length) / Math.Max(Math.Abs(s.speed), 1e-3f);
+			return true;
+		}
 		public void CrossFade(string n) { Play(n); }
 		public void CrossFade(string n, float fadeLength) { Play(n); }
-		public void Stop() { isPlaying = false; }
-		public void Stop(string n) { if (playing == n) isPlaying = false; }
+		public void Stop() { playingUntil = -1; }
+		public void Stop(string n) { if (playing == n) Stop(); }
 		public void Rewind() { }
 		public void Sample() { }
 		public bool IsPlaying(string n) { return isPlaying && playing == n; }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's runtime services: Time (fixed step driven by the player), Application
 // (levels, persistentDataPath, language), Debug (one printed line a call), PlayerPrefs (a file
-// under persistentDataPath), Resources (what the player registered; blank placeholders for art),
+// under persistentDataPath), Resources (what the player registered; blank art under the art folders),
 // Input (mouse state set by the player) and Screen.
 using System;
 using System.Collections.Generic;
@@ -118,34 +118,28 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Type> artFolders = new Dictionary<string, Type>();
 		/// <summary>Registers what Resources.Load(path) gives: a prefab or an asset.</summary>
 		public static void Register(string path, Object asset) { assets[path] = asset; }
-		static readonly List<string> artFolders = new List<string>();
-		/// <summary>Makes any path under the folder give a blank art placeholder named after the path.</summary>
-		public static void RegisterArt(string folder) { artFolders.Add(folder + "/"); }
+		/// <summary>Any path under the folder gives blank art of the kind asked for (by default the folder's kind), named after the path.</summary>
+		public static void RegisterArt(string folder, Type kind) { artFolders[folder + "/"] = kind; }
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type type)
 		{
 			Object o;
-			if (!assets.TryGetValue(path, out o) && artFolders.Exists(path.StartsWith)) assets[path] = o = new Placeholder(path);
-			if (o == null) return null;
-			if (type.IsInstanceOfType(o)) return o;
-			// A blank art placeholder serves as whatever kind of art is asked for.
-			if (o is Placeholder && typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
-			{
-				Object art = (Object)Activator.CreateInstance(type, true);
-				art.name = o.name;
-				return art;
-			}
+			if (assets.TryGetValue(path, out o)) return type.IsInstanceOfType(o) ? o : null;
+			foreach (var folder in artFolders)
+				if (path.StartsWith(folder.Key))
+				{
+					Type kind = type.IsAssignableFrom(folder.Value) ? folder.Value : type;
+					if (typeof(Component).IsAssignableFrom(kind) || kind == typeof(GameObject) || kind.IsAbstract) return null;
+					Object art = (Object)Activator.CreateInstance(kind, true);
+					art.name = path;
+					return art;
+				}
 			return null;
 		}
-	}
-
-	/// <summary>A blank art asset (sprite, texture, material, clip, font) named after its path.</summary>
-	public class Placeholder : Object
-	{
-		public Placeholder(string path) { name = path; }
 	}
 
 	public static class Input

@@ -1,0 +1,294 @@
+using System;
+using System.IO;
+using System.Linq;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The battle (scene Gym1) through the player: one test a battle job, then the rules.
+public class BattleTests : IDisposable
+{
+	readonly TextWriter console = Console.Out;
+	readonly StringWriter output = new StringWriter();
+
+	public BattleTests() { Console.SetOut(output); }
+	public void Dispose() { Console.SetOut(console); }
+
+	static string DataPath() { return Path.Combine(Path.GetTempPath(), "gv-battle-" + Guid.NewGuid().ToString("N")); }
+	static void Run(params string[] lines) { foreach (string line in lines) Game.Run(line); }
+	static GameWorldScript World { get { return GameObject.FindGameObjectWithTag("GameWorld").GetComponent<GameWorldScript>(); } }
+	static UnitScript U(int i) { return World.sInstanciatedUnit[i]; }
+	static GridScript Grid { get { return GameObject.FindGameObjectWithTag("Grid").GetComponent<GridScript>(); } }
+	static ConfigScript Config { get { return GameObject.FindGameObjectWithTag("Config").GetComponent<ConfigScript>(); } }
+	static UnitScript Playing { get { return World.sInstanciatedUnit.FirstOrDefault(u => u.isActive && !u.isEnemy && u.isMovePreviewDone && !u.isDone); } }
+	static bool Over { get { return World.GetComponent<EndScript>() != null; } }
+
+	// A direct start of Gym1, the fight started, up to the first player unit's turn.
+	static void Fight(int seed = 1)
+	{
+		UnityEngine.Random.InitState(seed);
+		Game.Start("Gym1", DataPath());
+		Run("wait 1", "click AtkButtonR");
+		WaitPlayerTurn();
+	}
+
+	static void WaitPlayerTurn()
+	{
+		for (int i = 0; i < 60 && !Over && Playing == null; i++) Game.Frames(0.5f);
+	}
+
+	// The player's turn as a user plays it: an enemy in sight with the confirm that comes, else the support spirit.
+	static void PlayTurn()
+	{
+		UnitScript me = Playing;
+		foreach (UnitScript enemy in World.sInstanciatedUnit.Where(u => u.isEnemy && !u.isDead))
+		{
+			Run("click " + enemy.name);
+			foreach (string confirm in new[] { "ConfirmButtonMelee", "ConfirmButtonRange" })
+				if (GameObject.Find(confirm) != null) { Run("click " + confirm); return; }
+		}
+		Run("click " + me.name, "click ConfirmButtonSupport");
+	}
+
+	static void PlayToTheEnd()
+	{
+		for (int turn = 0; turn < 40 && !Over; turn++) { PlayTurn(); Game.Frames(1); WaitPlayerTurn(); }
+		Game.Frames(4);
+	}
+
+	static PlayerInfo Info { get { return GameObject.FindGameObjectWithTag("PlayerInfo").GetComponent<PlayerInfoListScript>().playerinfo[0]; } }
+
+	// ---- jobs ----
+
+	// One game as a user plays it: the tutorial won, a match from a map zone, a retreat.
+	[Fact]
+	public void Jobs1_10_11_24_30_TheTutorialAMapMatchAndARetreat()
+	{
+		Game.Start("Meta1", DataPath());
+		Run("wait 3", "click Canvas/StartScreen", "wait 5");
+		Assert.Contains("MissionDialog", Show("UI/MissionDialog"));
+		while (GameObject.Find("UI/MissionDialog") != null) Run("click UI/MissionDialog/Collect", "wait 1");
+		Assert.False(U(5).gameObject.activeSelf);
+		Assert.Equal(Config.ingameinput.playerplayableunits[0].maxhitpoints, U(0).maxhitpoints);
+		Run("click AtkButtonR");
+		WaitPlayerTurn();
+		Run("click UI/HUD_DuringGame/DebugButton", "choose UI/Debug_Menu/1ShotKillDD 1", "click UI/Debug_Menu/Close");
+		PlayToTheEnd();
+		Assert.True(Config.ingameoutput.PlayerWin);
+		Run("click UI/YouWinR/ContentGroup/ContinueButton", "wait 2", "click UI/MissionDialog/Collect", "wait 4");
+		Assert.Equal("Meta1", Application.loadedLevelName);
+		Assert.Contains("MatchComplete(Level_Tutorial", output.ToString());
+		Assert.Equal(100, Info.SoftCash);
+		Assert.Equal(10, Info.Crowns);
+
+		MetaWorldScript.instance.StartLevel(2, 3, false);
+		Game.Frames(3);
+		Assert.Equal("Gym1", Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find("Terrain3(Clone)"));
+		Assert.Equal(new[] { 154, 122, 89 }, new[] { U(3).CurrentGridID, U(4).CurrentGridID, U(5).CurrentGridID });
+		Assert.Equal(Config.ingameinput.enemyplayableunits[0].maxhitpoints, U(3).hitpoints);
+		Assert.NotNull(GameObject.Find("Unit3(Clone)/" + Config.ingameinput.enemyplayableunits[0].playermodel));
+		Assert.Equal(Config.ingameinput.playerplayableunits[0].playablemelee.index, U(0).UnitAbilities.Spirit[0]);
+		Assert.Equal("2", GameObject.Find("UI/HUD_TopPreview/Level").GetComponent<Text>().text);
+
+		int xp = Info.Experience;
+		Run("click AtkButtonR", "click UI/HUD_DuringGame/RetreatButton", "click UI/Retreat_Menu/Cancel", "wait 1");
+		Assert.Null(GameObject.Find("UI/Retreat_Menu"));
+		Run("click UI/HUD_DuringGame/RetreatButton", "click UI/Retreat_Menu/Ok", "wait 3");
+		Assert.NotNull(GameObject.Find("UI/YouRetreatR"));
+		Assert.False(Config.ingameoutput.PlayerWin);
+		Assert.Equal(-1000, Config.ingameoutput.OpponentZone);
+		Run("click UI/YouRetreatR/ContentGroup/ContinueButton", "wait 3");
+		Assert.Equal("Meta1", Application.loadedLevelName);
+		Assert.Equal(xp, Info.Experience);
+	}
+
+	string Show(string path)
+	{
+		int from = output.ToString().Length;
+		Run("show " + path);
+		return output.ToString().Substring(from);
+	}
+
+	[Fact]
+	public void Job25_HoldingAnOpponentCardShowsItsStatsCard()
+	{
+		Game.Start("Gym1", DataPath());
+		Game.Frames(1);
+		GameObject card = GameObject.Find("StartCards/card_01/card");
+		Input.SetMouse(true, Camera.main.WorldToScreenPoint(card.transform.position));
+		Game.Frames(0.5f);
+		GameObject stats = GameObject.Find("StartCards/card_01/statcardholder/statcardR");
+		Assert.NotNull(stats);
+		Assert.NotEqual("", stats.transform.Find("SpiritName").GetComponent<TextMesh>().text);
+		Input.SetMouse(false, Vector3.zero);
+		Game.Frames(0.2f);
+		Assert.Null(GameObject.Find("StartCards/card_01/statcardholder/statcardR"));
+	}
+
+	[Fact]
+	public void Job26And28_AttackStartsTheTurnsAndTheEnemyMovesAndCasts()
+	{
+		Fight();
+		Assert.NotNull(Playing);
+		Assert.False(GameObject.Find("AtkButtonR") != null && GameObject.Find("AtkButtonR").GetComponent<Button>().interactable);
+		float before = Enumerable.Range(0, 3).Sum(i => U(i).hitpoints + U(i).extrahitpoints);
+		PlayTurn();
+		WaitPlayerTurn();
+		Assert.Contains("Enemy unit", output.ToString());
+		Assert.True(Enumerable.Range(0, 3).Sum(i => U(i).hitpoints + U(i).extrahitpoints) < before || output.ToString().Contains("boosted"));
+	}
+
+	[Fact]
+	public void Job27_ThePlayerMovesPicksASpiritTargetsAndCasts()
+	{
+		Fight();
+		UnitScript me = Playing;
+		int cell = Grid.MovePreviewPoints.First(c => c != me.CurrentGridID && !Grid.GridData[c].UnitOnSquare);
+		Run("click Grid/Tile" + cell, "wait 1");
+		Assert.Equal(cell, me.CurrentGridID);
+		Assert.Equal(Grid.GetPosFromSquareUnit(cell).x, me.transform.position.x, 2);
+		Run("click StartCards/card_02/card");
+		Assert.True(me.AbilityEnable);
+		Assert.Equal(me.UnitAbilities.Spirit[1], me.CurrentAbilityIndex);
+		UnitScript target = World.sInstanciatedUnit.First(u => u.isEnemy && Grid.CheckIfvalidShape(u.CurrentGridID));
+		Run("click " + target.name);
+		Assert.True(target.anticipateddamage > 0);
+		RectTransform bar = GameObject.Find("UI/UIRoot/HB" + World.ReturnPlayPosition(target.UnitID) + "Holder/HealthBarBG" + World.ReturnPlayPosition(target.UnitID) + "/HealthBar" + World.ReturnPlayPosition(target.UnitID)).GetComponent<RectTransform>();
+		float width = bar.sizeDelta.x;
+		Run("click ConfirmButtonRange", "wait 2");
+		Assert.True(target.hitpoints < target.maxhitpoints);
+		Assert.True(bar.sizeDelta.x < width);
+		Assert.Contains("Enemy unit", output.ToString());
+	}
+
+	[Fact]
+	public void Job29_ACampsDeathEndsTheMatchWithTheResultAndTheOutput()
+	{
+		Fight();
+		foreach (int i in new[] { 3, 4, 5 }) U(i).hitpoints = 1;
+		PlayToTheEnd();
+		Assert.NotNull(GameObject.Find("UI/YouWinR"));
+		Assert.True(Config.ingameoutput.PlayerWin);
+		Assert.Equal(World.sInstanciatedUnit.Take(3).Count(u => !u.isDead), Config.ingameoutput.Suns);
+		Assert.Equal(U(0).maxhitpoints - U(0).hitpoints, Config.ingameoutput.playerunitsdamage.playerdamage[0]);
+		Assert.Equal("100", GameObject.Find("UI/YouWinR/ContentGroup/softCash/Value").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void Job31_TheDebugMenuSetsInvincibilityOneShotKillAndLanguage()
+	{
+		Fight();
+		Run("click UI/HUD_DuringGame/DebugButton", "choose UI/Debug_Menu/InvincibilityDD 1", "choose UI/Debug_Menu/1ShotKillDD 1");
+		Assert.Equal(1, U(3).UnitAbilities.Power[0]);
+		Assert.Equal(10000, U(0).UnitAbilities.Power[1]);
+		Run("choose UI/Debug_Menu/InvincibilityDD 0");
+		Assert.Equal(Config.ingameinput.enemyplayableunits[0].playablemelee.power, U(3).UnitAbilities.Power[0]);
+		Run("choose UI/Debug_Menu/LanguageDD 2", "click UI/Debug_Menu/Close");
+		Assert.Null(GameObject.Find("UI/Debug_Menu"));
+	}
+
+	[Fact]
+	public void Job32_TheCameraZoomsTowardsACastAndBack()
+	{
+		Fight();
+		Run("click " + Playing.name, "click ConfirmButtonSupport", "wait 0.3");
+		Assert.True(Camera.main.orthographicSize < 2);
+		Run("wait 1");
+		Assert.Equal(2, Camera.main.orthographicSize);
+	}
+
+	// ---- rules ----
+
+	[Fact]
+	public void ReachableCellsArePathsOfTheUnitsMovementAroundUnitsAndObstacles()
+	{
+		Fight();
+		Grid.FlushMovePreview();
+		Grid.GenerateMovePreview(2, 101);
+		Assert.Contains(103, Grid.MovePreviewPoints);
+		Assert.DoesNotContain(119, Grid.MovePreviewPoints);
+		Assert.DoesNotContain(104, Grid.MovePreviewPoints);
+		Assert.All(Grid.MovePreviewPoints, c => Assert.False(Grid.GridData[c].UnitOnSquare && c != 101));
+		Grid.Int_Points.Clear();
+		Grid.FindPath(2, 101, 133);
+		Assert.Equal(new[] { 117, 133 }, Grid.Int_Points);
+	}
+
+	[Fact]
+	public void DamageFollowsTheTargetAffinityAndTheShieldTakesItFirst()
+	{
+		Fight();
+		UnitScript target = U(3);
+		float power = 40, affinity = World.TestElements(1, ElementalState.FireNormal, target.UnitPrimaryElement, 3);
+		Assert.Equal(Config.ingameinput.enemyplayableunits[0].firetargetaffinity, affinity);
+		target.extrahitpoints = 10;
+		float hp = target.hitpoints;
+		World.DamageUnit(target.CurrentGridID, power, ElementalState.FireNormal, 0, 0, true);
+		Assert.Equal(0, target.extrahitpoints);
+		Assert.Equal(hp - (power * affinity - 10), target.hitpoints, 3);
+	}
+
+	[Fact]
+	public void BoostsRaiseAttackAndShieldWithoutStacking()
+	{
+		Fight();
+		AbilityScript abilities = GameObject.FindGameObjectWithTag("AbilityManager").GetComponent<AbilityScript>();
+		int attack = Array.FindIndex(abilities.AbilityList, a => a.EffectType.Type == EffectList.BoostAtk);
+		int shield = Array.FindIndex(abilities.AbilityList, a => a.EffectType.Type == EffectList.BoostDef);
+		World.BoostUnit(U(0).CurrentGridID, 12, attack);
+		World.BoostUnit(U(0).CurrentGridID, 8, attack);
+		World.BoostUnit(U(0).CurrentGridID, 20, shield);
+		Assert.Equal(12, U(0).ExtraAttack);
+		Assert.Equal(20, U(0).extrahitpoints);
+		Assert.Contains(U(0).effectslist, e => e.type == EffectType.Shield);
+	}
+
+	[Fact]
+	public void EffectsOverTimeHitOnTheirCampsTurnsAndShieldsWearOff()
+	{
+		Fight();
+		AbilityScript abilities = GameObject.FindGameObjectWithTag("AbilityManager").GetComponent<AbilityScript>();
+		int dot = Array.FindIndex(abilities.AbilityList, a => a.EffectType.Type == EffectList.DamageOnly && a.EffectType.OverTime == Duration.Factor_Duration_Turns3);
+		UnitScript target = U(3);
+		float hp = target.hitpoints;
+		World.DamageUnit(target.CurrentGridID, 30, ElementalState.WaterNormal, 0, dot, true);
+		float tick = (hp - target.hitpoints);
+		Assert.Equal(2, target.effectslist.Single().numberOfTurns);
+		target.ApplyEffectOverTime(false);
+		Assert.Equal(hp - tick, target.hitpoints, 3);
+		target.ApplyEffectOverTime(true);
+		target.ApplyEffectOverTime(true);
+		Assert.Equal(hp - 3 * tick, target.hitpoints, 3);
+		Assert.Empty(target.effectslist);
+		target.effectslist.Add(new EffectOverTime { type = EffectType.Shield, impactOverTime = 5, numberOfTurns = 1 });
+		target.extrahitpoints = 5;
+		target.ApplyEffectOverTime(false);
+		Assert.Equal(0, target.extrahitpoints);
+	}
+
+	[Fact]
+	public void TheAIGoesForTheKill()
+	{
+		Fight();
+		UnitScript ai = U(3);
+		ai.AIDecisionIntro();
+		AttackOption hit = Grid.AttackOptionsList.First(o => o.Available && o.TargetGridID != o.FromGridID && o.ImpactOnUnit.Take(3).Any(d => d > 0));
+		UnitScript weak = World.sInstanciatedUnit.Take(3).First(u => hit.ImpactOnUnit[u.UnitID] > 0);
+		weak.hitpoints = 1;
+		ai.AIDecisionIntro();
+		Assert.Equal(weak.CurrentGridID, ai.PositionToTarget);
+	}
+
+	[Fact]
+	public void TheEnemyCampWinsWhenThePlayersUnitsAreDead()
+	{
+		Fight();
+		foreach (int i in new[] { 0, 1, 2 }) U(i).Hit(U(i).hitpoints + U(i).extrahitpoints);
+		Game.Frames(3);
+		Assert.NotNull(GameObject.Find("UI/YouLost"));
+		Assert.False(Config.ingameoutput.PlayerWin);
+		Assert.Equal(-1000, Config.ingameoutput.OpponentZone);
+	}
+}
