@@ -88,7 +88,10 @@ public partial class MetaWorldScript : MonoBehaviour
                     }
                 }
 
-                Spirit_SelectCard(SelectIndex);
+                spiritPage = SelectIndex / 6 + 1;
+                Spirit_NumberOfPages();
+                Spirit_InitializeSplashArts();
+                Spirit_SelectCard(SelectIndex % 6);
             }
         }
 

@@ -554,7 +554,7 @@ public class MissionsScript : MonoBehaviour // INIT ORDER 6.000
         {
             if (type != RewardType.None)
             {
-                GameObject missionReward = GameObject.Find("Mission_" + type.ToString());
+                GameObject missionReward = uMission.transform.Find("BG_Trans3/Mission_" + type.ToString()).gameObject;
 
                 if (sMissionsList.mission[mission_index].RewardType1 == type)
                 {

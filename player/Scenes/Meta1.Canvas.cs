@@ -81,7 +81,7 @@ namespace Player
 				icon.AddComponent<Animatable>().Curves();
 				Img("MissionIcon", icon.transform);
 				Anim("NewSymbol", icon.transform, typeof(Image));
-				Txt("Text", Img("UpdateArrow", icon.transform).transform);
+				Anim("Text", Anim("UpdateArrow", icon.transform, typeof(Image)).transform, typeof(Text));
 				Txt("TimerText", icon.transform);
 			}
 

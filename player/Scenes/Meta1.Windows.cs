@@ -42,7 +42,8 @@ namespace Player
 				CardFrame("Frame" + i, s);
 				Img("Selected" + i, s);
 			}
-			Kit.Button("Close", s, () => ui.wToggleInvisible(spirit));
+			// back to the shaman, or to the map when opened from the HUD evolve shortcut
+			Kit.Button("Close", s, () => { ui.wToggleInvisible(spirit); ui.wShaman_Open(); });
 
 			GameObject warning = Window("Evolve_Warning", c);
 			Txt("Text", warning.transform);

@@ -274,13 +274,6 @@ namespace GalviVia
                 return;
             }
 
-            string minimumversion;
-            if (data.TryGetValue("minimumversion", out minimumversion) && new Version(minimumversion) > new Version(CurrentBundleVersion.version))
-            {
-                ShowSystemPopup(Popup_owner.initManager_TitleUpdateRequired, "Update required", "A new version of the game is available. Please update to continue.", "Update");
-                return;
-            }
-
             remoteversion = data["remoteversion"];
             remotedirectory = data["remotedirectory"];
             UnityEngine.Debug.Log("Title data: version " + remoteversion + ", directory " + remotedirectory);

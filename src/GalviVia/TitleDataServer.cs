@@ -4,8 +4,8 @@ using UnityEngine;
 namespace GalviVia
 {
     // Stand-in for the back end (BackEnd.PlayFab) that InitManager asks for the title data and the content: a local folder
-    // or a loopback URL (the player's --online argument). Its TitleData.csv (Key,Value rows: remoteversion, remotedirectory,
-    // optionally minimumversion) is the title data; the files under it are the content.
+    // or a loopback URL (the player's --online argument). Its TitleData.csv (Key,Value rows: remoteversion, remotedirectory)
+    // is the title data; the files under it are the content.
     public static class TitleDataServer
     {
         // The folder or loopback URL; null when the game starts without it (local design data).
