@@ -86,7 +86,8 @@ namespace Player
 		}
 
 		// COMMAND PATH [ARG]: a path with spaces may be quoted; hold, choose and slide take their
-		// number last, type its text after the path; click and show take the rest of the line.
+		// number last, type its text after the path; click and show take the rest of the line;
+		// PATH#N names the n-th of several active objects that share the path.
 		static void Split(string line, out string cmd, out string path, out string arg)
 		{
 			int space = line.IndexOf(' ');
@@ -114,10 +115,23 @@ namespace Player
 
 		static GameObject Need(string path)
 		{
-			GameObject go = path == null ? null : GameObject.Find(path);
+			GameObject go = path == null ? null : Find(path);
 			if (go == null) throw new ArgumentException("No active object '" + path + "'");
 			return go;
 		}
+
+		// PATH#N: the n-th (from 1) active object that the path names, in creation order, for copies
+		// that share a name (the store's StoreItem(Clone) objects); any other path as GameObject.Find.
+		static GameObject Find(string path)
+		{
+			int hash = path.LastIndexOf('#'), n;
+			if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out n)) return GameObject.Find(path);
+			string tail = "/" + path.Substring(0, hash).TrimStart('/');
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+				.Where(g => PathOf(g.transform).EndsWith(tail)).Skip(n - 1).FirstOrDefault();
+		}
+
+		static string PathOf(Transform t) { return (t.parent == null ? "" : PathOf(t.parent)) + "/" + t.name; }
 
 		static T Need<T>(string path) where T : Component
 		{
@@ -194,6 +208,8 @@ namespace Player
 			if (slider != null) parts.Add("value " + slider.value.ToString(CultureInfo.InvariantCulture));
 			Toggle toggle = go.GetComponent<Toggle>();
 			if (toggle != null) parts.Add(toggle.isOn ? "on" : "off");
+			foreach (AudioSource audio in go.GetComponents<AudioSource>())
+				if (audio.clip != null) parts.Add("audio " + audio.clip.name + (audio.isPlaying ? " playing" : " stopped"));
 			Image image = go.GetComponent<Image>();
 			if (image != null && image.sprite != null) parts.Add("sprite " + image.sprite.name);
 			return string.Join(", ", parts);

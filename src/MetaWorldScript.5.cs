@@ -270,7 +270,7 @@ public partial class MetaWorldScript : MonoBehaviour
         levelupWindowPopup.Init(Localization.Get("LevelUpTitle")
             , Localization.Get("LevelUpLevel"), Localization.Get("LevelUpShamanHealth"), Localization.Get("LevelUpOK")
             , sPlayerInfoGO.playerinfo[0].PlayerLevel, sPlayerInfoGO.playerinfo[0].PlayerLevel + 1
-            , sGlobalParameters.Shaman_Health_Level[sPlayerInfoGO.playerinfo[0].PlayerLevel], sGlobalParameters.Shaman_Health_Level[sPlayerInfoGO.playerinfo[0].PlayerLevel + 1]);
+            , sGlobalParameters.Shaman_Health_Level[sPlayerInfoGO.playerinfo[0].PlayerLevel - 1], sGlobalParameters.Shaman_Health_Level[sPlayerInfoGO.playerinfo[0].PlayerLevel]);
 
         sPlayerInfoGO.playerinfo[0].Experience = sPlayerInfoGO.playerinfo[0].Experience - sGlobalParameters.PlayerXP_Level[sPlayerInfoGO.playerinfo[0].PlayerLevel - 1];
         sPlayerInfoGO.playerinfo[0].PlayerLevel++;

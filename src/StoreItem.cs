@@ -244,7 +244,7 @@ public class StoreItem
 		}
 
 		GameObject.FindGameObjectWithTag("Canvas").GetComponent<UIWrapperScript>().
-		wToggleInvisible(GameObject.Find("Store_Center").gameObject);
+		wToggleInvisible((GameObject.Find("Store_Center") ?? GameObject.Find("TicketsStore_Center")).gameObject);
 		metaWorldScript.SavePlayerInfo("StoreItem Purchase");
 	}
 

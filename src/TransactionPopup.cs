@@ -142,7 +142,7 @@ public class TransactionPopup : UnityEngine.MonoBehaviour
 		resultCallback(false);
 	}
 
-	internal void OnBuy() {
+	public void OnBuy() {
 		EnableButtons(false);
 		buyAction.DoAction(OnBuyResult);
 	}

@@ -1,5 +1,6 @@
 // Meta1's canvas: the UIWrapperScript and the cloud animations, the start screen, the system popup,
-// the HUD, the mission windows, the fade and the clouds; the other windows are in Meta1.Windows.cs.
+// the HUD, the mission windows, the developer log, the fade and the clouds; the other windows are in
+// Meta1.Windows.cs.
 using System;
 using Blaze;
 using GalviVia;
@@ -43,10 +44,27 @@ namespace Player
 			Missions(c, ui);
 			Windows(c, ui);
 
+			DevLog(c);
 			Anim("FadeToBlackScreenMeta", c, typeof(Image));
 			Transform cloudsReward = Kit.UI("TransitionCloudsReward", c).transform;
 			for (int i = 0; i < 3; i++) Img("Cloud" + i, cloudsReward).gameObject.SetActive(false);
 			return canvas;
+		}
+
+		// The on-screen developer log (Logger.DEV_Log: store purchases and their results), shut until its button opens it.
+		static void DevLog(Transform c)
+		{
+			GameObject log = Kit.UI("DevLog", c, typeof(Image));
+			Logger logger = log.AddComponent<Logger>();
+			Kit.Set(logger, "background", log.GetComponent<Image>());
+			Kit.Set(logger, "text", Txt("Text", log.transform));
+			Toggle ghost = Kit.UI("Ghost", log.transform, typeof(Toggle)).GetComponent<Toggle>();
+			ghost.onValueChanged.AddListener(logger.ToggleGhost);
+			Kit.Set(logger, "ghostToggle", ghost);
+			Kit.Button("Clear", log.transform, logger.Clear);
+			Kit.Button("Hide", log.transform, logger.Hide);
+			Kit.Set(logger, "logButton", Kit.Button("LogButton", c, logger.ToggleVisibility));
+			log.SetActive(false);
 		}
 
 		static void Hud(Transform c, UIWrapperScript ui)

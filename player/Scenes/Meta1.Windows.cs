@@ -132,7 +132,7 @@ namespace Player
 
 			GameObject energy = Window("Energy_Center", c);
 			Txt("Text3", energy.transform);
-			Txt("EnergyButtonText", energy.transform);
+			Txt("EnergyButtonText", Kit.UI("EnergyButton", energy.transform, typeof(Image), typeof(Button)).transform);
 			Kit.Button("Close", energy.transform, () => ui.wToggleInvisible(energy));
 
 			GameObject debug = Window("Debug_Menu", c);
@@ -153,12 +153,14 @@ namespace Player
 			popup.NotificationsSwitch = Switch("NotificationsSwitch", settings.transform, popup.OnNotificationsSwitch);
 			popup.FacebookSwitch = Switch("FacebookSwitch", settings.transform, popup.OnFacebookSwitch);
 			popup.GPSwitch = Switch("GPSwitch", settings.transform, popup.OnGPSwitch);
-			Kit.Button("Close", settings.transform, () => ui.wToggleInvisible(settings));
+			Kit.Button("Close", settings.transform, () => { ui.wToggleInvisible(settings); ui.wSaveGame("Settings"); });
 			settings.SetActive(false);
 
 			GameObject item = StoreItemPrefab();
 			GameObject store = Store<Store_Center>("Store_Center", c, item, ui);
 			GameObject tickets = Store<TicketsStore_Center>("TicketsStore_Center", c, item, ui);
+			// the energy window's "Get energy" opens the store
+			On(energy.transform.Find("EnergyButton"), () => { ui.wToggleInvisible(energy); ui.wToggle(store); });
 			Popups(c);
 			GameObject storeWarning = Window("Store_Warning", c);
 			Kit.Button("Close", storeWarning.transform, () => ui.wToggleInvisible(storeWarning));
@@ -242,6 +244,7 @@ namespace Player
 		static Switch Switch(string name, Transform parent, UnityAction onChange)
 		{
 			GameObject go = Kit.UI(name, parent, typeof(Toggle));
+			go.GetComponent<Toggle>().isOn = true;
 			go.GetComponent<Toggle>().onValueChanged.AddListener(on => onChange());
 			Txt("Label", go.transform);
 			return go.AddComponent<Switch>();
@@ -297,7 +300,7 @@ namespace Player
 			Kit.Set(popup, "facebookIcon", Img("Icon", facebook.transform));
 			Kit.Set(popup, "facebookLoginIcon", Art.Sprite("FacebookLogin"));
 			Kit.Set(popup, "facebookLikeIcon", Art.Sprite("FacebookLike"));
-			GameObject buy = Kit.UI("BuyButton", t, typeof(Image), typeof(Button));
+			GameObject buy = Kit.Button("BuyButton", t, popup.OnBuy);
 			Kit.Set(popup, "buyCaption", Txt("Text", buy.transform));
 			Kit.Set(popup, "buyEnergyIcon", Img("EnergyIcon", buy.transform));
 			Kit.Set(popup, "buyHardCashIcon", Img("HardCashIcon", buy.transform));
