@@ -463,6 +463,7 @@ public partial class GameWorldScript : MonoBehaviour {
 			}else
 			{
 				uMissionDialog.GetComponents<Animatable>()[0].PopOut();
+				MoveInAttackButton();
 				uMissionDialog.transform.FindChild("Collect").GetComponent<CanvasGroup>().interactable = false;
 				StartCoroutine(WaitPopOut(0.3f, uMissionDialog));
 			}

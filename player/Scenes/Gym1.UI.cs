@@ -151,6 +151,7 @@ namespace Player
 			Kit.Label("Level", preview.transform);
 			foreach (string group in new[] { "XP", "SoftCash", "Crown" }) Kit.Label(group + "_Value", Kit.UI(group + "Group", preview.transform).transform);
 			GameObject attack = Kit.Button("AtkButtonR", c, () => World.Attack());
+			attack.GetComponent<RectTransform>().anchoredPosition = new Vector2(-85, -200); // below the screen until MoveInAttackButton
 			Anim(attack);
 			Kit.Label("Text", attack.transform, "Attack");
 

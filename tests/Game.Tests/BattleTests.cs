@@ -69,6 +69,7 @@ public class BattleTests : IDisposable
 		Run("wait 3", "click Canvas/StartScreen", "wait 5");
 		Assert.Contains("MissionDialog", Show("UI/MissionDialog"));
 		while (GameObject.Find("UI/MissionDialog") != null) Run("click UI/MissionDialog/Collect", "wait 1");
+		Assert.Equal(new Vector2(-85, 141), GameObject.Find("AtkButtonR").GetComponent<RectTransform>().anchoredPosition);
 		Assert.False(U(5).gameObject.activeSelf);
 		Assert.Equal(Config.ingameinput.playerplayableunits[0].maxhitpoints, U(0).maxhitpoints);
 		Run("click AtkButtonR");
