@@ -5,6 +5,7 @@ using System;
 using System.Reflection;
 using Blaze;
 using UnityEngine;
+using static Player.Kit;
 using UnityEngine.UI;
 
 namespace Player

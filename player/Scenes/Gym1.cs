@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using Blaze;
 using UnityEngine;
+using static Player.Kit;
 using UnityEngine.UI;
 
 namespace Player
@@ -15,7 +16,6 @@ namespace Player
 	public static partial class Gym1
 	{
 		public const int Width = 16;
-		static readonly List<GameObject> roots = new List<GameObject>();
 
 		// The six units of a direct start (the shamans of the design data) and their cells; two obstacles.
 		static readonly string[] Shamans = { "Shaman_Corsair", "Shaman_Tidecaller", "Shaman_Druid", "Shaman_Reefguard", "Shaman_Thornmother", "Shaman_Ashwalker" };
@@ -87,7 +87,7 @@ namespace Player
 		{
 			Art.Register();
 			foreach (string m in new[] { "ui_step_selectedUnit", "ui_step_target", "ui_step_circle4" }) Resources.Register("Materials/" + m, new Material { name = m });
-			roots.Clear();
+			Kit.Roots.Clear();
 			List<string[]> spirits = Rows("Spirits"), skins = Rows("SkinsInstance");
 			ConfigScript direct = GameObject.FindGameObjectWithTag("Config") == null ? DirectStartConfig(spirits, skins) : null;
 			AudioManagerScript audio = null;
@@ -129,7 +129,7 @@ namespace Player
 			gw.CountDownValue = Find(canvas, "Timer").GetComponent<Text>();
 			Kit.Set(gw, "seconds", 300);
 
-			foreach (GameObject root in roots)
+			foreach (GameObject root in Kit.Roots)
 			{
 				root.SetActive(true);
 				// The audio voices, as InitManager makes them at the game's start.
@@ -298,21 +298,6 @@ namespace Player
 		}
 
 		// ---- building helpers ----
-
-		static GameObject Root(string name, string tag = null)
-		{
-			GameObject go = Kit.Obj(name, null, tag);
-			go.SetActive(false);
-			roots.Add(go);
-			return go;
-		}
-
-		static GameObject Find(GameObject root, string name)
-		{
-			foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
-				if (t.name == name) return t.gameObject;
-			throw new ArgumentException("Gym1 has no " + name);
-		}
 
 		// A TranslateScript that slides the object in from a point below it.
 		static TranslateScript Slide(GameObject go)

@@ -5,6 +5,7 @@ using System;
 using Blaze;
 using GalviVia;
 using UnityEngine;
+using static Player.Kit;
 using UnityEngine.UI;
 
 namespace Player

@@ -2,6 +2,7 @@
 // hide and show tweens; and the PrepareToFight window on the canvas.
 using Blaze;
 using UnityEngine;
+using static Player.Kit;
 using UnityEngine.UI;
 
 namespace Player

@@ -4,6 +4,7 @@ using System;
 using Blaze;
 using UI.Sources;
 using UnityEngine;
+using static Player.Kit;
 using UnityEngine.Events;
 using UnityEngine.UI;
 

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using Blaze;
 using GalviVia;
 using UnityEngine;
+using static Player.Kit;
 using UnityEngine.UI;
 
 namespace Player
@@ -15,12 +16,11 @@ namespace Player
 	static partial class Meta1
 	{
 		const int MissionSlots = 5;
-		static readonly List<GameObject> roots = new List<GameObject>();
 
 		public static void Build()
 		{
 			Art.Register();
-			roots.Clear();
+			Kit.Roots.Clear();
 			GameObject cheats = Kit.Obj("Cheats");
 			Cheats flags = cheats.AddComponent<Cheats>();
 			Kit.Set(flags, "useLocalData", TitleDataServer.Source == null);
@@ -53,7 +53,7 @@ namespace Player
 			im.CloudCSVname[im.CloudCSVname.Length - 1] = "MetaData";
 			init.AddComponent<AudioManagerScript>().numberofvoices = 4;
 
-			foreach (GameObject root in roots) root.SetActive(true);
+			foreach (GameObject root in Kit.Roots) root.SetActive(true);
 		}
 
 		static void Meta(GameObject go, GameObject canvas, GameObject map)
@@ -123,21 +123,6 @@ namespace Player
 		}
 
 		// ---- building helpers ----
-
-		static GameObject Root(string name, string tag = null)
-		{
-			GameObject go = Kit.Obj(name, null, tag);
-			go.SetActive(false);
-			roots.Add(go);
-			return go;
-		}
-
-		static GameObject Find(GameObject root, string path)
-		{
-			foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
-				if (t.name == path) return t.gameObject;
-			throw new ArgumentException("Meta1 has no " + path);
-		}
 
 		static Text Txt(string name, Transform parent, string text = "") { return Kit.Label(name, parent, text); }
 
