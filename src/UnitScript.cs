@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 using System;
 using System.Collections.Generic;
 
@@ -145,6 +146,9 @@ public class UnitScript : MonoBehaviour {
 			AbilityEnable = false;
 			sGrid.GenerateMovePreview(Movement(), CurrentGridID);
 		}
+		// What the board would show: the reachable cells and the enemies' cells.
+		Debug.Log("Reachable cells: " + string.Join(" ", sGrid.MovePreviewPoints) + "; enemies on cells: "
+			+ string.Join(" ", Array.FindAll(sGameWorld.sInstanciatedUnit, u => u.isEnemy && !u.isDead && u.gameObject.activeSelf).Select(u => u.name + " " + u.CurrentGridID)));
 		sGrid.FillAllAttackOptions(UnitID, CurrentGridID);
 		sGrid.GenerateShapePreview(0, CurrentGridID, true);
 		sGrid.HighlightTargets(0);
