@@ -196,7 +196,7 @@ namespace Player
 		{
 			GameObject light = Kit.Prefab("SpiritLight");
 			Kit.Obj("Shadow", light.transform).AddComponent<ShadowVolumeSource>();
-			Kit.Obj("Light", light.transform).AddComponent<Light>();
+			Kit.Obj("Light", light.transform);
 			return light;
 		}
 

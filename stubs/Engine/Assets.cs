@@ -1,38 +1,23 @@
 // Stand-in for Unity's assets and render-side components: Material, Texture, Sprite, Mesh,
-// TextAsset, AudioClip, Font, Shader; Renderer, MeshRenderer, MeshFilter, TextMesh,
-// LineRenderer, ParticleSystem, Animator, Animation, Light, Projector, AudioSource.
+// TextAsset, AudioClip, Font; Renderer, MeshRenderer, MeshFilter, TextMesh,
+// LineRenderer, ParticleSystem, Animator, Animation, Projector, AudioSource.
 // Nothing is drawn or played: each keeps the state the scripts set.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-
 	public class Texture : Object
 	{
 		public int width { get; set; } = 1;
 		public int height { get; set; } = 1;
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextureFormat { ARGB32, RGBA32, RGB24 }
 
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		public void SetPixel(int x, int y, Color c) { }
-		public Color GetPixel(int x, int y) { return Color.white; }
 		public void Apply() { }
-		public bool LoadImage(byte[] data) { return true; }
-		public static Texture2D whiteTexture { get { return new Texture2D(1, 1); } }
 	}
 
 	public class Sprite : Object
@@ -46,39 +31,28 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); renderQueue = source.renderQueue; }
-		public Shader shader { get; set; }
+		public Material(Material source) { name = source.name; props = new Dictionary<string, object>(source.props); renderQueue = source.renderQueue; }
 		public int renderQueue { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 		T Get<T>(string n, T d) { object v; return props.TryGetValue(n, out v) ? (T)v : d; }
 		public bool HasProperty(string n) { return true; }
 		public void SetFloat(string n, float v) { props[n] = v; }
 		public float GetFloat(string n) { return Get(n, 0f); }
-		public void SetInt(string n, int v) { props[n] = (float)v; }
 		public void SetColor(string n, Color v) { props[n] = v; }
 		public Color GetColor(string n) { return Get(n, Color.white); }
-		public void SetVector(string n, Vector4 v) { props[n] = v; }
-		public Vector4 GetVector(string n) { return Get(n, new Vector4()); }
 		public void SetTexture(string n, Texture v) { props[n] = v; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
 		public void SetTextureOffset(string n, Vector2 v) { props[n + "_ST"] = v; }
 		public Vector2 GetTextureOffset(string n) { return Get(n + "_ST", Vector2.zero); }
 		public void EnableKeyword(string k) { }
-		public void DisableKeyword(string k) { }
 	}
 
 	public class Mesh : Object
 	{
 		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get; set; } = new int[0];
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; }
 	}
 
@@ -114,28 +88,19 @@ namespace UnityEngine
 		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
 		public Material[] materials { get { return mats; } set { mats = value; } }
 		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; } = new Mesh();
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
 
 	public class TextMesh : Component
 	{
 		public string text { get; set; } = "";
 		public Color color { get; set; } = Color.white;
 		public int fontSize { get; set; }
-		public float characterSize { get; set; } = 1;
-		public TextAnchor anchor { get; set; }
-		public TextAlignment alignment { get; set; }
 		public Font font { get; set; }
 	}
 
@@ -145,8 +110,6 @@ namespace UnityEngine
 		public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
 		public void SetVertexCount(int n) { positionCount = n; }
 		public void SetPosition(int i, Vector3 p) { points[i] = p; }
-		public Vector3 GetPosition(int i) { return points[i]; }
-		public void SetPositions(Vector3[] p) { points = (Vector3[])p.Clone(); }
 		public void SetWidth(float a, float b) { startWidth = a; endWidth = b; }
 		public void SetColors(Color a, Color b) { startColor = a; endColor = b; }
 		public float startWidth { get; set; }
@@ -159,45 +122,27 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
 		public bool loop { get; set; }
 		public float duration { get; set; } = 1;
-		public float startDelay { get; set; }
 		public Color startColor { get; set; } = Color.white;
-		public float startSize { get; set; } = 1;
-		public float startLifetime { get; set; } = 1;
-		public float playbackSpeed { get; set; } = 1;
-		public bool playOnAwake { get; set; } = true;
-		public bool enableEmission { get; set; } = true;
-		public int particleCount { get { return isPlaying ? 1 : 0; } }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { isPlaying = true; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.isPlaying = true; }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { isPlaying = false; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.isPlaying = false; }
 		public void Pause() { isPlaying = false; }
 		public void Clear() { }
-		public void Simulate(float t) { }
-		public void Emit(int count) { isPlaying = true; }
-		public bool IsAlive() { return isPlaying; }
 	}
-
-	public class RuntimeAnimatorController : Object { }
 
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed { get; set; } = 1;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public string state { get; private set; }
 		public void Play(string s) { state = s; }
 		public void Play(string s, int layer) { state = s; }
 		public void Play(string s, int layer, float t) { state = s; }
 		public void SetTrigger(string n) { parameters[n] = true; }
-		public void ResetTrigger(string n) { parameters.Remove(n); }
-		public void SetBool(string n, bool v) { parameters[n] = v; }
-		public bool GetBool(string n) { object v; return parameters.TryGetValue(n, out v) && (bool)v; }
 		public void SetFloat(string n, float v) { parameters[n] = v; }
-		public void SetInteger(string n, int v) { parameters[n] = v; }
 		public void CrossFade(string s, float duration) { state = s; }
 		public void CrossFade(string s, float duration, int layer) { state = s; }
 		public void CrossFade(string s, float duration, int layer, float normalizedTime) { state = s; }
@@ -209,7 +154,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length { get; set; } = 1;
-		public WrapMode wrapMode { get; set; }
 	}
 
 	public class AnimationState
@@ -218,15 +162,12 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public float speed = 1, time, length = 1, normalizedTime;
 		public int layer;
-		public WrapMode wrapMode;
 	}
 
 	public class Animation : Behaviour, IEnumerable<AnimationState>
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
-		public WrapMode wrapMode { get; set; }
 		float playingUntil = -1;
 		// A clip plays for its length (a second when it has none).
 		public bool isPlaying { get { return Time.time < playingUntil; } }
@@ -235,7 +176,6 @@ namespace UnityEngine
 		{
 			get { AnimationState s; if (!states.TryGetValue(n, out s)) states[n] = s = new AnimationState { name = n }; return s; }
 		}
-		public void AddClip(AnimationClip c, string n) { this[n].clip = c; }
 		public bool Play() { return Play(clip != null ? clip.name : ""); }
 		public bool Play(string n)
 		{
@@ -248,31 +188,15 @@ namespace UnityEngine
 		public void CrossFade(string n, float fadeLength) { Play(n); }
 		public void Stop() { playingUntil = -1; }
 		public void Stop(string n) { if (playing == n) Stop(); }
-		public void Rewind() { }
-		public void Sample() { }
 		public bool IsPlaying(string n) { return isPlaying && playing == n; }
 		public IEnumerator<AnimationState> GetEnumerator() { return states.Values.GetEnumerator(); }
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
-	}
-
-	public enum LightType { Spot, Directional, Point }
-	public enum LightShadows { None, Hard, Soft }
-
-	public class Light : Behaviour
-	{
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1;
-		public float range { get; set; } = 10;
-		public float spotAngle { get; set; } = 30;
-		public LightType type { get; set; }
-		public LightShadows shadows { get; set; }
 	}
 
 	public class Projector : Behaviour
 	{
 		public Material material { get; set; } = new Material();
 		public float orthographicSize { get; set; } = 1;
-		public float fieldOfView { get; set; } = 60;
 	}
 
 	public class AudioSource : Behaviour
@@ -281,17 +205,12 @@ namespace UnityEngine
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Play(ulong delay) { isPlaying = true; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float v) { }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void UnPause() { isPlaying = clip != null; }
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }

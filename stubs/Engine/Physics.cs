@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		// Distance along the ray to the collider, or a negative value when it misses.
 		internal virtual float Hit(Ray ray) { return -1; }
 	}
@@ -74,10 +73,7 @@ namespace UnityEngine
 	{
 		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5;
-		public float fieldOfView { get; set; } = 60;
 		public float depth { get; set; }
-		public Color backgroundColor { get; set; }
-		public int cullingMask { get; set; } = -1;
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
@@ -102,7 +98,6 @@ namespace UnityEngine
 			float u = UnitsPerPixel;
 			return new Vector3(Vector3.Dot(d, transform.right) / u + Screen.width / 2f, Vector3.Dot(d, transform.up) / u + Screen.height / 2f, Vector3.Dot(d, transform.forward));
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return ScreenPointToRay(p).GetPoint(p.z); }
 	}
 
 	// Draws by printing one line a call.

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeScale { get; set; } = 1;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
 		internal static void Advance(float step)
 		{
@@ -50,11 +49,9 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string version { get; set; } = "1.0";
-		public static int targetFrameRate { get; set; }
 		public static void LoadLevel(string name) { Engine.RequestScene(name); }
 		public static void LoadLevel(int index) { Engine.RequestScene(index); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
@@ -98,12 +95,9 @@ namespace UnityEngine
 		}
 		static void Set(string key, string v) { values[key] = v; Save(); }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 		public static void SetString(string key, string v) { Set(key, v); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string d) { string v; return values.TryGetValue(key, out v) ? v : d; }
-		public static void SetInt(string key, int v) { Set(key, v.ToString()); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int d) { int v; return int.TryParse(GetString(key, null), out v) ? v : d; }
 		public static void SetFloat(string key, float v) { Set(key, v.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
@@ -147,7 +141,6 @@ namespace UnityEngine
 		static bool down, held, up;
 		public static Vector3 mousePosition { get; set; }
 		public static bool multiTouchEnabled { get; set; }
-		public static int touchCount { get { return 0; } }
 		/// <summary>The player presses or releases the mouse button for the next frame.</summary>
 		public static void SetMouse(bool pressed, Vector3 position)
 		{
@@ -167,7 +160,5 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get { return 160; } }
-		public static int sleepTimeout { get; set; }
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		internal List<Delegate> listeners = new List<Delegate>();
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public int GetListenerCount() { return listeners.Count; }
 		protected void Raise(params object[] args)
 		{
 			foreach (Delegate d in listeners.ToArray())
@@ -27,7 +25,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction a) { listeners.Add(a); }
-		public void RemoveListener(UnityAction a) { listeners.Remove(a); }
 		public void Invoke() { Raise(); }
 	}
 
@@ -35,7 +32,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> a) { listeners.Add(a); }
-		public void RemoveListener(UnityAction<T0> a) { listeners.Remove(a); }
 		public void Invoke(T0 arg) { Raise(arg); }
 	}
 }

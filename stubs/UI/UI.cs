@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 		public Material material { get; set; }
 		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
 	}
 
 	public class Text : Graphic
@@ -20,7 +19,6 @@ namespace UnityEngine.UI
 		public int fontSize { get; set; } = 14;
 		public Font font { get; set; } = new Font();
 		public FontStyle fontStyle { get; set; }
-		public TextAnchor alignment { get; set; }
 	}
 
 	public class Image : Graphic
@@ -29,19 +27,16 @@ namespace UnityEngine.UI
 		public Sprite sprite { get; set; }
 		public Type type { get; set; }
 		public float fillAmount { get; set; } = 1;
-		public bool preserveAspect { get; set; }
 	}
 
 	public class RawImage : Graphic
 	{
 		public Texture texture { get; set; }
-		public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
 	}
 
 	public class Selectable : Behaviour
 	{
 		public bool interactable { get; set; } = true;
-		public Graphic targetGraphic { get; set; }
 	}
 
 	public class Button : Selectable
@@ -103,8 +98,6 @@ namespace UnityEngine.UI
 			}
 		}
 		public void RefreshShownValue() { if (captionText != null && v < options.Count) captionText.text = options[v].text; }
-		public void AddOptions(List<string> o) { foreach (string s in o) options.Add(new OptionData(s)); }
-		public void ClearOptions() { options.Clear(); }
 	}
 
 	public class InputField : Selectable
@@ -117,7 +110,6 @@ namespace UnityEngine.UI
 	public class ScrollRect : Behaviour
 	{
 		public RectTransform content { get; set; }
-		public Vector2 normalizedPosition { get; set; }
 	}
 }
 
@@ -128,6 +120,5 @@ namespace UnityEngine
 	{
 		public float alpha { get; set; } = 1;
 		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 }
