@@ -99,7 +99,7 @@ public class DataTests
 		GameObject canvas = new GameObject("Canvas");
 		canvas.AddComponent<PopupManager>();
 		GenericPopup generic = Popup<GenericPopup>(canvas.transform, "GenericPopup");
-		foreach (string f in new[] { "title", "message", "button1Label", "button2Label" }) Scene.Set(generic, f, Child<Text>(generic, f));
+		foreach (string f in new[] { "title", "message", "button1Label", "button2Label" }) Player.Kit.Set(generic, f, Child<Text>(generic, f));
 		generic.button1 = Child<Button>(generic, "b1");
 		generic.button2 = Child<Button>(generic, "b2");
 		generic.image = Child<Image>(generic, "icon");

@@ -10,8 +10,6 @@ public class LibraryTests
 {
 	public LibraryTests() { Engine.Reset(); }
 
-	static void Frames(float seconds) { Scene.Frames(seconds); }
-	static void Set(object target, string field, object value) { Scene.Set(target, field, value); }
 
 	[Fact]
 	public void PopInRunsItsCurvesThenCallsBackOnTheNextFrame()
@@ -23,7 +21,7 @@ public class LibraryTests
 		int called = 0;
 		go.PopIn(() => called++);
 		Assert.Equal(0f, go.GetComponent<CanvasGroup>().alpha);
-		Frames(0.3f);
+		Player.Game.Frames(0.3f);
 		Assert.InRange(go.GetComponent<CanvasGroup>().alpha, 0.3f, 0.9f);
 		int frames = 0;
 		while (go.GetComponent<CanvasGroup>().alpha < 1 && frames++ < 30) Engine.Frame();
@@ -42,9 +40,9 @@ public class LibraryTests
 		int fired = 0, cancelled = 0;
 		owner.DelayedAction(() => fired++, 0.5f);
 		owner.DelayedAction(() => cancelled++, 0.5f).Cancel();
-		Frames(0.4f);
+		Player.Game.Frames(0.4f);
 		Assert.Equal(0, fired);
-		Frames(0.2f);
+		Player.Game.Frames(0.2f);
 		Assert.Equal(1, fired);
 		Assert.Equal(0, cancelled);
 		owner.DelayedAction(() => fired++, 0);
@@ -63,9 +61,9 @@ public class LibraryTests
 		bool done = false;
 		tween.onCompleteAction = () => done = true;
 		go.SetActive(true);
-		Frames(0.25f);
+		Player.Game.Frames(0.25f);
 		Assert.InRange(go.transform.localScale.x, 1.3f, 1.7f);
-		Frames(0.3f);
+		Player.Game.Frames(0.3f);
 		Assert.Equal(new Vector3(2, 2, 2), go.transform.localScale);
 		Assert.True(done);
 		Assert.False(tween.enabled);
@@ -79,8 +77,8 @@ public class LibraryTests
 		Logger logger = go.AddComponent<Logger>();
 		Text text = go.AddComponent<Text>();
 		GameObject button = new GameObject("LogButton");
-		Set(logger, "text", text);
-		Set(logger, "logButton", button);
+		Player.Kit.Set(logger, "text", text);
+		Player.Kit.Set(logger, "logButton", button);
 		Logger.DEV_Log("bought {0}", "crystals");
 		go.SetActive(true);
 		Assert.Contains("bought crystals\n", text.text);
