@@ -212,6 +212,8 @@ namespace Player
 				if (audio.clip != null) parts.Add("audio " + audio.clip.name + (audio.isPlaying ? " playing" : " stopped"));
 			Image image = go.GetComponent<Image>();
 			if (image != null && image.sprite != null) parts.Add("sprite " + image.sprite.name);
+			RawImage raw = go.GetComponent<RawImage>();
+			if (raw != null && raw.texture != null) parts.Add("texture " + raw.texture.name);
 			return string.Join(", ", parts);
 		}
 	}

@@ -71,6 +71,10 @@ public class DamageIndicatorScript : MonoBehaviour {
 			if(DamageHundreds == 0)
 			{
 				Indicator[1].SetActive (false);
+				if(DamageTens == 0)
+				{
+					Indicator[2].SetActive (false);
+				}
 			}
 		}
 

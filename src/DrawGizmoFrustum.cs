@@ -34,6 +34,6 @@ public class DrawGizmoFrustum : MonoBehaviour {
 	void DrawGizmos(){
 		Gizmos.color = color;
 		Gizmos.matrix = transform.localToWorldMatrix;
-		Gizmos.DrawFrustum (Vector3.zero, fov, nearClippingPlane, farClippingPlane, aspectRatio.ratio);
+		Gizmos.DrawFrustum (Vector3.zero, fov, farClippingPlane, nearClippingPlane, aspectRatio.ratio);
 	}
 }

@@ -14,8 +14,10 @@ public class EndScript : MonoBehaviour {
 	}
 
 	// WinningTeam is true when the enemy camp won; suns are the player's units alive on a win, else the enemies killed.
+	// The turns stop: no unit moves or casts after the end.
 	public void Execute() {
 		sGameWorld.CancelInvoke("Countdown");
+		sGameWorld.GameReadyToStart = false;
 		sGameWorld.HideConfirm();
 		bool win = !WinningTeam && !sGameWorld.retreated;
 		int suns = sGameWorld.CountKilled();

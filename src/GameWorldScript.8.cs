@@ -11,6 +11,8 @@ public partial class GameWorldScript : MonoBehaviour {
 	public bool[] UnitsPlayableFlex = new bool[6];
 	public EnvironmentsList[] environmentslist;
 	public Text CountDownValue;
+	public int seconds;
+	public GameObject DamageIndicator;
 
 	// Units
 	public GameObject[] InstanciatedUnit;
@@ -70,7 +72,7 @@ public partial class GameWorldScript : MonoBehaviour {
 	public bool retreated;
 	float EndGameTimer, FrozenTime, SwitchOpponentTime;
 	public bool[] wasKilled;
-	int minutes, seconds, softCashGained, xpGained;
+	int minutes, softCashGained, xpGained;
 	string deuxPoints;
 
 	// Dialogs
@@ -147,7 +149,7 @@ public partial class GameWorldScript : MonoBehaviour {
 			damage /= turns;
 			unit.effectslist.Add(new EffectOverTime { type = EffectType.Damage, element = element, impactOverTime = damage, numberOfTurns = turns - 1 });
 		}
-		unit.Hit(damage);
+		unit.Hit(damage, element);
 	}
 
 	// A boost does not stack: the attack boost or the shield is raised to the spirit's power; a shield lasts the spirit's turns.

@@ -240,6 +240,16 @@ public partial class MetaWorldScript : MonoBehaviour
             sPlayerInfoGO.playerinfo[0].SoftCash += sConfigGO.ingameoutput.rewards[RewardType.SoftCash.ToString()];
         }
 
+        if (sConfigGO.ingameoutput.rewards.ContainsKey(RewardType.HardCash.ToString()))
+        {
+            sPlayerInfoGO.playerinfo[0].HardCash += sConfigGO.ingameoutput.rewards[RewardType.HardCash.ToString()];
+        }
+
+        if (sConfigGO.ingameoutput.rewards.ContainsKey(RewardType.Energy.ToString()))
+        {
+            sPlayerInfoGO.playerinfo[0].Energy += sConfigGO.ingameoutput.rewards[RewardType.Energy.ToString()];
+        }
+
         if (sPlayerInfoGO.playerinfo[0].Experience >= sGlobalParameters.PlayerXP_Level[sPlayerInfoGO.playerinfo[0].PlayerLevel - 1])
         {
             sPlayerInfoGO.playerinfo[0].WaitingToLevelUp = true;
@@ -253,6 +263,8 @@ public partial class MetaWorldScript : MonoBehaviour
         }
 
         TopHUD_Update(false);
+        hudTopRight.UpdateHardCash(false, Vector3.zero);
+        hudTopRight.UpdateEnergy(false, Vector3.zero);
 
     }
 

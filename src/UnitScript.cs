@@ -342,7 +342,14 @@ public class UnitScript : MonoBehaviour {
 	/*****DAMAGE AND EFFECTS*****/
 
 	// The shield takes the damage first; at 0 health the unit dies.
-	public void Hit(float damage) {
+	// The hit shows its damage number, in the spell's color, marked by the target's affinity to it.
+	public void Hit(float damage, ElementalState element) {
+		float affinity = sGameWorld.TestElements(1, element, UnitPrimaryElement, UnitID);
+		DamageIndicatorScript indicator = Instantiate(sGameWorld.DamageIndicator, GameObject.FindGameObjectWithTag("UIRoot").transform).GetComponent<DamageIndicatorScript>();
+		indicator.DamageLevel = damage;
+		indicator.DamageQualifier = affinity > 1 ? 1 : affinity < 1 ? -1 : 0;
+		indicator.DamageColor = element;
+		indicator.UnitIndex = UnitID;
 		float shield = Mathf.Min(extrahitpoints, damage);
 		extrahitpoints -= shield;
 		hitpoints = Mathf.Max(0f, hitpoints - (damage - shield));
@@ -366,7 +373,7 @@ public class UnitScript : MonoBehaviour {
 			}
 			effect.numberOfTurns--;
 			if(effect.type == EffectType.Damage) {
-				Hit(effect.impactOverTime);
+				Hit(effect.impactOverTime, effect.element);
 			}
 			else if(effect.numberOfTurns == 0) {
 				extrahitpoints = 0;

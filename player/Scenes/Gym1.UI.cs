@@ -49,6 +49,28 @@ namespace Player
 			return canvas;
 		}
 
+		// The damage number of a hit: digits Char1-Char5 (blank textures named after their digits), moved up from below
+		// to the unit's health bar and faded in and out.
+		static GameObject DamageIndicator()
+		{
+			GameObject go = Kit.UI("DamageIndicator", Engine.PrefabRoot);
+			DamageIndicatorScript di = go.AddComponent<DamageIndicatorScript>();
+			for (int i = 0; i < di.ND.Length; i++) di.ND[i] = new Texture2D { name = i.ToString() };
+			for (int i = 1; i <= 5; i++) Kit.UI("Char" + i, go.transform, typeof(RawImage));
+			GameObject from = Kit.UI("From", go.transform);
+			from.transform.localPosition = new Vector3(0, -1, 0);
+			TranslateScript ts = go.AddComponent<TranslateScript>();
+			ts.GOToTranslate = ts.EndPositionGO = go;
+			ts.StartPositionGO = from;
+			ts.DurationIn = 0.5f;
+			TransparencyScript fade = go.AddComponent<TransparencyScript>();
+			fade.GOToPop = go;
+			fade.DurationIn = 0.3f;
+			fade.DurationOut = 0.5f;
+			fade.MidTransparencyValue = 1;
+			return go;
+		}
+
 		static void UIRoot(Transform c)
 		{
 			Transform root = Kit.UI("UIRoot", c).transform;

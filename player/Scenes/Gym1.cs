@@ -127,7 +127,8 @@ namespace Player
 					background = Kit.Prefab("Background" + i), background_sky = Kit.Prefab("BackgroundSky" + i)
 				};
 			gw.CountDownValue = Find(canvas, "Timer").GetComponent<Text>();
-			Kit.Set(gw, "seconds", 300);
+			gw.seconds = 300;
+			gw.DamageIndicator = DamageIndicator();
 
 			foreach (GameObject root in Kit.Roots)
 			{
@@ -287,6 +288,7 @@ namespace Player
 				for (int s = 1; s <= 5; s++) Kit.Obj("star_0" + s, holder.transform).AddComponent<MeshRenderer>();
 				GameObject stats = Kit.Obj("statcardholder", holder.transform);
 				GameObject statcard = Kit.Obj("statcardR", stats.transform);
+				statcard.AddComponent<MeshRenderer>();
 				foreach (string line in new[] { "SpiritName", "Element", "Power", "Area", "Effect" }) Kit.Obj(line, statcard.transform).AddComponent<TextMesh>();
 				Slide(stats);
 				Zoom(stats);

@@ -1,5 +1,6 @@
 // Meta1's map (BG_Map): MapScript and TicketRewardScript, the nine zones and the crystal, the map's
-// hide and show tweens; and the PrepareToFight window on the canvas.
+// hide and show tweens, and its PrepareToFight window. MapScript.Awake keeps the first map loaded and
+// destroys the map of a later load: the canvas of each load links its HUD and quick match to the kept map.
 using Blaze;
 using UnityEngine;
 using static Player.Kit;
@@ -44,7 +45,7 @@ namespace Player
 				tickets.TerritoryTicket[i - 1] = Anim("Ticket", z, typeof(Image));
 			}
 
-			GameObject fight = Window("PrepareToFight", c);
+			GameObject fight = Window("PrepareToFight", go.transform);
 			Transform f = fight.transform;
 			Txt("PTFTitle", f);
 			for (int i = 1; i <= 2; i++) Txt("PTFText" + i, Img("PTFLock" + i, f).transform);
@@ -59,9 +60,10 @@ namespace Player
 			}
 			Kit.Button("Close", f, () => ui.wToggleInvisible(fight));
 			map.PrepareToFightGO = fight;
-			map.HUD_TopRightGO = c.Find("HUD_TopRight").gameObject;
-			map.EnergyGO = c.Find("HUD_TopRight/Energy").gameObject;
-			On(c.Find("HUD_BottomRight/SingleAttackButton"), map.SingleMatch);
+			MapScript kept = MapScript.m_instance != null ? MapScript.m_instance : map;
+			kept.HUD_TopRightGO = c.Find("HUD_TopRight").gameObject;
+			kept.EnergyGO = c.Find("HUD_TopRight/Energy").gameObject;
+			On(c.Find("HUD_BottomRight/SingleAttackButton"), kept.SingleMatch);
 			return go;
 		}
 	}

@@ -57,16 +57,25 @@ public class BattleTests : IDisposable
 		Game.Frames(4);
 	}
 
+	// The digits that the damage number of the last hit shows.
+	static string Digits()
+	{
+		Transform number = GameObject.Find("UIRoot/DamageIndicator(Clone)").transform;
+		return string.Concat(new[] { 1, 2, 3, 4 }.Select(i => number.Find("Char" + i)).Where(c => c.gameObject.activeSelf).Select(c => c.GetComponent<RawImage>().texture.name));
+	}
+
 	static PlayerInfo Info { get { return GameObject.FindGameObjectWithTag("PlayerInfo").GetComponent<PlayerInfoListScript>().playerinfo[0]; } }
 
 	// ---- jobs ----
 
-	// One game as a user plays it: the tutorial won, a match from a map zone, a retreat.
+	// One game as a user plays it: the start, the tutorial won, a match from a map zone, a retreat, then a second match from the zone.
 	[Fact]
 	public void Jobs1_10_11_24_30_TheTutorialAMapMatchAndARetreat()
 	{
 		Game.Start("Meta1", DataPath());
-		Run("wait 3", "click Canvas/StartScreen", "wait 5");
+		Run("wait 3");
+		Assert.Contains("Touch to start", Show("StartScreen"));
+		Run("click Canvas/StartScreen", "wait 5");
 		Assert.Contains("MissionDialog", Show("UI/MissionDialog"));
 		while (GameObject.Find("UI/MissionDialog") != null) Run("click UI/MissionDialog/Collect", "wait 1");
 		Assert.Equal(new Vector2(-85, 141), GameObject.Find("AtkButtonR").GetComponent<RectTransform>().anchoredPosition);
@@ -82,27 +91,37 @@ public class BattleTests : IDisposable
 		Assert.Contains("MatchComplete(Level_Tutorial", output.ToString());
 		Assert.Equal(100, Info.SoftCash);
 		Assert.Equal(10, Info.Crowns);
+		Run("click MissionDialog_Center/Collect", "wait 3", "click CollectButton", "wait 5", "click LevelUpR/OkButton", "wait 2");
+		Run("click Mission0", "wait 2", "click MissionDialog_Center/Collect", "wait 2", "click MissionDialog_Center/Collect", "wait 2", "click Mission_Center/Cancel", "wait 2");
 
-		MetaWorldScript.instance.StartLevel(2, 3, false);
-		Game.Frames(3);
+		Run("click Zone1/LevelOpportunity", "wait 1", "click GoToInGame", "wait 3");
 		Assert.Equal("Gym1", Application.loadedLevelName);
-		Assert.NotNull(GameObject.Find("Terrain3(Clone)"));
-		Assert.Equal(new[] { 154, 122, 89 }, new[] { U(3).CurrentGridID, U(4).CurrentGridID, U(5).CurrentGridID });
+		Assert.Equal("Level_Forest_Ambush", Config.ingameinput.OpponentName);
+		Assert.NotNull(GameObject.Find("Terrain1(Clone)"));
+		Assert.Equal(Config.ingameinput.enemyplayableunits.Select(u => u.position), new[] { U(3).CurrentGridID, U(4).CurrentGridID, U(5).CurrentGridID });
 		Assert.Equal(Config.ingameinput.enemyplayableunits[0].maxhitpoints, U(3).hitpoints);
 		Assert.NotNull(GameObject.Find("Unit3(Clone)/" + Config.ingameinput.enemyplayableunits[0].playermodel));
 		Assert.Equal(Config.ingameinput.playerplayableunits[0].playablemelee.index, U(0).UnitAbilities.Spirit[0]);
-		Assert.Equal("2", GameObject.Find("UI/HUD_TopPreview/Level").GetComponent<Text>().text);
+		Assert.Equal(Config.ingameinput.OpponentLevel.ToString(), GameObject.Find("UI/HUD_TopPreview/Level").GetComponent<Text>().text);
 
 		int xp = Info.Experience;
 		Run("click AtkButtonR", "click UI/HUD_DuringGame/RetreatButton", "click UI/Retreat_Menu/Cancel", "wait 1");
 		Assert.Null(GameObject.Find("UI/Retreat_Menu"));
-		Run("click UI/HUD_DuringGame/RetreatButton", "click UI/Retreat_Menu/Ok", "wait 3");
+		WaitPlayerTurn();
+		Run("click " + Playing.name, "click ConfirmButtonSupport", "click UI/HUD_DuringGame/RetreatButton", "click UI/Retreat_Menu/Ok");
+		int end = output.ToString().Length;
+		Run("wait 10");
+		Assert.DoesNotMatch("Unit [0-9] (moves|casts|takes)", output.ToString().Substring(end));
 		Assert.NotNull(GameObject.Find("UI/YouRetreatR"));
 		Assert.False(Config.ingameoutput.PlayerWin);
 		Assert.Equal(-1000, Config.ingameoutput.OpponentZone);
-		Run("click UI/YouRetreatR/ContentGroup/ContinueButton", "wait 3");
+		Run("click UI/YouRetreatR/ContentGroup/ContinueButton", "wait 4");
 		Assert.Equal("Meta1", Application.loadedLevelName);
 		Assert.Equal(xp, Info.Experience);
+
+		Run("click Zone1/LevelOpportunity", "wait 1", "click GoToInGame", "wait 3");
+		Assert.Equal("Gym1", Application.loadedLevelName);
+		Assert.DoesNotContain("Exception", output.ToString());
 	}
 
 	string Show(string path)
@@ -119,9 +138,12 @@ public class BattleTests : IDisposable
 		Game.Frames(1);
 		GameObject card = GameObject.Find("StartCards/card_01/card");
 		Input.SetMouse(true, Camera.main.WorldToScreenPoint(card.transform.position));
+		for (int i = 0; i < 30 && GameObject.Find("StartCards/card_01/statcardholder/statcardR") == null; i++) Game.Frames(0.03f);
+		Material fade = GameObject.Find("StartCards/card_01/statcardholder/statcardR").GetComponent<MeshRenderer>().sharedMaterial;
+		Assert.True(fade.color.a < 0.5f);
 		Game.Frames(0.5f);
+		Assert.True(fade.color.a > 0.5f);
 		GameObject stats = GameObject.Find("StartCards/card_01/statcardholder/statcardR");
-		Assert.NotNull(stats);
 		Assert.NotEqual("", stats.transform.Find("SpiritName").GetComponent<TextMesh>().text);
 		Input.SetMouse(false, Vector3.zero);
 		Game.Frames(0.2f);
@@ -158,7 +180,9 @@ public class BattleTests : IDisposable
 		Assert.True(target.anticipateddamage > 0);
 		RectTransform bar = GameObject.Find("UI/UIRoot/HB" + World.ReturnPlayPosition(target.UnitID) + "Holder/HealthBarBG" + World.ReturnPlayPosition(target.UnitID) + "/HealthBar" + World.ReturnPlayPosition(target.UnitID)).GetComponent<RectTransform>();
 		float width = bar.sizeDelta.x;
-		Run("click ConfirmButtonRange", "wait 2");
+		Run("click ConfirmButtonRange", "wait 0.5");
+		Assert.Equal(((int)(target.maxhitpoints - target.hitpoints)).ToString(), Digits());
+		Run("wait 1.5");
 		Assert.True(target.hitpoints < target.maxhitpoints);
 		Assert.True(bar.sizeDelta.x < width);
 		Assert.Contains("Enemy unit", output.ToString());
@@ -270,6 +294,19 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
+	public void DamageNumbersShowTheDamagesDigitsWithoutLeadingZeros()
+	{
+		Fight();
+		foreach (int damage in new[] { 7, 105 })
+		{
+			U(3).Hit(damage, ElementalState.FireNormal);
+			Game.Frames(0.1f);
+			Assert.Equal(damage.ToString(), Digits());
+			Game.Frames(1.5f);
+		}
+	}
+
+	[Fact]
 	public void TheAIGoesForTheKill()
 	{
 		Fight();
@@ -286,7 +323,7 @@ public class BattleTests : IDisposable
 	public void TheEnemyCampWinsWhenThePlayersUnitsAreDead()
 	{
 		Fight();
-		foreach (int i in new[] { 0, 1, 2 }) U(i).Hit(U(i).hitpoints + U(i).extrahitpoints);
+		foreach (int i in new[] { 0, 1, 2 }) U(i).Hit(U(i).hitpoints + U(i).extrahitpoints, ElementalState.FireNormal);
 		Game.Frames(3);
 		Assert.NotNull(GameObject.Find("UI/YouLost"));
 		Assert.False(Config.ingameoutput.PlayerWin);

@@ -76,7 +76,7 @@ public class LibraryScenesTests
 	{
 		string output = Play("GizmoDrawers", "gizmos");
 		foreach (string call in new[] { "DrawCube((0.0, 0.0, 0.0), (1.0, 2.0, 1.0)) color RGBA(1.000, 0.000, 0.000, 1.000) matrix TRS(1.0, 0.0, 0.0)",
-			"DrawWireCube(", "DrawSphere((0.0, 1.0, 0.0), 0.2)", "DrawWireSphere(", "DrawLine(", "DrawRay(", "DrawFrustum((0.0, 0.0, 0.0), 60, 0.3, 10, 1.77", "DrawIcon((8.0, 1.0, 0.0), SpawnPoint, False)" })
+			"DrawWireCube(", "DrawSphere((0.0, 1.0, 0.0), 0.2)", "DrawWireSphere(", "DrawLine(", "DrawRay(", "DrawFrustum((0.0, 0.0, 0.0), 60, 10, 0.3, 1.77", "DrawIcon((8.0, 1.0, 0.0), SpawnPoint, False)" })
 			Assert.Contains("Gizmos." + call, output);
 	}
 

@@ -294,12 +294,19 @@ public class MetaTests : IDisposable
 
 		Completed(dir, "Mission1", 2);
 		Start(dir, "click Mission1", "wait 1", "click CollectButton", "wait 3");
+		Assert.Equal(280, Info.HardCash);
+		Assert.Equal("280", Text("HUD_TopRight/Crystal/Text"));
 		Assert.Equal("Water pack", Text("Ticket_Frame2/SpiritName"));
 		Run("click Details2", "wait 2");
 		Assert.Equal(new[] { 7 }, MetaWorldScript.instance.collectedCards);
 		Assert.NotNull(GameObject.Find("CrystalCenter/SpiritsCollect"));
 		Assert.Null(GameObject.Find("Ticket_Reward_Center"));
 		Assert.Equal("Character_Ashwalker_Icon", GameObject.Find("Mission0/MissionIcon").GetComponent<Image>().sprite.name.Split('/')[1]);
+
+		Completed(dir, "Mission1", 1);
+		Start(dir, "click Mission1", "wait 1", "click CollectButton", "wait 3");
+		Assert.Equal(40, Info.Energy);
+		Assert.Equal("40/30", Text("HUD_TopRight/Energy/Text"));
 	}
 
 	[Fact]
