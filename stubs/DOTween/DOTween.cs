@@ -18,8 +18,8 @@ namespace DG.Tweening
 	public delegate void TweenCallback();
 	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad }
 	public enum LoopType { Restart, Yoyo }
-	public enum UpdateType { Normal, Late, Fixed }
-	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+	public enum UpdateType { Normal }
+	public enum RotateMode { Fast }
 
 	public class Tween
 	{
@@ -36,10 +36,7 @@ namespace DG.Tweening
 		internal TweenCallback onStart, onUpdate, onStepComplete, onComplete;
 
 		public int CompletedLoops() { return completed; }
-		public bool IsActive() { return active; }
-		public bool IsPlaying() { return active && !paused; }
 		public void Pause() { paused = true; }
-		public void Play() { paused = false; }
 		public void TogglePause() { paused = !paused; }
 		public void Kill() { Kill(false); }
 		public void Kill(bool complete)
@@ -158,7 +155,6 @@ namespace DG.Tweening
 		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
 		public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
 		public static T SetLoops<T>(this T t, int loops, LoopType type) where T : Tween { t.loopType = type; return t.SetLoops(loops); }
-		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independent = isIndependentUpdate; return t; }
 		public static T SetUpdate<T>(this T t, UpdateType type, bool isIndependentUpdate) where T : Tween { t.independent = isIndependentUpdate; return t; }
 		public static T SetSpeedBased<T>(this T t, bool isSpeedBased) where T : Tween { t.speedBased = isSpeedBased; return t; }
 		public static T SetAutoKill<T>(this T t, bool autoKill) where T : Tween { t.autoKill = autoKill; return t; }
@@ -182,7 +178,6 @@ namespace DG.Tweening
 		{
 			return DOTween.Make(t, () => t.localScale, v => t.localScale = v, end, duration, V, D);
 		}
-		public static Tweener DOScale(this Transform t, float end, float duration) { return t.DOScale(Vector3.one * end, duration); }
 		public static Tweener DOLocalRotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast)
 		{
 			Quaternion to = Quaternion.Euler(end);

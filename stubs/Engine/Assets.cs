@@ -16,8 +16,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public void Apply() { }
 	}
 
 	public class Sprite : Object
@@ -38,35 +36,25 @@ namespace UnityEngine
 		T Get<T>(string n, T d) { object v; return props.TryGetValue(n, out v) ? (T)v : d; }
 		public bool HasProperty(string n) { return true; }
 		public void SetFloat(string n, float v) { props[n] = v; }
-		public float GetFloat(string n) { return Get(n, 0f); }
 		public void SetColor(string n, Color v) { props[n] = v; }
 		public Color GetColor(string n) { return Get(n, Color.white); }
 		public void SetTexture(string n, Texture v) { props[n] = v; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
 		public void SetTextureOffset(string n, Vector2 v) { props[n + "_ST"] = v; }
-		public Vector2 GetTextureOffset(string n) { return Get(n + "_ST", Vector2.zero); }
 		public void EnableKeyword(string k) { }
 	}
 
-	public class Mesh : Object
-	{
-		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Color[] colors { get; set; } = new Color[0];
-		public int[] triangles { get; set; } = new int[0];
-		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; }
-	}
+	public class Mesh : Object { }
 
 	public class TextAsset : Object
 	{
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; set; } = "";
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 
-	public class AudioClip : Object { public float length { get; set; } }
+	public class AudioClip : Object { }
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Normal }
 	public struct CharacterInfo { public int advance; }
 
 	// No glyphs here: every character advances by half the font size.
@@ -90,18 +78,13 @@ namespace UnityEngine
 		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class MeshFilter : Component
-	{
-		public Mesh mesh { get; set; } = new Mesh();
-	}
+	public class MeshFilter : Component { }
 
 
 	public class TextMesh : Component
 	{
 		public string text { get; set; } = "";
 		public Color color { get; set; } = Color.white;
-		public int fontSize { get; set; }
-		public Font font { get; set; }
 	}
 
 	public class LineRenderer : Renderer
@@ -122,15 +105,10 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool loop { get; set; }
-		public float duration { get; set; } = 1;
-		public Color startColor { get; set; } = Color.white;
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { isPlaying = true; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.isPlaying = true; }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { isPlaying = false; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void Clear() { }
 	}
 
 	public class Animator : Behaviour
@@ -138,11 +116,7 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed { get; set; } = 1;
 		public string state { get; private set; }
-		public void Play(string s) { state = s; }
-		public void Play(string s, int layer) { state = s; }
-		public void Play(string s, int layer, float t) { state = s; }
 		public void SetTrigger(string n) { parameters[n] = true; }
-		public void SetFloat(string n, float v) { parameters[n] = v; }
 		public void CrossFade(string s, float duration) { state = s; }
 		public void CrossFade(string s, float duration, int layer) { state = s; }
 		public void CrossFade(string s, float duration, int layer, float normalizedTime) { state = s; }
@@ -160,14 +134,13 @@ namespace UnityEngine
 	{
 		public string name;
 		public AnimationClip clip;
-		public float speed = 1, time, length = 1, normalizedTime;
+		public float speed = 1, time, length = 1;
 		public int layer;
 	}
 
 	public class Animation : Behaviour, IEnumerable<AnimationState>
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		public AnimationClip clip { get; set; }
 		float playingUntil = -1;
 		// A clip plays for its length (a second when it has none).
 		public bool isPlaying { get { return Time.time < playingUntil; } }
@@ -176,7 +149,6 @@ namespace UnityEngine
 		{
 			get { AnimationState s; if (!states.TryGetValue(n, out s)) states[n] = s = new AnimationState { name = n }; return s; }
 		}
-		public bool Play() { return Play(clip != null ? clip.name : ""); }
 		public bool Play(string n)
 		{
 			AnimationState s = this[n];
@@ -184,7 +156,6 @@ namespace UnityEngine
 			playingUntil = Time.time + (s.clip != null ? s.clip.length : s.length) / Math.Max(Math.Abs(s.speed), 1e-3f);
 			return true;
 		}
-		public void CrossFade(string n) { Play(n); }
 		public void CrossFade(string n, float fadeLength) { Play(n); }
 		public void Stop() { playingUntil = -1; }
 		public void Stop(string n) { if (playing == n) Stop(); }
@@ -196,24 +167,19 @@ namespace UnityEngine
 	public class Projector : Behaviour
 	{
 		public Material material { get; set; } = new Material();
-		public float orthographicSize { get; set; } = 1;
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1;
-		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public float time { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Play(ulong delay) { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4 }
 
 	public struct Keyframe
 	{
@@ -232,22 +198,10 @@ namespace UnityEngine
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public int length { get { return keys.Length; } }
-		public Keyframe this[int i] { get { return keys[i]; } }
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe k)
-		{
-			var l = new List<Keyframe>(keys); l.Add(k); l.Sort((a, b) => a.time.CompareTo(b.time));
-			keys = l.ToArray();
-			return Array.IndexOf(keys, k);
-		}
 		public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
 		{
 			float s = (v1 - v0) / (t1 - t0);
 			return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
-		}
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1)
-		{
-			return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 		}
 		public float Evaluate(float t)
 		{

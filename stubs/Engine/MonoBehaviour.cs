@@ -1,5 +1,5 @@
 // Stand-in for Unity's MonoBehaviour: coroutines (null, WaitForSeconds, WaitForEndOfFrame,
-// nested IEnumerator, Coroutine), Invoke / InvokeRepeating / CancelInvoke, print.
+// nested IEnumerator, Coroutine), Invoke / InvokeRepeating / CancelInvoke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -64,9 +64,7 @@ namespace UnityEngine
 			if (c.done) coroutines.Remove(c);
 			return c;
 		}
-		public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)Engine.Call(this, method)); }
 		public void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; coroutines.Remove(c); } }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.Where(c => c.stack.Contains(routine)).ToList()) StopCoroutine(c); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) StopCoroutine(c); }
 
 		public void Invoke(string method, float time) { InvokeRepeating(method, time, -1); }
@@ -76,7 +74,5 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string method) { invokes.RemoveAll(i => i.method == method); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string text { get; private set; } = "";
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 
 		public WWW(string url)
 		{
@@ -31,7 +29,5 @@ namespace UnityEngine
 	{
 		public Ping(string address) { ip = address; }
 		public string ip { get; private set; }
-		public bool isDone { get { return false; } }
-		public int time { get { return -1; } }
 	}
 }

@@ -43,12 +43,10 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Physics
 	{
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity); }
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
 		{
 			var hits = new List<RaycastHit>();
@@ -71,13 +69,10 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5;
-		public float depth { get; set; }
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main
 		{
@@ -112,7 +107,6 @@ namespace UnityEngine
 		public static void DrawWireCube(Vector3 center, Vector3 size) { Draw("DrawWireCube", center, size); }
 		public static void DrawSphere(Vector3 center, float radius) { Draw("DrawSphere", center, radius); }
 		public static void DrawWireSphere(Vector3 center, float radius) { Draw("DrawWireSphere", center, radius); }
-		public static void DrawIcon(Vector3 center, string name) { Draw("DrawIcon", center, name); }
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { Draw("DrawIcon", center, name, allowScaling); }
 		public static void DrawFrustum(Vector3 center, float fov, float maxRange, float minRange, float aspect) { Draw("DrawFrustum", center, fov, maxRange, minRange, aspect); }
 	}

@@ -28,9 +28,9 @@ namespace UnityEngine
 		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
 	}
 
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, LinuxEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { Android, LinuxPlayer }
 
-	public enum SystemLanguage { English, French, German, Spanish, Italian, Unknown }
+	public enum SystemLanguage { English, French }
 
 	public static class Application
 	{
@@ -51,32 +51,22 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static string version { get; set; } = "1.0";
 		public static void LoadLevel(string name) { Engine.RequestScene(name); }
 		public static void LoadLevel(int index) { Engine.RequestScene(index); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e)
 		{
 			string at = (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim();
 			Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + " " + at);
 		}
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-		public static void Break() { }
 	}
 
 	public static class PlayerPrefs
@@ -98,15 +88,6 @@ namespace UnityEngine
 		public static void SetString(string key, string v) { Set(key, v); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string d) { string v; return values.TryGetValue(key, out v) ? v : d; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int d) { int v; return int.TryParse(GetString(key, null), out v) ? v : d; }
-		public static void SetFloat(string key, float v) { Set(key, v.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
-		public static float GetFloat(string key, float d)
-		{
-			float v;
-			return float.TryParse(GetString(key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : d;
-		}
 	}
 
 	public static class Resources
@@ -151,7 +132,6 @@ namespace UnityEngine
 		}
 		public static bool GetMouseButtonDown(int b) { return b == 0 && down; }
 		public static bool GetMouseButtonUp(int b) { return b == 0 && up; }
-		public static bool GetMouseButton(int b) { return b == 0 && held; }
 		internal static void EndFrame() { down = up = false; }
 		internal static void Reset() { down = up = held = false; }
 	}

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -65,9 +65,6 @@ namespace UnityEngine
 			return Div(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
 		}
 
-		public void Translate(Vector3 d) { Translate(d, Space.Self); }
-		public void Translate(Vector3 d, Space space) { position += space == Space.Self ? rotation * d : d; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space space)
 		{
@@ -76,8 +73,6 @@ namespace UnityEngine
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 p) { rotation = Quaternion.LookRotation(p - position); }
 
 		public Transform Find(string path)
 		{
@@ -90,13 +85,6 @@ namespace UnityEngine
 			return cur;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-
-		public void SetSiblingIndex(int i)
-		{
-			if (parentT == null) return;
-			parentT.children.Remove(this);
-			parentT.children.Insert(Math.Min(Math.Max(i, 0), parentT.children.Count), this);
-		}
 
 		// AddComponent<RectTransform>() replaces the plain Transform, as in Unity.
 		internal Transform ReplaceWith(Transform n)
@@ -116,7 +104,7 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public enum Edge { Left, Right, Top, Bottom }
+		public enum Edge { Left, Right, Bottom }
 		public enum Axis { Horizontal, Vertical }
 
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);

@@ -46,6 +46,5 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static void LoadScene(string name) { Engine.RequestScene(name); }
-		public static void LoadScene(int index) { Engine.RequestScene(index); }
 	}
 }

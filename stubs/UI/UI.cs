@@ -8,9 +8,7 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
-		public Material material { get; set; }
 		public bool raycastTarget { get; set; } = true;
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public class Text : Graphic
@@ -23,9 +21,7 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite { get; set; }
-		public Type type { get; set; }
 		public float fillAmount { get; set; } = 1;
 	}
 
@@ -78,7 +74,6 @@ namespace UnityEngine.UI
 		public class OptionData
 		{
 			public string text;
-			public Sprite image;
 			public OptionData() { }
 			public OptionData(string text) { this.text = text; }
 		}
