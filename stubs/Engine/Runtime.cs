@@ -40,11 +40,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (dataPath == null) dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".galvivia");
-				Directory.CreateDirectory(dataPath);
+				if (dataPath == null) persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".galvivia");
 				return dataPath;
 			}
-			set { dataPath = value; PlayerPrefs.Load(); }
+			set { dataPath = value; Directory.CreateDirectory(dataPath); PlayerPrefs.Load(); }
 		}
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }

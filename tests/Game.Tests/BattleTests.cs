@@ -12,10 +12,17 @@ public class BattleTests : IDisposable
 	readonly TextWriter console = Console.Out;
 	readonly StringWriter output = new StringWriter();
 
-	public BattleTests() { Console.SetOut(output); }
-	public void Dispose() { Console.SetOut(console); }
+	readonly string data = Path.Combine(Path.GetTempPath(), "gv-battle-" + Guid.NewGuid().ToString("N"));
 
-	static string DataPath() { return Path.Combine(Path.GetTempPath(), "gv-battle-" + Guid.NewGuid().ToString("N")); }
+	public BattleTests() { Console.SetOut(output); }
+
+	// The test's data folder is removed at its end.
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		if (Directory.Exists(data)) Directory.Delete(data, true);
+	}
+
 	static void Run(params string[] lines) { foreach (string line in lines) Game.Run(line); }
 	static GameWorldScript World { get { return GameObject.FindGameObjectWithTag("GameWorld").GetComponent<GameWorldScript>(); } }
 	static UnitScript U(int i) { return World.sInstanciatedUnit[i]; }
@@ -25,10 +32,10 @@ public class BattleTests : IDisposable
 	static bool Over { get { return World.GetComponent<EndScript>() != null; } }
 
 	// A direct start of Gym1, the fight started, up to the first player unit's turn.
-	static void Fight(int seed = 1)
+	void Fight(int seed = 1)
 	{
 		UnityEngine.Random.InitState(seed);
-		Game.Start("Gym1", DataPath());
+		Game.Start("Gym1", data);
 		Run("wait 1", "click AtkButtonR");
 		WaitPlayerTurn();
 	}
@@ -72,7 +79,7 @@ public class BattleTests : IDisposable
 	[Fact]
 	public void Jobs1_10_11_24_30_TheTutorialAMapMatchAndARetreat()
 	{
-		Game.Start("Meta1", DataPath());
+		Game.Start("Meta1", data);
 		Run("wait 3");
 		Assert.Contains("Touch to start", Show("StartScreen"));
 		Run("click Canvas/StartScreen", "wait 5");
@@ -134,7 +141,7 @@ public class BattleTests : IDisposable
 	[Fact]
 	public void Job25_HoldingAnOpponentCardShowsItsStatsCard()
 	{
-		Game.Start("Gym1", DataPath());
+		Game.Start("Gym1", data);
 		Game.Frames(1);
 		GameObject card = GameObject.Find("StartCards/card_01/card");
 		Input.SetMouse(true, Camera.main.WorldToScreenPoint(card.transform.position));

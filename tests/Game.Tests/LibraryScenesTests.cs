@@ -7,17 +7,25 @@ using UnityEngine.UI;
 using Xunit;
 
 // Jobs 33, 34, 35, 39, 40, 41: the test scenes of the scripts, run through the player's commands.
-public class LibraryScenesTests
+public class LibraryScenesTests : IDisposable
 {
+	readonly string data = Path.Combine(Path.GetTempPath(), "gv-scenes-" + Guid.NewGuid().ToString("N"));
+
+	// The test's data folder is removed at its end.
+	public void Dispose()
+	{
+		if (Directory.Exists(data)) Directory.Delete(data, true);
+	}
+
 	// Starts the scene, runs the commands and returns what they printed.
-	static string Play(string scene, params string[] commands)
+	string Play(string scene, params string[] commands)
 	{
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
 		try
 		{
-			if (scene != null) Player.Game.Start(scene, Path.Combine(Path.GetTempPath(), "gv-scenes-" + Guid.NewGuid().ToString("N")));
+			if (scene != null) Player.Game.Start(scene, data);
 			foreach (string c in commands) Player.Game.Run(c);
 		}
 		finally { Console.SetOut(console); }

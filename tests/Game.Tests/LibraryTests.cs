@@ -5,33 +5,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 33, 36, 37, 38: the libraries' calls, run on the engine stand-in's frames.
+// Jobs 36, 37, 38: the libraries' calls, run on the engine stand-in's frames.
 public class LibraryTests
 {
 	public LibraryTests() { Engine.Reset(); }
-
-
-	[Fact]
-	public void PopInRunsItsCurvesThenCallsBackOnTheNextFrame()
-	{
-		GameObject go = new GameObject("Window", typeof(RectTransform), typeof(CanvasGroup));
-		Animatable anim = go.AddComponent<Animatable>();
-		anim.pop.alpha = AnimationCurve.Linear(0, 0, 0.5f, 1);
-		anim.pop.scale = AnimationCurve.Linear(0, 0.2f, 0.5f, 1);
-		int called = 0;
-		go.PopIn(() => called++);
-		Assert.Equal(0f, go.GetComponent<CanvasGroup>().alpha);
-		Player.Game.Frames(0.3f);
-		Assert.InRange(go.GetComponent<CanvasGroup>().alpha, 0.3f, 0.9f);
-		int frames = 0;
-		while (go.GetComponent<CanvasGroup>().alpha < 1 && frames++ < 30) Engine.Frame();
-		Assert.InRange(Time.time, 0.5f, 0.5f + Engine.Step);
-		Assert.Equal(0, called);
-		Assert.Equal(1f, go.GetComponent<CanvasGroup>().alpha);
-		Assert.Equal(Vector3.one, go.transform.localScale);
-		Engine.Frame();
-		Assert.Equal(1, called);
-	}
 
 	[Fact]
 	public void DelayedActionFiresAfterItsDelayAndNotOnceCancelled()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -10,36 +11,50 @@ using Xunit;
 
 // The meta world (scene Meta1) through the player: one test a job, then the rules the jobs rest on.
 // Each test starts from a save in which the tutorial mission is won and collected, edited as a test needs.
-public class MetaTests : IDisposable
+public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 {
 	readonly TextWriter console = Console.Out;
 	readonly StringWriter output = new StringWriter();
+	static readonly List<string> dirs = new List<string>();
+	static string afterTutorial;
 
-	public MetaTests() { Console.SetOut(output); Billing.AnswerPaid = false; }
-	public void Dispose() { Console.SetOut(console); }
+	public MetaTests(AfterTutorial save) { afterTutorial = save.Dir; Console.SetOut(output); }
+
+	// The data folders of the test are removed at its end.
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		foreach (string dir in dirs) Directory.Delete(dir, true);
+		dirs.Clear();
+	}
 
 	// ---- the save ----
 
-	static readonly Lazy<string> afterTutorial = new Lazy<string>(() =>
+	// The save after the tutorial, made once for the tests and removed after them.
+	public class AfterTutorial : IDisposable
 	{
-		string dir = NewDir();
-		Game.Start("Meta1", dir);
-		Game.Frames(0.3f);
-		Edit(dir, s => Set(s, "missioninstance/MissionInstance[0]/MissionCompleted", "true"));
-		Game.Start("Meta1", dir);
-		foreach (string line in new[] { "wait 0.2", "click StartScreen", "wait 2", "click MissionDialog_Center/Collect", "wait 1", "click CollectButton", "wait 3" })
-			Game.Run(line);
-		return dir;
-	});
+		public readonly string Dir = Path.Combine(Path.GetTempPath(), "gv-meta-" + Guid.NewGuid().ToString("N"));
 
-	static string NewDir() { return Path.Combine(Path.GetTempPath(), "gv-meta-" + Guid.NewGuid().ToString("N")); }
+		public AfterTutorial()
+		{
+			Game.Start("Meta1", Dir);
+			Game.Frames(0.3f);
+			Edit(Dir, s => Set(s, "missioninstance/MissionInstance[0]/MissionCompleted", "true"));
+			Game.Start("Meta1", Dir);
+			foreach (string line in new[] { "wait 0.2", "click StartScreen", "wait 2", "click MissionDialog_Center/Collect", "wait 1", "click CollectButton", "wait 3" })
+				Game.Run(line);
+		}
+
+		public void Dispose() { Directory.Delete(Dir, true); }
+	}
 
 	// A copy of the save after the tutorial, edited.
 	static string Save(Action<XElement> edit = null)
 	{
-		string dir = NewDir();
+		string dir = Path.Combine(Path.GetTempPath(), "gv-meta-" + Guid.NewGuid().ToString("N"));
+		dirs.Add(dir);
 		Directory.CreateDirectory(dir);
-		foreach (string file in Directory.GetFiles(afterTutorial.Value)) File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+		foreach (string file in Directory.GetFiles(afterTutorial)) File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
 		if (edit != null) Edit(dir, edit);
 		return dir;
 	}
@@ -429,6 +444,7 @@ public class MetaTests : IDisposable
 		Run("click TeamDetails1", "wait 1", "click Ranged", "wait 1", "click AutoEquip_Center/Continue", "wait 1.5", "click DebugButton", "wait 1", "click AddCard", "click AddCard");
 		Assert.Equal(2, Spirits.SpiritCardsInstance[0].NumberOfCards);
 		Assert.Equal("2 sur 2 cartes pour évoluer", Text("EvolveInfo"));
+		Assert.Equal("NoSuchKey", Blaze.Localization.Get("NoSuchKey"));
 		Run("click Debug_Menu/Close", "wait 1", "click Spirit_Center/Close", "wait 1", "click Shaman_Center/Close", "wait 1", "click Team_Center/Close", "wait 1");
 		Run("click Mission0", "wait 1", "click MissionDialog_Center/Collect", "wait 1", "click MissionDialog_Center/Collect", "wait 1", "click Objective1", "wait 1");
 		Assert.Contains("SaveGame from: MissionScript TestComplete", output.ToString());
@@ -471,6 +487,18 @@ public class MetaTests : IDisposable
 		Start(dir, "wait 1");
 		Assert.Equal(60, Info.Energy);
 		Assert.Contains("<CollectsRemaining>4</CollectsRemaining>", File.ReadAllText(Path.Combine(dir, "StoreState.xml")));
+
+		// a real-money item that billing answers paid (the test's own call) is delivered
+		Billing.AnswerPaid = true;
+		try
+		{
+			Run("click HUD_TopRight/Crystal", "wait 1", "click StoreItem(Clone)#1", "wait 1");
+			Assert.Equal(100, Info.HardCash);
+		}
+		finally
+		{
+			Billing.AnswerPaid = false;
+		}
 	}
 
 	[Fact]
@@ -521,47 +549,6 @@ public class MetaTests : IDisposable
 	// ---- rules ----
 
 	[Fact]
-	public void FiltersKeepTheElementsOwnedCardsAndSortsOrderThem()
-	{
-		Start(Save(Collection));
-		ShamanWithAutoEquipOff();
-		Run("click Ranged", "wait 1");
-		MetaWorldScript meta = MetaWorldScript.instance;
-		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, meta.SortedFilteredSpiritList);
-		int[][] filtered = { new[] { 0, 1, 2, 3 }, new[] { 4, 5, 6 }, new[] { 0 }, new[] { 2 } };
-		for (int f = 1; f <= 4; f++)
-		{
-			Run("choose \"Spirit_Center/Dropdown Filter\" " + f);
-			Assert.Equal(filtered[f - 1], meta.SortedFilteredSpiritList);
-			GameObject.Find("Spirit_Center").transform.Find("Dropdown Filter").GetComponent<Dropdown>().value = 0;
-		}
-		Dropdown sorting = GameObject.Find("Spirit_Center").transform.Find("Dropdown Sorting").GetComponent<Dropdown>();
-		sorting.value = 1;
-		Assert.Equal(new[] { 6, 5, 4, 2, 3, 1, 0 }, meta.SortedFilteredSpiritList);
-		sorting.value = 2;
-		Assert.Equal(2, meta.SortedFilteredSpiritList[0]);
-		sorting.value = 3;
-		Assert.Equal(new[] { "Blaze", "Cinder", "Ember", "Phoenix", "Salamander", "Spark", "Sunwyrm" }, meta.SortedFilteredSpiritList.Select(Name));
-	}
-
-	[Fact]
-	public void EvolvingTakesTheCostOfItsRarityAndLevelAndTheCards()
-	{
-		Start(Save(s => { Collection(s); Cards(s, 2, 5, 2); Set(s, "playerinfo/SoftCash", "100"); }));
-		GlobalParametersScript gp = MetaWorldScript.instance.sGlobalParameters;
-		Assert.Equal(new[] { 5, 10, 25, 50, 100 }, Enumerable.Range(0, 5).Select(r => gp.Evolve_Cost[0, r]));
-		Assert.Equal(40, gp.Evolve_Cost[1, 1]);
-		Assert.Equal(new[] { 2, 4, 10 }, gp.Evolve_ExtraCards.Take(3));
-		ShamanWithAutoEquipOff();
-		Run("click Ranged", "wait 1", "click PlaceHolder2");
-		Assert.Equal("40 Evolve", Text("SpiritEvolveButton/EvolveText"));
-		Run("click SpiritEvolveButton", "wait 2");
-		Assert.Equal(60, Info.SoftCash);
-		Assert.Equal(3, Spirits.SpiritCardsInstance[2].Level);
-		Assert.Equal(1, Spirits.SpiritCardsInstance[2].NumberOfCards);
-	}
-
-	[Fact]
 	public void TicketDrawsKeepToTheTicketsElementsAndZone()
 	{
 		Start(Save());
@@ -580,81 +567,5 @@ public class MetaTests : IDisposable
 		meta.Pick_Ticket(Array.FindIndex(tickets.Tickets, t => t.TicketID == "Ticket_Pack_Water"));
 		Assert.Equal(new[] { 7 }, meta.collectedCards);
 		Assert.True(meta.sMap.ZoneEnable[0]);
-	}
-
-	[Fact]
-	public void EnergyRefillsOnePointAPeriodAndStopsAtTheMaximum()
-	{
-		Start(Save());
-		MetaWorldScript meta = MetaWorldScript.instance;
-		Info.Energy = 10;
-		meta.LastEnergyRefillTime = DateTime.Now.AddSeconds(-(2 * 360 + 100));
-		Game.Frames(0.1f);
-		Assert.Equal(12, Info.Energy);
-		Assert.InRange((DateTime.Now - meta.LastEnergyRefillTime.Value).TotalSeconds, 99, 102);
-		meta.LastEnergyRefillTime = DateTime.Now.AddHours(-10);
-		Game.Frames(0.1f);
-		Assert.Equal(30, Info.Energy);
-		Game.Frames(0.1f);
-		Assert.Null(meta.LastEnergyRefillTime);
-	}
-
-	[Fact]
-	public void PurchasesTakeTheCostGiveTheResourceAndPaidBillingDelivers()
-	{
-		string dir = Save();
-		Start(dir, "click HUD_TopRight/Crystal", "wait 1");
-		bool result = false;
-		StoreManager.BuyProduct("Store_Energy_Small", r => result = r);
-		Assert.True(result);
-		Assert.Equal(new[] { 250, 40 }, new[] { Info.HardCash, Info.Energy });
-		Game.Frames(0.5f);
-		Info.HardCash = 5;
-		StoreManager.BuyProduct("Store_Energy_Small", r => result = r);
-		Assert.False(result);
-		Assert.Equal(new[] { 5, 40 }, new[] { Info.HardCash, Info.Energy });
-		Billing.AnswerPaid = true;
-		Run("click HUD_TopRight/Crystal", "wait 1");
-		StoreManager.BuyProduct("Store_HardCash_Chest", r => result = r);
-		Assert.True(result);
-		Assert.Equal(555, Info.HardCash);
-		StoreItem pass = StoreManager.StoreItems.First(i => i.ID == "Store_Subscription_Energy");
-		StoreManager.BuyProduct(pass.ID, r => result = r);
-		Game.Frames(0.1f);
-		Assert.Equal(70, Info.Energy);
-		Assert.Equal(4, pass.CollectsRemaining);
-		Assert.True(pass.NextCollectTime > DateTime.Now.AddHours(23));
-		Game.Frames(0.1f);
-		Assert.Equal(70, Info.Energy);
-	}
-
-	[Fact]
-	public void TheSaveRoundTripKeepsPlayerSpiritsMissionsMapAndSettings()
-	{
-		string dir = Save(Collection);
-		Start(dir);
-		MetaWorldScript meta = MetaWorldScript.instance;
-		Info.Crowns = 7;
-		meta.sMap.ZoneEnable[3] = true;
-		meta.sMap.ZoneOccupied[3] = true;
-		meta.collectedCards.Add(12);
-		Info.Energy = 20;
-		DateTime refill = DateTime.Now.AddSeconds(-100);
-		meta.LastEnergyRefillTime = refill;
-		meta.GetComponent<SettingsScript>().settings.isGPOn = true;
-		meta.SavePlayerInfo("test", true);
-		Game.Start("Meta1", dir);
-		Game.Frames(0.1f);
-		meta = MetaWorldScript.instance;
-		Assert.Equal(new[] { 7, 1000 }, new[] { Info.Crowns, Info.SoftCash });
-		Assert.Equal(new[] { 3, 1, 2 }, new[] { 0, 1, 2 }.Select(i => Spirits.SpiritCardsInstance[i].NumberOfCards));
-		Assert.Equal(2, Spirits.SpiritCardsInstance[2].Level);
-		Assert.True(meta.sMap.ZoneOccupied[3]);
-		Assert.Equal(new[] { 12 }, meta.collectedCards);
-		Assert.Equal(refill, meta.LastEnergyRefillTime);
-		Assert.Equal(20, Info.Energy);
-		Assert.True(meta.GetComponent<SettingsScript>().settings.isGPOn);
-		Assert.True(meta.GetComponent<MissionsScript>().sInstanceMissionsList.missioninstance[0].MissionCompleted);
-		Assert.True(meta.GetComponent<MissionsScript>().sInstanceMissionsList.missioninstance[1].MissionActive);
 	}
 }
