@@ -127,6 +127,7 @@ public class AudioManagerScript : MonoBehaviour {
 		if (audiotypes[voiceID] ==2 && !soundEnable)
 			return;
 		StartFadeOut[voiceID] = true;
+		StartFadeIn[voiceID] = false;
         StartFadeTime[voiceID] = Time.time;
         FadeTime[voiceID] = fadingtime;
         StartVolume[voiceID] = audiovoices[voiceID].volume;
@@ -140,6 +141,7 @@ public class AudioManagerScript : MonoBehaviour {
 		if (audiotypes[voiceID] ==2 && !soundEnable)
 			return;
 		StartFadeIn[voiceID] = true;
+		StartFadeOut[voiceID] = false;
 		MaxVolumeForFade[voiceID] = MaxVolume;
         StartFadeTime[voiceID] = Time.time;
         FadeTime[voiceID] = fadingtime;

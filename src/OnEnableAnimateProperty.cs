@@ -87,7 +87,13 @@ public class OnEnableAnimateProperty : MonoBehaviour {
 				copies.Add(copy);
 			}
 
-			SetMaterials(copies.ToArray(), true);
+			if (materials != null) {
+				foreach (Material old in materials) {
+					Destroy(old);
+				}
+			}
+			materials = copies.ToArray();
+			SetMaterials(materials, true);
 		}
 
 	}

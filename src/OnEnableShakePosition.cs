@@ -66,9 +66,13 @@ public class OnEnableShakePosition : MonoBehaviour {
 				.OnComplete(() => {enabled = false; })
 				.OnStepComplete(() => {
 					if(tweener != null) {
-						tweener.Kill(onDisableCompleteTween);
+						tweener.Kill(false);
 					}
-					tweener = transform.DOShakePosition(Duration, strength, vibrato, randomness, false);
+					tweener = transform.DOShakePosition(Duration, strength, vibrato, randomness, false)
+						.SetEase(animationCurve)
+						.OnUpdate(OnTweenUpdate)
+						.SetAutoKill(false);
+					tweener.Pause();
 				});
 		}
 	}

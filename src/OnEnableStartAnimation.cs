@@ -74,14 +74,14 @@ public class OnEnableStartAnimation : MonoBehaviour {
 				}
 
 
-				this.DelayedAction(() => {
+				delayedRef = this.DelayedAction(() => {
 					if(onCompleteAnimationAction != null) {
 						onCompleteAnimationAction.Invoke();
 					}
 					if (!isInLoop) {
 						enabled = false;
 					}
-				}, animationComponent[GetAnimationName()].length);
+				}, animationComponent[GetAnimationName()].length / Math.Abs(animationComponent[GetAnimationName()].speed));
 			}
 		}
 
@@ -97,16 +97,16 @@ public class OnEnableStartAnimation : MonoBehaviour {
 			}
 
 
-			AnimatorStateInfo info = animatorComponent.GetCurrentAnimatorStateInfo(animatorLayer == -1 ? 0 : animatorLayer);
+			float length = animationClip.length / Math.Abs(animatorComponent.speed);
 
-			this.DelayedAction(() => {
+			delayedRef = this.DelayedAction(() => {
 				if (onCompleteAnimationAction != null) {
 					onCompleteAnimationAction.Invoke();
 				}
 				if (!isInLoop) {
 					enabled = false;
 				}
-			}, info.length * Math.Abs(info.speedMultiplier));
+			}, length);
 		}
 	}
 
@@ -116,7 +116,7 @@ public class OnEnableStartAnimation : MonoBehaviour {
 
 	public float GetAnimationDuration() {
 		if(animationType == AnimationType.Legacy && animationComponent != null) {
-			return animationComponent[GetAnimationName()].time;
+			return animationComponent[GetAnimationName()].length;
 		}
 
 		if(animationType == AnimationType.Mecanim && animatorComponent != null) {

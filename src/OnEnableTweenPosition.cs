@@ -59,7 +59,7 @@ public class OnEnableTweenPosition : MonoBehaviour {
 																Random.Range(destination.z, randomDestination.z)) : destination;
 
 		if (isBasedOnCurrentPosition) {
-			newDest += transform.localPosition;
+			newDest += isTweeningRectTransform ? (Vector3)GetComponent<RectTransform>().anchoredPosition : transform.localPosition;
 		}
 		if (isTweeningRectTransform) {
 			tweener = GetComponent<RectTransform>().DOAnchorPos((Vector2)newDest, duration);
@@ -107,5 +107,6 @@ public class OnEnableTweenPosition : MonoBehaviour {
 		if(tweener != null) {
 			tweener.Kill(false);
 		}
+		StopAllCoroutines();
 	}
 }

@@ -55,7 +55,7 @@ public class OscillateScript : MonoBehaviour {
 	void Update () {
 
 		float delta_time_in = sGameWorld.Interpolation ( TranslationInType, Time.time - StartTime, 0f, 1f, DurationIn);
-		float delta_time_out = sGameWorld.Interpolation ( TranslationOutType, Time.time - StartTime - DurationOut, 0f, 1f, DurationOut);
+		float delta_time_out = sGameWorld.Interpolation ( TranslationOutType, Time.time - StartTime - DurationIn, 0f, 1f, DurationOut);
 
 
 		if (InEnable)

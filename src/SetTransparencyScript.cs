@@ -24,6 +24,12 @@ public class SetTransparencyScript : MonoBehaviour {
 			}
 		}
 		
+		if(FullHierarchy){
+			foreach( Renderer childRenderer in GOToPop.GetComponentsInChildren<Renderer>() ){
+				childRenderer.sharedMaterial.SetFloat("_emissiveIntensity", value);
+			}
+		}
+		
 	}
 	
 }

@@ -97,7 +97,7 @@ public class TranslateScript : UnityEngine.MonoBehaviour {
 		
 		Delta = new UnityEngine.Vector3();
 		Delta = EndPosition-StartPosition;
-		GOToTranslate.transform.position = StartPosition;
+		GOToTranslate.transform.position = EndPosition;
 	}
 
 	

@@ -46,9 +46,9 @@ public class TransparencyScript : UnityEngine.MonoBehaviour {
 
 		if(GOToPop.transform.GetComponent<RawImage>() != null){
 			GOToPop.transform.GetComponent<RawImage>().color = 
-				new Color(gameObject.transform.GetComponent<RawImage>().color.r, 
-				          gameObject.transform.GetComponent<RawImage>().color.g, 
-				          gameObject.transform.GetComponent<RawImage>().color.b, StartTransparencyValue);	
+				new Color(GOToPop.transform.GetComponent<RawImage>().color.r, 
+				          GOToPop.transform.GetComponent<RawImage>().color.g, 
+				          GOToPop.transform.GetComponent<RawImage>().color.b, StartTransparencyValue);	
 		}
 		else if (GOToPop.GetComponent<UnityEngine.Renderer>() != null){
 			GOToPop.GetComponent<UnityEngine.Renderer>().sharedMaterial.SetColor("_Color",
@@ -85,9 +85,9 @@ public class TransparencyScript : UnityEngine.MonoBehaviour {
 		
 		if(GOToPop.transform.GetComponent<RawImage>() != null){
 			GOToPop.transform.GetComponent<RawImage>().color = 
-				new Color(gameObject.transform.GetComponent<RawImage>().color.r, 
-				          gameObject.transform.GetComponent<RawImage>().color.g, 
-				          gameObject.transform.GetComponent<RawImage>().color.b, MidTransparencyValue);	
+				new Color(GOToPop.transform.GetComponent<RawImage>().color.r, 
+				          GOToPop.transform.GetComponent<RawImage>().color.g, 
+				          GOToPop.transform.GetComponent<RawImage>().color.b, MidTransparencyValue);	
 		}
 		else if (GOToPop.GetComponent<UnityEngine.Renderer>() != null){
 			GOToPop.GetComponent<UnityEngine.Renderer>().sharedMaterial.SetColor("_Color",
@@ -116,20 +116,20 @@ public class TransparencyScript : UnityEngine.MonoBehaviour {
 	
 	void Update () 
 	{
-		float in_value = sGameWorld.Interpolation(PopInType, UnityEngine.Time.time - StartTime,0.0f,1.0f,DurationIn);
-		float out_value = sGameWorld.Interpolation(PopOutType, UnityEngine.Time.time - StartTime,0.0f,1.0f,DurationOut);
+		float in_value = sGameWorld.Interpolation(PopInType, UnityEngine.Mathf.Min(UnityEngine.Time.time - StartTime, DurationIn),0.0f,1.0f,DurationIn);
+		float out_value = sGameWorld.Interpolation(PopOutType, UnityEngine.Mathf.Min(UnityEngine.Time.time - StartTime, DurationOut),0.0f,1.0f,DurationOut);
 		float temp_value;
 		if(InEnable)
 		{
 			temp_value = DeltaIn*in_value;
-			if(UnityEngine.Time.time < StartTime + DurationIn)
+			if(UnityEngine.Time.time - UnityEngine.Time.deltaTime < StartTime + DurationIn)
 			{
 				if(GOToPop.transform.GetComponent<RawImage>() != null)
 				{
 					GOToPop.transform.GetComponent<RawImage>().color = 
-						new Color(gameObject.transform.GetComponent<RawImage>().color.r, 
-						          gameObject.transform.GetComponent<RawImage>().color.g, 
-						          gameObject.transform.GetComponent<RawImage>().color.b, StartTransparencyValue+temp_value);
+						new Color(GOToPop.transform.GetComponent<RawImage>().color.r, 
+						          GOToPop.transform.GetComponent<RawImage>().color.g, 
+						          GOToPop.transform.GetComponent<RawImage>().color.b, StartTransparencyValue+temp_value);
 				}
 				else if (GOToPop.GetComponent<UnityEngine.Renderer>() != null){
 					GOToPop.GetComponent<UnityEngine.Renderer>().sharedMaterial.SetColor("_Color",
@@ -165,14 +165,14 @@ public class TransparencyScript : UnityEngine.MonoBehaviour {
 		if(OutEnable)
 		{
 			temp_value = DeltaOut*out_value;
-			if(UnityEngine.Time.time < StartTime + DurationOut)
+			if(UnityEngine.Time.time - UnityEngine.Time.deltaTime < StartTime + DurationOut)
 			{
 				if(GOToPop.transform.GetComponent<RawImage>() != null)
 				{
 					GOToPop.transform.GetComponent<RawImage>().color = 
-						new Color(gameObject.transform.GetComponent<RawImage>().color.r, 
-						          gameObject.transform.GetComponent<RawImage>().color.g, 
-						          gameObject.transform.GetComponent<RawImage>().color.b, MidTransparencyValue+temp_value);	
+						new Color(GOToPop.transform.GetComponent<RawImage>().color.r, 
+						          GOToPop.transform.GetComponent<RawImage>().color.g, 
+						          GOToPop.transform.GetComponent<RawImage>().color.b, MidTransparencyValue+temp_value);	
 				}
 				else if (GOToPop.GetComponent<UnityEngine.Renderer>() != null){
 					GOToPop.GetComponent<UnityEngine.Renderer>().sharedMaterial.SetColor("_Color",

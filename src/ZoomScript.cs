@@ -58,6 +58,7 @@ void Update () {
 			}
 			else
 			{
+				GOToZoom.transform.localScale = InitZoomValue*MidZoomValue;
 				InEnable = false;
 			}
 		}
@@ -69,6 +70,7 @@ void Update () {
 			}
 			else
 			{
+				GOToZoom.transform.localScale = InitZoomValue*EndZoomValue;
 				OutEnable = false;
 			}
 		}

@@ -509,7 +509,7 @@ namespace Blaze
             pop.direction = AnimDirection.Forward;
             pop.active = true;
             alpha = pop.alpha.keys.FirstOrDefault().value;
-            scale = pop.scale.keys.FirstOrDefault().value;
+            scale = pop.scale.keys.FirstOrDefault().value * pop.amplitude;
 
             // If the GameObject was previously inactive, enable it.
             gameObject.SetActive(true);
@@ -524,7 +524,7 @@ namespace Blaze
             pop.direction = AnimDirection.Backward;
             pop.active = true;
             alpha = pop.alpha.keys.LastOrDefault().value;
-            scale = pop.scale.keys.LastOrDefault().value;
+            scale = pop.scale.keys.LastOrDefault().value * pop.amplitude;
 
             // If the GameObject was previously inactive, enable it.
             gameObject.SetActive(true);
