@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using Blaze;
 using System;
 using System.Runtime.CompilerServices;
+using System.Globalization;
 
 
 
@@ -44,6 +45,7 @@ namespace GalviVia
         public string pingAddress;
         private const bool doNotPing = true;
         private bool gameIsReady;
+        private int crcMismatches;
 
         public GameObject Shade;
         public GameObject InProgressText;
@@ -83,6 +85,7 @@ namespace GalviVia
 
             if (m_Instance == null)
             {
+                m_Instance = this;
                 pSplashScreen.SetActive(true);
                 pSystemPopUp.SetActive(false);
                 Shade.SetActive(false);
@@ -232,6 +235,8 @@ namespace GalviVia
             pingEnable = true; ;
             lastPingTime = DateTime.Now;
             pingInProgress = true;
+            if (latencyTest != null)
+                latencyTest.DestroyPing();
             latencyTest = new Ping(pingAddress);
 
 
@@ -332,8 +337,8 @@ namespace GalviVia
             else
             {
                 // Compare version numbers
-                float newValue = float.Parse(remoteversion);
-                float oldValue = float.Parse(PlayerPrefs.GetString("CSV_VERSION"));
+                float newValue = float.Parse(remoteversion, CultureInfo.InvariantCulture);
+                float oldValue = float.Parse(PlayerPrefs.GetString("CSV_VERSION"), CultureInfo.InvariantCulture);
 
                 if (newValue > oldValue)
                 {
@@ -421,13 +426,17 @@ namespace GalviVia
                 if (CloudCSVCRC32MetaData[i] != CloudCSVCRC32[i])
                 {
                     UnityEngine.Debug.Log("CRC Mismatch");
+                    // a new download that mismatches again is used as it is
+                    if (++crcMismatches > 1)
+                        break;
                     this.ForceDownload();
                     return;
                 }
 
             }
 
-            UnityEngine.Debug.Log("CRC Match");
+            if (crcMismatches <= 1)
+                UnityEngine.Debug.Log("CRC Match");
             UnityEngine.Debug.Log(Application.persistentDataPath + "/" + remotedirectory + CloudCSVname[CloudCSVname.Length - 1] + ".csv");
 
             for (int i = 0; i < CloudCSVname.Length - 1; i++)
@@ -495,12 +504,20 @@ namespace GalviVia
 
         public IEnumerator GetFile(string getURL, int index)
         {
-            WWW www = new WWW(getURL);
-            yield return www;
+            using (WWW www = new WWW(getURL))
+            {
+                yield return www;
 
-            UnityEngine.Debug.Log("...HTTP GET Successful");
+                if (www.error != null)
+                {
+                    ShowSystemPopup(Popup_owner.initManager_CSVMismatch, "Server offline", "The game server can't be reached. Please try again.", "Retry");
+                    yield break;
+                }
+
+                UnityEngine.Debug.Log("...HTTP GET Successful");
             
-            CloudCSVtext[index] = www.text;
+                CloudCSVtext[index] = www.text;
+            }
 
             downloadBlocked = false;
         }

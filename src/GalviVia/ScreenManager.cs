@@ -87,14 +87,10 @@ namespace GalviVia
         }
         #endregion
 
-        // Singleton constructor
-        public ScreenManager()
-        {
-            Instance = this;
-        }
-
         void Awake()
         {
+            Instance = this;
+
             // Build a list of all children of the screen parent (they should
             // always be screens since nothing else should be placed there).
             foreach (Transform child in ScreenParent)

@@ -11,6 +11,7 @@ namespace GalviVia
         public int progress;
         public Waiter WaitForUser = new Waiter();
         public int totalsteps = 1;
+        private bool continuing;
 
 		// Use this for initialization
 		void Start () {
@@ -56,8 +57,9 @@ namespace GalviVia
 
         public void OnClick()
         {
-            if (isEnable)
+            if (isEnable && !continuing)
             {
+                continuing = true;
                 StartCoroutine(Continue());
             }
 
@@ -77,6 +79,7 @@ namespace GalviVia
                 yield return null;
             }
             WaitForUser.Signal();
+            continuing = false;
         }
     }
 }

@@ -61,6 +61,9 @@ namespace GalviVia
 
             if (popup_owner == Popup_owner.initManager_TitleUpdateRequired)
             {
+                // the popup stays up: the update is the only way on
+                this.gameObject.SetActive(true);
+                Show();
                 Application.OpenURL("https://play.google.com/store/apps/details?id=com.norrovik.galvivia");
                 return;
             }

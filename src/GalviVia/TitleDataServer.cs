@@ -14,23 +14,25 @@ namespace GalviVia
         // The title data, or null when the server can't be reached.
         public static Dictionary<string, string> GetTitleData()
         {
-            WWW www = new WWW(GetContentDownloadUrl("TitleData.csv"));
-            if (www.error != null)
+            using (WWW www = new WWW(GetContentDownloadUrl("TitleData.csv")))
             {
-                Debug.Log("Title data server not reachable: " + www.error);
-                return null;
-            }
-
-            Dictionary<string, string> data = new Dictionary<string, string>();
-            using (CsvDocument csv = new CsvDocument(www.text, new[] { "Key", "Value" }))
-            {
-                CsvRecord record;
-                while ((record = csv.ReadRecord()) != null)
+                if (www.error != null)
                 {
-                    data[record.NextField()] = record.NextField();
+                    Debug.Log("Title data server not reachable: " + www.error);
+                    return null;
                 }
+
+                Dictionary<string, string> data = new Dictionary<string, string>();
+                using (CsvDocument csv = new CsvDocument(www.text, new[] { "Key", "Value" }))
+                {
+                    CsvRecord record;
+                    while ((record = csv.ReadRecord()) != null)
+                    {
+                        data[record.NextField()] = record.NextField();
+                    }
+                }
+                return data;
             }
-            return data;
         }
 
         public static string GetContentDownloadUrl(string key)

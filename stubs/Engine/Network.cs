@@ -1,11 +1,12 @@
 // Stand-in for Unity's WWW and Ping. WWW reads a local file (a path or file:// URL) or a
-// loopback http URL, and nothing else; Ping answers nothing here (no network).
+// loopback http URL, and nothing else; Ping answers nothing here (no network). Dispose and
+// DestroyPing have nothing to free.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public string url { get; private set; }
 		public string text { get; private set; } = "";
@@ -23,11 +24,14 @@ namespace UnityEngine
 			}
 			catch (Exception e) { error = e.GetBaseException().Message; }
 		}
+
+		public void Dispose() { }
 	}
 
 	public class Ping
 	{
 		public Ping(string address) { ip = address; }
 		public string ip { get; private set; }
+		public void DestroyPing() { }
 	}
 }

@@ -135,4 +135,81 @@ public class OnlineTests : IDisposable
 		Assert.Equal(12, Downloads(retried.ToString()));
 		Assert.Contains("Touch to start", retried.ToString());
 	}
+
+	[Fact]
+	public void FailedDownloadIsNotSavedAndItsPopupDownloadsAgain()
+	{
+		string spirits = Path.Combine(source, "CSV", "Tactical - Design Configuration - Spirits.csv");
+		File.Move(spirits, spirits + ".away");
+		string output = Start("show SystemPopup");
+		Assert.Contains("Text: \"Retry\"", output);
+		Assert.DoesNotContain("Touch to start", output);
+		Assert.False(PlayerPrefs.HasKey("CSV_VERSION"));
+		Assert.False(File.Exists(Path.Combine(data, "CSV", "Tactical - Design Configuration - Spirits.csv")));
+
+		File.Move(spirits + ".away", spirits);
+		string retried = Printed(() => Player.Game.Run("click SystemPopup/StartButton"));
+		Assert.Equal(12, Downloads(retried));
+		Assert.Contains("CRC Match", retried);
+		Assert.Contains("Touch to start", retried);
+	}
+
+	[Fact]
+	public void MetaDataThatMismatchesTheServedFileStartsAfterOneMoreDownload()
+	{
+		File.AppendAllText(Path.Combine(source, "CSV", "Tactical - Design Configuration - Spirits.csv"), "\n");
+		string output = Start();
+		Assert.Equal(2, Regex.Matches(output, "CRC Mismatch").Count);
+		Assert.Equal(24, Downloads(output));
+		Assert.DoesNotContain("CRC Match", output);
+		Assert.Contains("Touch to start", output);
+	}
+
+	[Fact]
+	public void VersionsCompareTheSameUnderACommaLocale()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			TitleData("1.5");
+			Start();
+			TitleData("2");
+			string output = Start();
+			Assert.Contains("A newer version", output);
+			Assert.Equal(12, Downloads(output));
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void ASceneReloadKeepsTheFirstInitManager()
+	{
+		Start();
+		string reloaded = Printed(() => Application.LoadLevel("Meta1"));
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<InitManager>());
+		Assert.DoesNotContain("Title data", reloaded);
+	}
+
+	// What the running game printed while doing this and the next 2 s, up to the start screen.
+	static string Printed(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			action();
+			Player.Game.Frames(2);
+			Player.Game.Run("show StartScreen");
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
 }
