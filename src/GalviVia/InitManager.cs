@@ -426,17 +426,19 @@ namespace GalviVia
                 if (CloudCSVCRC32MetaData[i] != CloudCSVCRC32[i])
                 {
                     UnityEngine.Debug.Log("CRC Mismatch");
-                    // a new download that mismatches again is used as it is
+                    // a new download that mismatches again is left to the player's Retry
                     if (++crcMismatches > 1)
-                        break;
+                    {
+                        ShowSystemPopup(Popup_owner.initManager_CSVMismatch, "Data mismatch", "The game data could not be checked. Please try again.", "Retry");
+                        return;
+                    }
                     this.ForceDownload();
                     return;
                 }
 
             }
 
-            if (crcMismatches <= 1)
-                UnityEngine.Debug.Log("CRC Match");
+            UnityEngine.Debug.Log("CRC Match");
             UnityEngine.Debug.Log(Application.persistentDataPath + "/" + remotedirectory + CloudCSVname[CloudCSVname.Length - 1] + ".csv");
 
             for (int i = 0; i < CloudCSVname.Length - 1; i++)

@@ -155,14 +155,14 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
-	public void MetaDataThatMismatchesTheServedFileStartsAfterOneMoreDownload()
+	public void MetaDataThatMismatchesTheServedFileAsksForRetryAfterOneMoreDownload()
 	{
 		File.AppendAllText(Path.Combine(source, "CSV", "Tactical - Design Configuration - Spirits.csv"), "\n");
-		string output = Start();
+		string output = Start("show SystemPopup");
 		Assert.Equal(2, Regex.Matches(output, "CRC Mismatch").Count);
 		Assert.Equal(24, Downloads(output));
-		Assert.DoesNotContain("CRC Match", output);
-		Assert.Contains("Touch to start", output);
+		Assert.Contains("System popup: Data mismatch", output);
+		Assert.DoesNotContain("Touch to start", output);
 	}
 
 	[Fact]
