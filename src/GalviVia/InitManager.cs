@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using Blaze;
 using System;
 using System.Runtime.CompilerServices;
+using System.Globalization;
 
 
 
@@ -44,6 +45,7 @@ namespace GalviVia
         public string pingAddress;
         private const bool doNotPing = true;
         private bool gameIsReady;
+        private int crcMismatches;
 
         public GameObject Shade;
         public GameObject InProgressText;
@@ -83,6 +85,7 @@ namespace GalviVia
 
             if (m_Instance == null)
             {
+                m_Instance = this;
                 pSplashScreen.SetActive(true);
                 pSystemPopUp.SetActive(false);
                 Shade.SetActive(false);
@@ -232,6 +235,8 @@ namespace GalviVia
             pingEnable = true; ;
             lastPingTime = DateTime.Now;
             pingInProgress = true;
+            if (latencyTest != null)
+                latencyTest.DestroyPing();
             latencyTest = new Ping(pingAddress);
 
 
@@ -332,8 +337,8 @@ namespace GalviVia
             else
             {
                 // Compare version numbers
-                float newValue = float.Parse(remoteversion);
-                float oldValue = float.Parse(PlayerPrefs.GetString("CSV_VERSION"));
+                float newValue = float.Parse(remoteversion, CultureInfo.InvariantCulture);
+                float oldValue = float.Parse(PlayerPrefs.GetString("CSV_VERSION"), CultureInfo.InvariantCulture);
 
                 if (newValue > oldValue)
                 {
@@ -421,6 +426,12 @@ namespace GalviVia
                 if (CloudCSVCRC32MetaData[i] != CloudCSVCRC32[i])
                 {
                     UnityEngine.Debug.Log("CRC Mismatch");
+                    // a new download that mismatches again is left to the player's Retry
+                    if (++crcMismatches > 1)
+                    {
+                        ShowSystemPopup(Popup_owner.initManager_CSVMismatch, "Data mismatch", "The game data could not be checked. Please try again.", "Retry");
+                        return;
+                    }
                     this.ForceDownload();
                     return;
                 }
@@ -495,12 +506,20 @@ namespace GalviVia
 
         public IEnumerator GetFile(string getURL, int index)
         {
-            WWW www = new WWW(getURL);
-            yield return www;
+            using (WWW www = new WWW(getURL))
+            {
+                yield return www;
 
-            UnityEngine.Debug.Log("...HTTP GET Successful");
+                if (www.error != null)
+                {
+                    ShowSystemPopup(Popup_owner.initManager_CSVMismatch, "Server offline", "The game server can't be reached. Please try again.", "Retry");
+                    yield break;
+                }
+
+                UnityEngine.Debug.Log("...HTTP GET Successful");
             
-            CloudCSVtext[index] = www.text;
+                CloudCSVtext[index] = www.text;
+            }
 
             downloadBlocked = false;
         }
