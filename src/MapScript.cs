@@ -44,7 +44,8 @@ public class MapScript : MonoBehaviour {
 	public GameObject EnergyGO;
 
 	void Awake(){
-		m_instance = FindObjectOfType <MapScript>();
+		if (m_instance == null)
+			m_instance = this;
 		if (m_instance == this) {
             DontDestroyOnLoad (gameObject);
 		} else {
@@ -155,16 +156,16 @@ public class MapScript : MonoBehaviour {
 	
 	public void PrepareToFight_InitializeVariables() {
         PrepareToFightGO.SetActive(true);
-        Text1 = GameObject.Find("PTFText1");
-        Text2 = GameObject.Find("PTFText2");
-        Shaman1 = GameObject.Find("PTFShaman1");
-        Shaman2 = GameObject.Find("PTFShaman2");
-        Shaman3 = GameObject.Find("PTFShaman3");
-        ShamanName1 = GameObject.Find("PTFShamanName1");
-        ShamanName2 = GameObject.Find("PTFShamanName2");
-        ShamanName3 = GameObject.Find("PTFShamanName3");
-        Lock1 = GameObject.Find("PTFLock1");
-        Lock2 = GameObject.Find("PTFLock2");
+        Text1 = PrepareToFightGO.transform.FindChild("PTFLock1/PTFText1").gameObject;
+        Text2 = PrepareToFightGO.transform.FindChild("PTFLock2/PTFText2").gameObject;
+        Shaman1 = PrepareToFightGO.transform.FindChild("PTFShaman1").gameObject;
+        Shaman2 = PrepareToFightGO.transform.FindChild("PTFShaman2").gameObject;
+        Shaman3 = PrepareToFightGO.transform.FindChild("PTFShaman3").gameObject;
+        ShamanName1 = PrepareToFightGO.transform.FindChild("PTFShamanName1").gameObject;
+        ShamanName2 = PrepareToFightGO.transform.FindChild("PTFShamanName2").gameObject;
+        ShamanName3 = PrepareToFightGO.transform.FindChild("PTFShamanName3").gameObject;
+        Lock1 = PrepareToFightGO.transform.FindChild("PTFLock1").gameObject;
+        Lock2 = PrepareToFightGO.transform.FindChild("PTFLock2").gameObject;
         PrepareToFightGO.SetActive(false);
     }
 
@@ -216,6 +217,7 @@ public class MapScript : MonoBehaviour {
         PrepareToFightGO.transform.FindChild("PTFTeamDetails3/CollectText").GetComponent<Text>().text = Localization.Get("PrepareToFightDetails");
 
         if (sMeta.sPlayerInfoGO.playerinfo[0].slots[0] > 0){
+            Shaman1.SetActive(true);
             ShamanName1.GetComponent<UnityEngine.UI.Text>().text = Localization.Get("StoryName_" + sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[0]].SkinIndex].SkinID);
             Shaman1.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("SkinSprites/" + sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[0]].SkinIndex].Skin_Sprite);
             PrepareToFightGO.transform.FindChild("PTFTeamDetails1").GetComponent<Blaze.Animatable>().FadeIn();
@@ -227,6 +229,8 @@ public class MapScript : MonoBehaviour {
         if (sMeta.sPlayerInfoGO.playerinfo[0].slots[1] > 0){
             Text1.SetActive(false);
             Lock1.SetActive(false);
+            Shaman2.SetActive(true);
+            ShamanName2.SetActive(true);
             ShamanName2.GetComponent<UnityEngine.UI.Text>().text = Localization.Get("StoryName_" + sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[1]].SkinIndex].SkinID);
             Shaman2.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("SkinSprites/" + sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[1]].SkinIndex].Skin_Sprite);
             PrepareToFightGO.transform.FindChild("PTFTeamDetails2").GetComponent<Blaze.Animatable>().FadeIn();
@@ -242,6 +246,8 @@ public class MapScript : MonoBehaviour {
         if (sMeta.sPlayerInfoGO.playerinfo[0].slots[2] > 0){
             Text2.SetActive(false);
             Lock2.SetActive(false);
+            Shaman3.SetActive(true);
+            ShamanName3.SetActive(true);
             ShamanName3.GetComponent<UnityEngine.UI.Text>().text = Localization.Get("StoryName_" + sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[2]].SkinIndex].SkinID);
             Shaman3.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("SkinSprites/" + sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[2]].SkinIndex].Skin_Sprite);
             PrepareToFightGO.transform.FindChild("PTFTeamDetails3").GetComponent<Blaze.Animatable>().FadeIn();
@@ -284,6 +290,7 @@ public class MapScript : MonoBehaviour {
         PrepareToFightGO.transform.FindChild("PTFTeamDetails3/CollectText").GetComponent<Text>().text = Localization.Get("PrepareToFightDetails");
 
         if (sMeta.sPlayerInfoGO.playerinfo[0].slots[0] > 0) {
+			Shaman1.SetActive(true);
 			ShamanName1.GetComponent<UnityEngine.UI.Text>().text = Localization.Get("StoryName_" + sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[0]].SkinIndex].SkinID);
 			Shaman1.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("SkinSprites/" +sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[0]].SkinIndex].Skin_Sprite);
 			PrepareToFightGO.transform.FindChild("PTFTeamDetails1").GetComponent<Blaze.Animatable>().FadeIn();
@@ -295,6 +302,8 @@ public class MapScript : MonoBehaviour {
 		if (sMeta.sPlayerInfoGO.playerinfo[0].slots[1] > 0) {
             Text1.SetActive(false);
             Lock1.SetActive(false);
+            Shaman2.SetActive(true);
+            ShamanName2.SetActive(true);
 			ShamanName2.GetComponent<UnityEngine.UI.Text>().text = Localization.Get("StoryName_" + sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[1]].SkinIndex].SkinID);
 			Shaman2.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("SkinSprites/" +sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[1]].SkinIndex].Skin_Sprite);
 			PrepareToFightGO.transform.FindChild("PTFTeamDetails2").GetComponent<Blaze.Animatable>().FadeIn();
@@ -310,6 +319,8 @@ public class MapScript : MonoBehaviour {
 		if (sMeta.sPlayerInfoGO.playerinfo[0].slots[2] > 0){
             Text2.SetActive(false);
             Lock2.SetActive(false);
+            Shaman3.SetActive(true);
+            ShamanName3.SetActive(true);
 			ShamanName3.GetComponent<UnityEngine.UI.Text>().text = Localization.Get("StoryName_" + sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[2]].SkinIndex].SkinID);
 			Shaman3.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("SkinSprites/" +sMeta.sSkinsList.Skins[sMeta.sShamanList.Shamans[sMeta.sPlayerInfoGO.playerinfo[0].slots[2]].SkinIndex].Skin_Sprite);
 			PrepareToFightGO.transform.FindChild("PTFTeamDetails3").GetComponent<Blaze.Animatable>().FadeIn();
@@ -477,7 +488,7 @@ public class MapScript : MonoBehaviour {
 			}
 		}
 		float tmpFloat = UnityEngine.Random.value;
-		int tmpChoice = (int)(tmpFloat*tmpList.Count);
+		int tmpChoice = Mathf.Min((int)(tmpFloat*tmpList.Count), tmpList.Count - 1);
 
 		if (tmpList.Count > 0){
 			sMeta.sMap.ZoneOccupied[tmpList[tmpChoice]] = true;
@@ -495,10 +506,10 @@ public class MapScript : MonoBehaviour {
 		if (index == 0){
 			tmpString = "MapPositions/CrystalCenter/SpiritsCollect";
 		}else{
-			tmpString = "MapPositions/Zone" + index + "/LevelOpportunity" + index;
+			tmpString = "MapPositions/Zone" + index + "/LevelOpportunity";
 		}
 
 		transform.FindChild (tmpString).GetComponent<Blaze.Animatable>().FadeOut ();
-		transform.FindChild(tmpString + "/Icon" + index).GetComponent<Blaze.Animatable>().FadeOut();
+		transform.FindChild(tmpString + (index == 0 ? "/Icon0" : "/Icon")).GetComponent<Blaze.Animatable>().FadeOut();
 	}
 }

@@ -171,5 +171,11 @@ public class MissionCompleteWindowPopup : MonoBehaviour {
                 }
             });
         }
+
+        if (allElements.Count == 0)
+        {
+            closePopup.ForceEnable();
+            if (MetaWorldScript.instance != null) { MetaWorldScript.instance.RefreshPlayerStats(); }
+        }
     }
 }

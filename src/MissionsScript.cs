@@ -652,7 +652,7 @@ public class MissionsScript : MonoBehaviour // INIT ORDER 6.000
             sInstanceMissionsList.missioninstance[mission_index].Objective3Count = sMissionsList.mission[mission_index].ObjectiveQty3;
         }
 
-        ValidateMission(index);
+        ValidateMission(index, aPos);
         CheckIfActiveMissionUpdate();
 
         // Additional Mission save in case of app exit
@@ -668,17 +668,17 @@ public class MissionsScript : MonoBehaviour // INIT ORDER 6.000
 
             if (!sInstanceMissionsList.missioninstance[mission_index].Objective1Completed && sInstanceMissionsList.missioninstance[mission_index].Objective1Count >= sMissionsList.mission[mission_index].ObjectiveQty1)
             {
-                ValidateMission(0);
+                ValidateMission(0, i);
             }
 
             if (!sInstanceMissionsList.missioninstance[mission_index].Objective2Completed && sInstanceMissionsList.missioninstance[mission_index].Objective2Count >= sMissionsList.mission[mission_index].ObjectiveQty2)
             {
-                ValidateMission(1);
+                ValidateMission(1, i);
             }
 
             if (!sInstanceMissionsList.missioninstance[mission_index].Objective3Completed && sInstanceMissionsList.missioninstance[mission_index].Objective3Count >= sMissionsList.mission[mission_index].ObjectiveQty3)
             {
-                ValidateMission(2);
+                ValidateMission(2, i);
             }
         }
 
@@ -689,10 +689,10 @@ public class MissionsScript : MonoBehaviour // INIT ORDER 6.000
     }
 
     //=============================================================
-    public void ValidateMission(int index)
+    public void ValidateMission(int index, int pos)
     {
         bool boolcheck = true;
-        int mission_index = sActiveMissionsList.activemission[aPos].missionindex;
+        int mission_index = sActiveMissionsList.activemission[pos].missionindex;
 
         if (index == 0)
         {
@@ -1067,10 +1067,10 @@ public class MissionsScript : MonoBehaviour // INIT ORDER 6.000
             {
                 if (sInstanceMissionsList.missioninstance[missionindex].New)
                 {
-                    if (!sActiveMissionsList.activemission[j].newdone)
+                    if (!sActiveMissionsList.activemission[index].newdone)
                     {
                         hleft.transform.GetChild(j).Find("NewSymbol").gameObject.SetActive(true);
-                        sActiveMissionsList.activemission[j].newdone = true;
+                        sActiveMissionsList.activemission[index].newdone = true;
 
                         hleft.transform.GetChild(j).GetComponent<Animatable>().PopIn(null).Delay(1.0f);
                         hleft.transform.GetChild(j).Find("NewSymbol").GetComponent<Animatable>().PopIn(null).Delay(1.33f);

@@ -568,4 +568,71 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 		Assert.Equal(new[] { 7 }, meta.collectedCards);
 		Assert.True(meta.sMap.ZoneEnable[0]);
 	}
+
+	// ---- map and missions: the fight window, the zone icons, the mission rewards and objectives ----
+
+	// The save after the first steps mission, collected: a new ally and the daily hunt are the active missions.
+	static string AfterFirstSteps(Action<XElement> edit = null)
+	{
+		string dir = Completed(Save(), "Mission0", 2);
+		Start(dir, "wait 1", "click MissionDialog_Center/Collect", "wait 1", "click CollectButton", "wait 3", "click LevelUpR/OkButton", "wait 1");
+		if (edit != null) Edit(dir, edit);
+		return dir;
+	}
+
+	static MissionInstance Instance(int mission) { return GameObject.FindGameObjectWithTag("InstanceMissionsList").GetComponent<InstanceMissionsListScript>().missioninstance[mission]; }
+
+	[Fact]
+	public void TheFightWindowShowsTheShamanWhoFillsASlotShownEmptyBeforeAMatch()
+	{
+		// the quick match opens the window itself, or the zone an opponent holds
+		foreach (bool held in new[] { false, true })
+		{
+			Start(AfterFirstSteps(s => { if (held) { Set(s, "mapstruct/ZoneOccupied/boolean[1]", "true"); Set(s, "mapstruct/ZoneLevel/int[1]", "1"); } }));
+			Run("click Mission0", "wait 1", "click MissionDialog_Center/Collect", "wait 1", "click MissionDialog_Center/Collect", "wait 1", "click Mission_Center/Cancel", "wait 1");
+			Run("click Zone2/LevelOpportunity", "wait 1");
+			Assert.Null(GameObject.Find("PrepareToFight/PTFShaman2"));
+			Run("click GoToInGame", "wait 3", "click AtkButtonR", "click UI/HUD_DuringGame/RetreatButton", "click UI/Retreat_Menu/Ok", "wait 10", "click UI/YouRetreatR/ContentGroup/ContinueButton", "wait 4");
+			Run("click Mission0", "wait 1", "click Objective1", "wait 1", "click MissionDialog_Center/Collect", "wait 1", "click CollectButton", "wait 3", "click Choose2", "wait 2", "click LevelUpR/OkButton", "wait 1");
+			Run("click SingleAttackButton", "wait 1");
+			Assert.Equal("SkinSprites/Skin_Druid", GameObject.Find("PrepareToFight/PTFShaman2").GetComponent<Image>().sprite.name);
+			Assert.Equal("Druid", Text("PrepareToFight/PTFShamanName2"));
+		}
+	}
+
+	[Fact]
+	public void AZonesIconAnimationStops()
+	{
+		Start(Save(), "click Mission0", "wait 1", "click MissionDialog_Center/Collect", "wait 1", "click MissionDialog_Center/Collect", "wait 1", "click Mission_Center/Cancel", "wait 1");
+		MapScript.m_instance.StopIconAnimation(1);
+		Run("wait 1");
+		Assert.Equal(0, GameObject.Find("Zone1/LevelOpportunity/Icon").GetComponent<Image>().color.a);
+	}
+
+	[Fact]
+	public void AMissionWithoutRewardsIsCollected()
+	{
+		string dir = Completed(Save(), "Mission0", 2);
+		Game.Start("Meta1", dir);
+		MissionsScript missions = GameObject.FindGameObjectWithTag("Meta").GetComponent<MissionsScript>();
+		missions.MissionsFile = new TextAsset(missions.MissionsFile.text.Replace("XP,100,SoftCash,300,UnlockZone,2", "None,0,None,0,None,0"));
+		Run("wait 0.2", "click StartScreen", "wait 2", "click MissionDialog_Center/Collect", "wait 1");
+		Assert.Equal(0, GameObject.Find("MissionComplete_Center/RewardList").transform.childCount);
+		Run("click CollectButton", "wait 3");
+		Assert.Null(GameObject.Find("MissionComplete_Center"));
+		Assert.False(Instance(1).MissionActive);
+		Assert.Contains("SaveGame from: MissionsScript CollectMissionReward_P2", output.ToString());
+	}
+
+	[Fact]
+	public void AWonMatchCompletesTheMissionThatReachedItsObjectiveNotTheSelectedOne()
+	{
+		// a won match counted for both: the new ally reached its one win, the daily hunt has one of three
+		Start(AfterFirstSteps(s => { Set(s, "missioninstance/MissionInstance[2]/Objective1Count", "1"); Set(s, "missioninstance/MissionInstance[5]/Objective1Count", "1"); }));
+		Run("click Mission1", "wait 1", "click Mission_Center/Cancel", "wait 1");
+		Assert.Equal("Character_Ashwalker_Icon", GameObject.Find("Mission1/MissionIcon").GetComponent<Image>().sprite.name.Split('/')[1]);
+		MetaWorldScript.instance.GetComponent<MissionsScript>().TestCompleteReal();
+		Assert.True(Instance(2).MissionCompleted);
+		Assert.False(Instance(5).Objective1Completed || Instance(5).MissionCompleted);
+	}
 }
