@@ -615,7 +615,7 @@ public class GridScript : MonoBehaviour
 						BestHit = myHit;
 						BestHitID = AttackOptionsList[n].FromGridID;
 					}
-					else
+					else if (myHit > BestHit2)
 					{
 						BestHit2 = myHit;
 						BestHitID2 = AttackOptionsList[n].FromGridID;
@@ -738,15 +738,15 @@ public class GridScript : MonoBehaviour
 			AnimateCircleEnable = true;
 			ActiveInstanceMovePreview.transform.position = point + new Vector3(0, 0.05f, 0);
 			ActiveInstanceMovePreview.transform.FindChild("circle").gameObject.transform.localScale = new Vector3(1, 1, 1);
-		}
 
-		if (!big)
-		{
-			ActiveInstanceMovePreview.transform.FindChild("circle").gameObject.transform.localScale = new Vector3(1, 1, 1);
-		}
-		else
-		{
-			ActiveInstanceMovePreview.transform.FindChild("circle").gameObject.transform.localScale = new Vector3(1.4f, 1.4f, 1.4f);
+			if (!big)
+			{
+				ActiveInstanceMovePreview.transform.FindChild("circle").gameObject.transform.localScale = new Vector3(1, 1, 1);
+			}
+			else
+			{
+				ActiveInstanceMovePreview.transform.FindChild("circle").gameObject.transform.localScale = new Vector3(1.4f, 1.4f, 1.4f);
+			}
 		}
 
 		if (!intensity)
@@ -1079,13 +1079,13 @@ public class GridScript : MonoBehaviour
 										{	
 											if(!sGameWorld.sInstanciatedUnit[jez].isDead){
 												float unitElementTest = sGameWorld.TestElements(1, sAbilityManager.AbilityList[decidespell].EffectType.ES, sGameWorld.sInstanciatedUnit[jez].UnitPrimaryElement, jez);
-												powertouse *= unitElementTest;
+												float unitpower = powertouse * unitElementTest;
 
 												if (sGameWorld.sInstanciatedUnit[unitID].isEnemy ^ sGameWorld.sInstanciatedUnit[jez].isEnemy == true)
 												{
-													newAttackOptions[i].ImpactOnUnit[jez] = powertouse;
+													newAttackOptions[i].ImpactOnUnit[jez] = unitpower;
 												}else{
-													newAttackOptions[i].ImpactOnUnit[jez] = -powertouse;
+													newAttackOptions[i].ImpactOnUnit[jez] = -unitpower;
 												}
 											}
 												
@@ -1100,13 +1100,13 @@ public class GridScript : MonoBehaviour
 										if(!sGameWorld.sInstanciatedUnit[jez].isDead){
 
 											float unitElementTest = sGameWorld.TestElements(1, sAbilityManager.AbilityList[decidespell].EffectType.ES, sGameWorld.sInstanciatedUnit[jez].UnitPrimaryElement, jez);
-											powertouse *= unitElementTest;
+											float unitpower = powertouse * unitElementTest;
 
 											if (sGameWorld.sInstanciatedUnit[unitID].isEnemy ^ sGameWorld.sInstanciatedUnit[jez].isEnemy == true)
 											{
-												newAttackOptions[i].ImpactOnUnit[jez] = powertouse;
+												newAttackOptions[i].ImpactOnUnit[jez] = unitpower;
 											}else{
-												newAttackOptions[i].ImpactOnUnit[jez] = -powertouse;
+												newAttackOptions[i].ImpactOnUnit[jez] = -unitpower;
 											}
 											
 										}
@@ -1185,20 +1185,20 @@ public class GridScript : MonoBehaviour
 
 							if (power4PotentialDamage > usedvalue)
 							{
-								power4PotentialDamage -= usedvalue;
+								usedvalue = power4PotentialDamage - usedvalue;
 							}
 							else
 							{
-								power4PotentialDamage = 0.0f;
+								usedvalue = 0.0f;
 							}
 
 
 							if (sGameWorld.sInstanciatedUnit[unitID].isEnemy ^ sGameWorld.sInstanciatedUnit[jz].isEnemy == true)
 							{
-								newAttackOptions[3].ImpactOnUnit[jz] = -power4PotentialDamage;
+								newAttackOptions[3].ImpactOnUnit[jz] = -usedvalue;
 
 							}else{
-								newAttackOptions[3].ImpactOnUnit[jz] = power4PotentialDamage;
+								newAttackOptions[3].ImpactOnUnit[jz] = usedvalue;
 
 
 							}
@@ -1302,7 +1302,7 @@ public class GridScript : MonoBehaviour
 			if((sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Power[uy] > bestPowerAbility) && sAbilityManager.AbilityList[yes].EffectType.Range >= upgradedmove && sAbilityManager.AbilityList[yes].EffectType.Range < maxrange2){
 				bestRangedAbility = yes;
 				bestPowerAbility = sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Power[uy];
-				maxrange2 = upgradedmove;
+				maxrange2 = sAbilityManager.AbilityList[yes].EffectType.Range;
 			}
 
 		}
@@ -1530,8 +1530,8 @@ public class GridScript : MonoBehaviour
 			for (int i = y; i < GRID_HEIGHT-1; i++)
 			{
 				int testindex = i * GRID_WIDTH + x;
-				GridData[testindex] = GridData[testindex + 1];
-				GridVisual[testindex] = GridVisual[testindex + 1];
+				GridData[testindex] = GridData[testindex + GRID_WIDTH];
+				GridVisual[testindex] = GridVisual[testindex + GRID_WIDTH];
 
 				if (GridVisual[testindex] != null)
 				{
@@ -1568,11 +1568,11 @@ public class GridScript : MonoBehaviour
 			bool setarray = false;
 			Destroy(GridVisual[index]);
 			GridVisual[index] = new GameObject();
-			for (int i = y; i > -1; i--)
+			for (int i = y; i > 0; i--)
 			{
 				int testindex = i * GRID_WIDTH + x;
-				GridData[testindex] = GridData[testindex - 1];
-				GridVisual[testindex] = GridVisual[testindex - 1];
+				GridData[testindex] = GridData[testindex - GRID_WIDTH];
+				GridVisual[testindex] = GridVisual[testindex - GRID_WIDTH];
 
 				if (GridVisual[testindex] != null)
 				{
@@ -1868,7 +1868,11 @@ public class GridScript : MonoBehaviour
 	{
 		if (!AOEPreviewActive) // if not active yet, flush right away.
 		{
-			
+			if (AOEPreviewFadeIn) // still fading in: that preview goes too
+			{
+				AOEPreviewRotationIndex2 = AOEPreviewRotationIndex;
+				AOEPreviewFadeIn = false;
+			}
 			FlushAOEPreviewInt(AOEdelay);
 		}
 		else // if active, play the retract animation.
@@ -1978,9 +1982,9 @@ public class GridScript : MonoBehaviour
 		int yfromID = Mathf.FloorToInt(currentgridID / GRID_WIDTH);
 		int xfromID = currentgridID - yfromID * GRID_WIDTH;
 
-		for (int i = 0; i < GRID_WIDTH; i++)
+		for (int i = 0; i < GRID_HEIGHT; i++)
 		{
-			for (int j = 0; j < GRID_HEIGHT; j++)
+			for (int j = 0; j < GRID_WIDTH; j++)
 			{
 				if ((Mathf.Abs(yfromID - i) + Mathf.Abs(xfromID - j)) <= lineofsight && GridData[i * GRID_WIDTH + j].ValidGrid)
 				{
@@ -2048,9 +2052,9 @@ public class GridScript : MonoBehaviour
 		int yfromID = Mathf.FloorToInt(currentgridID / GRID_WIDTH);
 		int xfromID = currentgridID - yfromID * GRID_WIDTH;
 
-		for (int i = 0; i < GRID_WIDTH; i++)
+		for (int i = 0; i < GRID_HEIGHT; i++)
 		{
-			for (int j = 0; j < GRID_HEIGHT; j++)
+			for (int j = 0; j < GRID_WIDTH; j++)
 			{	
 				if ((Mathf.Abs(yfromID - i) + Mathf.Abs(xfromID - j)) <= AIrange && GridData[i * GRID_WIDTH + j].ValidGrid)
 				{

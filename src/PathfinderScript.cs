@@ -75,7 +75,7 @@ public class PathFinderScript : MonoBehaviour {
 				checkposx = 0;
 				checkposy = -1;}
 
-			if (RestX+checkposy < SourceData.GRID_HEIGHT && RestX+checkposy >= 0 && RestY+checkposx < SourceData.GRID_WIDTH && RestY+checkposx >= 0) 
+			if (RestX+checkposy < SourceData.GRID_WIDTH && RestX+checkposy >= 0 && RestY+checkposx < SourceData.GRID_HEIGHT && RestY+checkposx >= 0) 
 			{
 				PNode NeighborPNode = new PNode();
 				NeighborPNode.cost = 1;
@@ -96,6 +96,7 @@ public class PathFinderScript : MonoBehaviour {
 		if (OpenList.Count > 0) {ProcessNode(movementpoints);}
 
 
+		DestNode = 0;
 		for (int i = 0; i < CloseList.Count; i++) {
 			if (CloseList [i].gridID == destination)
 			{
@@ -169,7 +170,7 @@ public class PathFinderScript : MonoBehaviour {
                 checkposy = -1;
             }
 
-            if (RestX + checkposy < SourceData.GRID_HEIGHT && RestX + checkposy >= 0 && RestY + checkposx < SourceData.GRID_WIDTH && RestY + checkposx >= 0)
+            if (RestX + checkposy < SourceData.GRID_WIDTH && RestX + checkposy >= 0 && RestY + checkposx < SourceData.GRID_HEIGHT && RestY + checkposx >= 0)
             {
                 PNode NeighborPNode = new PNode();
                 NeighborPNode.cost = 1;
@@ -235,7 +236,7 @@ public class PathFinderScript : MonoBehaviour {
 					checkposy = -1;
 				}
 
-				if (RestX + checkposy < SourceData.GRID_HEIGHT && RestX + checkposy >= 0 && RestY + checkposx < SourceData.GRID_WIDTH && RestY + checkposx >= 0) {
+				if (RestX + checkposy < SourceData.GRID_WIDTH && RestX + checkposy >= 0 && RestY + checkposx < SourceData.GRID_HEIGHT && RestY + checkposx >= 0) {
 					int ID = (RestY + checkposx) * SourceData.GRID_WIDTH + RestX + checkposy;
 
 					bool NeedProcess = true;

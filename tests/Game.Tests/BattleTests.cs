@@ -336,4 +336,85 @@ public class BattleTests : IDisposable
 		Assert.False(Config.ingameoutput.PlayerWin);
 		Assert.Equal(-1000, Config.ingameoutput.OpponentZone);
 	}
+
+	// ---- grid and pathfinder ----
+
+	// A grid of 5 columns and 3 rows (cell = row * width + column), built as the scene builds the battle's grid, far above it.
+	[Fact]
+	public void ANonSquareGridsPreviewsAndPathsKeepToItsRowsAndColumns()
+	{
+		Game.Start("Gym1", data);
+		Game.Frames(1);
+		GameObject go = new GameObject("Grid5x3");
+		go.SetActive(false);
+		GridScript grid = go.AddComponent<GridScript>();
+		grid.GRID_WIDTH = 5;
+		grid.GRID_HEIGHT = 3;
+		go.AddComponent<PathFinderScript>();
+		new GameObject("AOEPreview").AddComponent<MediumRangeOutlineScript>().transform.SetParent(go.transform);
+		for (int id = 0; id < 15; id++)
+		{
+			GameObject tile = new GameObject("Tile" + id);
+			tile.tag = "UnitTile";
+			tile.transform.SetParent(go.transform);
+			tile.transform.position = new Vector3(id % 5, 50, id / 5);
+			tile.AddComponent<GridDisplayScript>().GridID = id;
+		}
+		go.SetActive(true);
+		Game.Frames(0.1f);
+		grid.GenerateMovePreview(1, 9);
+		Assert.Equal(new[] { 4, 8, 9, 14 }, grid.MovePreviewPoints.OrderBy(c => c));
+		grid.FindPath(4, 9, 5);
+		Assert.Equal(new[] { 8, 7, 6, 5 }, grid.Int_Points);
+		grid.Int_Points.Clear();
+		grid.FindPath(1, 9, 5);
+		Assert.Empty(grid.Int_Points);
+		grid.GenerateMediumRangePreview(1, 9);
+		Assert.Equal(new[] { 4, 8, 9, 14 }, grid.MediumRangePreviewPoints.OrderBy(c => c));
+		grid.GenerateShapePreview(0, 9, true);
+		Assert.Equal(Enumerable.Range(0, 15), grid.ShapePreviewPoints.OrderBy(c => c));
+	}
+
+	// Unit 0 moves next to unit 1: the enemy's area spirit aimed at either of them reaches both.
+	[Fact]
+	public void TheAIsForecastOfAnAreaSpiritGivesEachTargetItsOwnAffinity()
+	{
+		Fight();
+		Assert.Equal(U(0), Playing);
+		Run("click Grid/Tile100", "wait 1");
+		AbilityScript abilities = GameObject.FindGameObjectWithTag("AbilityManager").GetComponent<AbilityScript>();
+		UnitScript caster = U(5);
+		Ability spirit = abilities.AbilityList[caster.UnitAbilities.Spirit[1]];
+		Grid.AttackOptionsList.Clear();
+		Grid.FillAttackOptionsFromPosition(5, caster.CurrentGridID);
+		AttackOption[] areas = Grid.AttackOptionsList.Where(o => o.Available && o.distance > 1 && o.ImpactOnUnit.Count(d => d != 0) > 1).ToArray();
+		Assert.Equal(2, areas.Length);
+		float power = caster.UnitAbilities.Power[1] * World.TestElements(0, spirit.EffectType.ES, caster.UnitPrimaryElement, 5) + caster.ExtraAttack;
+		foreach (AttackOption area in areas)
+			for (int i = 0; i < 6; i++)
+				if (area.ImpactOnUnit[i] != 0) Assert.Equal(power * World.TestElements(1, spirit.EffectType.ES, U(i).UnitPrimaryElement, i), area.ImpactOnUnit[i], 3);
+	}
+
+	// The active unit's circle moved before there is one; an area preview flushed while it still fades in.
+	[Fact]
+	public void TheCircleAndTheAreaPreviewCopeWithNoCircleAndAnEarlyFlush()
+	{
+		Game.Start("Gym1", data);
+		Game.Frames(1);
+		Grid.MoveActiveUnitCircleExact(Vector3.zero, true, true);
+		Run("wait 1", "click AtkButtonR");
+		WaitPlayerTurn();
+		int ability = U(0).UnitAbilities.Spirit[1], cell = U(3).CurrentGridID;
+		SpiritsAssetsAndTimings assets = GameObject.FindGameObjectWithTag("AbilityManager").GetComponent<AbilityScript>().AbilityList[ability].AssetsAndTimings;
+		assets.AOEEnable = true;
+		assets.AOEPreview = Kit.Prefab("AOEPreviewArt");
+		assets.AOELocalScale = Vector3.one;
+		Grid.GenerateAOEPreview(ability, cell);
+		Game.Frames(0.1f);
+		GameObject preview = Grid.InstanceAOEPreview[cell];
+		Assert.True(preview != null);
+		Grid.FlushAOEPreview(0f);
+		Game.Frames(0.5f);
+		Assert.True(preview == null);
+	}
 }
