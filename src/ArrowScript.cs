@@ -14,7 +14,7 @@ public class ArrowScript : MonoBehaviour {
 	private Vector3[]	PCP;
 	private Vector3		P1PT, P2PT, P3PT;
 	void Start () {
-		PCP = new Vector3[controlPoints.Length];
+		PCP = new Vector3[Mathf.Max(controlPoints.Length, 4)];
 		P1PT = new Vector3();
 		P2PT = new Vector3();
 		P3PT = new Vector3();

@@ -30,5 +30,9 @@ public class CastingScript : MonoBehaviour {
 			float size = StartSize + ((FinalSize-StartSize) * ((Time.time - currenttime) / EffectDuration));
 			Visual.transform.localScale = new Vector3(StartlocalScale.x * size, StartlocalScale.y, StartlocalScale.z * size);
 		}
+		else
+		{
+			Visual.transform.localScale = new Vector3(StartlocalScale.x * FinalSize, StartlocalScale.y, StartlocalScale.z * FinalSize);
+		}
 	}
 }

@@ -22,8 +22,8 @@ public class FireCrackScript : MonoBehaviour {
 		startTime = Time.time;
 		AppearEnable = true;
 		RetractEnable = false;
-		GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_crackSize", 0.0f);
-		GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_lavaIntensity", 0.0f);
+		GetComponent<MeshRenderer>().material.SetFloat ("_crackSize", 0.0f);
+		GetComponent<MeshRenderer>().material.SetFloat ("_lavaIntensity", 0.0f);
 	}   
 
 	public void Retract()
@@ -43,14 +43,14 @@ public class FireCrackScript : MonoBehaviour {
 			{
 				float Iratio;
 				Iratio = (Time.time - startTime)*1.5f;
-				GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_crackSize", 2.5f * Iratio);
-				GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_lavaIntensity", 1.5f * Iratio);
+				GetComponent<MeshRenderer>().material.SetFloat ("_crackSize", 2.5f * Iratio);
+				GetComponent<MeshRenderer>().material.SetFloat ("_lavaIntensity", 1.5f * Iratio);
 			}
 			else
 			{
 				AppearEnable = false;
-				GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_crackSize", 2.5f);
-				GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_lavaIntensity", 1.5f);
+				GetComponent<MeshRenderer>().material.SetFloat ("_crackSize", 2.5f);
+				GetComponent<MeshRenderer>().material.SetFloat ("_lavaIntensity", 1.5f);
 			}
 		}
 		
@@ -60,15 +60,20 @@ public class FireCrackScript : MonoBehaviour {
 			{
 				float Iratio;
 				Iratio = (Time.time - startTime)*3;
-				GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_crackSize", 2.5f-2.5f * Iratio);
-				GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_lavaIntensity", 1.5f-1.5f * Iratio);
+				GetComponent<MeshRenderer>().material.SetFloat ("_crackSize", 2.5f-2.5f * Iratio);
+				GetComponent<MeshRenderer>().material.SetFloat ("_lavaIntensity", 1.5f-1.5f * Iratio);
 			}
 			else
 			{
 				RetractEnable = false;
-				GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_crackSize", 0.0f);
-				GetComponent<MeshRenderer>().sharedMaterial.SetFloat ("_lavaIntensity", 0.0f);
+				GetComponent<MeshRenderer>().material.SetFloat ("_crackSize", 0.0f);
+				GetComponent<MeshRenderer>().material.SetFloat ("_lavaIntensity", 0.0f);
 			}
 		}
+	}
+
+	void OnDestroy ()
+	{
+		Destroy(GetComponent<MeshRenderer>().material);
 	}
 }

@@ -2,11 +2,18 @@ using UnityEngine;
 
 public partial class GameWorldScript : MonoBehaviour {
 
+	Material[] starMaterials = new Material[3];
+
 	private void DisplayStarsFromCard(int ability, int cardindex, bool clone =false)
 	{
 		float offsetX = 0.5f;
 		float baseWidthCard = CardsPreviewGO.transform.localScale.x;
 		Material material =new Material(sAbilityManager.AbilityList[ability].AssetsAndTimings.StarMaterial);
+		if (sAbilityManager.AbilityList[ability].Stars <= Rarity.FourStars)
+		{
+			Destroy(starMaterials[cardindex - 1]);
+			starMaterials[cardindex - 1] = material;
+		}
 
 		
 		switch (sAbilityManager.AbilityList[ability].Stars)
@@ -298,6 +305,7 @@ public partial class GameWorldScript : MonoBehaviour {
 			}
 			break;
 		default:
+			Destroy(material);
 			break;
 		}
 

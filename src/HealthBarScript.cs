@@ -101,12 +101,12 @@ public class HealthBarScript : MonoBehaviour
 		{
 			iHealthBar.transform.localScale = new Vector3(iHealthBar.transform.localScale.x * height, iHealthBar.transform.localScale.y * width, iHealthBar.transform.localScale.z);
 			iHealthBar.transform.Rotate(0.0f, 0.0f, 90.0f);
-			startwidthheight = iHealthBar.transform.localScale.x * height;
+			startwidthheight = iHealthBar.transform.localScale.x;
 		}
 		else
 		{
 			iHealthBar.transform.localScale = new Vector3(iHealthBar.transform.localScale.x * width, iHealthBar.transform.localScale.y * height, iHealthBar.transform.localScale.z);
-			startwidthheight = iHealthBar.transform.localScale.x * width;
+			startwidthheight = iHealthBar.transform.localScale.x;
 		}
 		
 		currenthealthvalue = maxhealthvalue;
@@ -251,6 +251,11 @@ public class HealthBarScript : MonoBehaviour
 			{
 				xboostlength = startwidthheight * 0.5f * (-1 + (currentboostvalue/maxhealthvalue)) ;	
 				iBoostBar.transform.position = startposition + new Vector3(0.100f,xboostlength,0.0f);
+			}
+			else
+			{
+				xboostlength = startwidthheight * 0.5f * (-1 + (currentboostvalue/maxhealthvalue)) ;
+				iBoostBar.transform.position = startposition + new Vector3(xboostlength,0.100f,0.0f);
 			}
 			
 		}

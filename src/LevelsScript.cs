@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using Blaze;
 
 public class LevelsScript : MonoBehaviour
@@ -70,7 +71,7 @@ public class LevelsScript : MonoBehaviour
 				ListOpponent[count].OpponentCrowns = int.Parse(tInt);
 
 				string tFLOAT = csvRecord.NextField();
-				ListOpponent[count].OpponentHealthFactor = float.Parse(tFLOAT);
+				ListOpponent[count].OpponentHealthFactor = float.Parse(tFLOAT, CultureInfo.InvariantCulture);
 
 				ListOpponent[count].DialogIntro = csvRecord.NextField();
 				ListOpponent[count].DialogOutro = csvRecord.NextField();

@@ -195,7 +195,7 @@ public class UnitScript : MonoBehaviour {
 		ShapePattern pattern = sAbilityManager.AbilityList[AbilityToTarget].Pattern;
 		for(int i = 0; i < pattern.ShapeX.Length; i++) {
 			int c = PositionToTarget + pattern.ShapeX[i] * sGrid.GRID_WIDTH + pattern.ShapeY[i];
-			if(c != PositionToTarget && sGrid.GridData[c].UnitOnSquare) {
+			if(c != PositionToTarget && c >= 0 && c < sGrid.GRID_WIDTH * sGrid.GRID_HEIGHT && sGrid.GridData[c].UnitOnSquare) {
 				sGameWorld.DefUnitLight(c, sAbilityManager.AbilityList[AbilityToTarget].EffectType.ES);
 			}
 		}

@@ -160,7 +160,14 @@ public class VictoryWindowPopup : MonoBehaviour {
 					energyCanvasGroup.alpha = 1f;
 					energyAnimation.ForceEnable();
 				})
-            .OnComplete(() => { });
+            .OnComplete(() => {
+					if(!showCrowns){
+						var audiomanagerVictory = GameObject.FindGameObjectWithTag("Init").GetComponent<AudioManagerScript>();
+						audiomanagerVictory.SetupClip(0, AudioTag.ambient, 1);
+						audiomanagerVictory.Loop(0, true);
+						audiomanagerVictory.StartFade(0, 2f, 0.4f);
+					}
+				});
 			if(showCrowns){
 				crownsValueToTween = 0;
 				DOTween.To(() => crownsValueToTween, x => crownsValueToTween = x, crownsGained, crownsValueAnimationDuration)
