@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
+using System.Globalization;
 
 public partial class MetaWorldScript : MonoBehaviour
 {
@@ -24,8 +25,10 @@ public partial class MetaWorldScript : MonoBehaviour
                                     sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex = m;
                                 }
                             }
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].Equipped = true;
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].OwnerIfEquipped = l;
+                            if (maxValue > 0f) {
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].Equipped = true;
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].OwnerIfEquipped = l;
+                            }
                         }
                         else if (k == 1) {
                             float maxValue = 0f;
@@ -35,8 +38,10 @@ public partial class MetaWorldScript : MonoBehaviour
                                     sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex = n;
                                 }
                             }
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].Equipped = true;
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].OwnerIfEquipped = l;
+                            if (maxValue > 0f) {
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].Equipped = true;
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].OwnerIfEquipped = l;
+                            }
                         }
                         else if (k == 2) {
                             float maxValue = 0f;
@@ -46,8 +51,10 @@ public partial class MetaWorldScript : MonoBehaviour
                                     sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex = j;
                                 }
                             }
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].Equipped = true;
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].OwnerIfEquipped = l;
+                            if (maxValue > 0f) {
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].Equipped = true;
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].OwnerIfEquipped = l;
+                            }
                         }
                     }
                     else if (sSkinsList.Skins[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].SkinIndex].SkinElement == "Water") {
@@ -59,8 +66,10 @@ public partial class MetaWorldScript : MonoBehaviour
                                     sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex = n;
                                 }
                             }
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].Equipped = true;
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].OwnerIfEquipped = l;
+                            if (maxValue > 0f) {
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].Equipped = true;
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].OwnerIfEquipped = l;
+                            }
                         }
                         else if (k == 1) {
                             float maxValue = 0f;
@@ -70,8 +79,10 @@ public partial class MetaWorldScript : MonoBehaviour
                                     sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex = m;
                                 }
                             }
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].Equipped = true;
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].OwnerIfEquipped = l;
+                            if (maxValue > 0f) {
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].Equipped = true;
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].OwnerIfEquipped = l;
+                            }
                         }
                         else if (k == 2) {
                             float maxValue = 0f;
@@ -81,8 +92,10 @@ public partial class MetaWorldScript : MonoBehaviour
                                     sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex = m;
                                 }
                             }
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].Equipped = true;
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].OwnerIfEquipped = l;
+                            if (maxValue > 0f) {
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].Equipped = true;
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].OwnerIfEquipped = l;
+                            }
                         }
                     }
                     else if (sSkinsList.Skins[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].SkinIndex].SkinElement == "Grass") {
@@ -94,8 +107,10 @@ public partial class MetaWorldScript : MonoBehaviour
                                     sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex = n;
                                 }
                             }
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].Equipped = true;
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].OwnerIfEquipped = l;
+                            if (maxValue > 0f) {
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].Equipped = true;
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].BoostSpiritIndex].OwnerIfEquipped = l;
+                            }
                         }
                         else if (k == 1) {
                             float maxValue = 0f;
@@ -105,8 +120,10 @@ public partial class MetaWorldScript : MonoBehaviour
                                     sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex = n;
                                 }
                             }
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].Equipped = true;
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].OwnerIfEquipped = l;
+                            if (maxValue > 0f) {
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].Equipped = true;
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].MeleeSpiritIndex].OwnerIfEquipped = l;
+                            }
                         }
                         else if (k == 2) {
                             float maxValue = 0f;
@@ -116,8 +133,10 @@ public partial class MetaWorldScript : MonoBehaviour
                                     sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex = n;
                                 }
                             }
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].Equipped = true;
-                            sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].OwnerIfEquipped = l;
+                            if (maxValue > 0f) {
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].Equipped = true;
+                                sSpiritTemplate.SpiritCardsInstance[sShamanList.Shamans[sPlayerInfoGO.playerinfo[0].slots[l]].RangeSpiritIndex].OwnerIfEquipped = l;
+                            }
                         }
                     }
                 }
@@ -226,19 +245,19 @@ public partial class MetaWorldScript : MonoBehaviour
                 list[num].SkinInGameIndex = int.Parse(s);
                 list[num].SkinElement = csvRecord.NextField();
                 string s2 = csvRecord.NextField();
-                list[num].FireCasterAffinity = float.Parse(s2);
+                list[num].FireCasterAffinity = float.Parse(s2, CultureInfo.InvariantCulture);
                 string s3 = csvRecord.NextField();
-                list[num].WaterCasterAffinity = float.Parse(s3);
+                list[num].WaterCasterAffinity = float.Parse(s3, CultureInfo.InvariantCulture);
                 string s4 = csvRecord.NextField();
-                list[num].GrassCasterAffinity = float.Parse(s4);
+                list[num].GrassCasterAffinity = float.Parse(s4, CultureInfo.InvariantCulture);
                 string s5 = csvRecord.NextField();
-                list[num].FireTargetAffinity = float.Parse(s5);
+                list[num].FireTargetAffinity = float.Parse(s5, CultureInfo.InvariantCulture);
                 string s6 = csvRecord.NextField();
-                list[num].WaterTargetAffinity = float.Parse(s6);
+                list[num].WaterTargetAffinity = float.Parse(s6, CultureInfo.InvariantCulture);
                 string s7 = csvRecord.NextField();
-                list[num].GrassTargetAffinity = float.Parse(s7);
+                list[num].GrassTargetAffinity = float.Parse(s7, CultureInfo.InvariantCulture);
                 string s8 = csvRecord.NextField();
-                list[num].Health = float.Parse(s8);
+                list[num].Health = float.Parse(s8, CultureInfo.InvariantCulture);
                 string s9 = csvRecord.NextField();
                 list[num].Movement = int.Parse(s9);
                 num++;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 using Blaze;
 using GalviVia;
@@ -220,7 +221,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Miss_Rare_Odds")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}))/100d;
+			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 			this.sGlobalParameters.Miss_Rare_Odds=outputValue;
 		}
 		//Miss_Rare_Effect
@@ -230,7 +231,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Miss_Rare_Effect")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}))/100d;
+			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 			this.sGlobalParameters.Miss_Rare_Effect=outputValue;
 		}
 		//Miss_Likely_Odds
@@ -240,7 +241,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Miss_Likely_Odds")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}))/100d;
+			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 			this.sGlobalParameters.Miss_Likely_Odds=outputValue;
 		}
 		//Miss_Likely_Effect
@@ -250,7 +251,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Miss_Likely_Effect")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}))/100d;
+			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 			this.sGlobalParameters.Miss_Likely_Effect=outputValue;
 		}
 		//Crit_Rare_Odds
@@ -260,7 +261,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Crit_Rare_Odds")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}))/100d;
+			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 			this.sGlobalParameters.Crit_Rare_Odds=outputValue;
 		}
 		//Crit_Rare_Effect
@@ -270,7 +271,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Crit_Rare_Effect")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}))/100d;
+			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 			this.sGlobalParameters.Crit_Rare_Effect=outputValue;
 		}
 		//Crit_Likely_Odds
@@ -280,7 +281,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Crit_Likely_Odds")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}))/100d;
+			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 			this.sGlobalParameters.Crit_Likely_Odds=outputValue;
 		}
 		//Crit_Likely_Effect
@@ -290,7 +291,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Crit_Likely_Effect")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}))/100d;
+			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 			this.sGlobalParameters.Crit_Likely_Effect=outputValue;
 		}
 		//Energy_Start
@@ -351,7 +352,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Energy_HealthPerPoint")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField());
+			double outputValue = double.Parse(record.NextField(), CultureInfo.InvariantCulture);
 			this.sGlobalParameters.Energy_HealthPerPoint=outputValue;
 		}
 
@@ -456,7 +457,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				float outputValue = float.Parse(record.NextField());
+				float outputValue = float.Parse(record.NextField(), CultureInfo.InvariantCulture);
 				this.sGlobalParameters.RecaptureDelay[index]=outputValue;
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
@@ -725,6 +726,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			//ShamanName
 			Center.transform.FindChild ("ShamanName1").GetComponent<Text> ().text =  Localization.Get ("StoryName_" + sSkinsList.Skins [sShamanList.Shamans[sPlayerInfoGO.playerinfo [0].slots[0]].SkinIndex].SkinID);
 			//ShamanSprite
+			Center.transform.FindChild ("TeamShamanWindow1/TeamShaman1").gameObject.SetActive(true);
 			Center.transform.FindChild ("TeamShamanWindow1/TeamShaman1").GetComponent<Image> ().sprite = Resources.Load<Sprite>("SkinSprites/"+sSkinsList.Skins [sShamanList.Shamans[sPlayerInfoGO.playerinfo [0].slots[0]].SkinIndex].Skin_Sprite);
 		} else {
 
@@ -734,6 +736,8 @@ public partial class MetaWorldScript : MonoBehaviour {
 		if (sPlayerInfoGO.playerinfo [0].slots[1] > 0) {
 			Text1.SetActive (false);
 			Lock1.SetActive (false);
+			Center.transform.FindChild ("ShamanName2").gameObject.SetActive(true);
+			Center.transform.FindChild ("TeamShamanWindow2/TeamShaman2").gameObject.SetActive(true);
 			Center.transform.FindChild ("ShamanName2").GetComponent<Text> ().text =  Localization.Get ("StoryName_" + sSkinsList.Skins [sShamanList.Shamans[sPlayerInfoGO.playerinfo [0].slots[1]].SkinIndex].SkinID);
 			Center.transform.FindChild ("TeamShamanWindow2/TeamShaman2").GetComponent<Image> ().sprite = Resources.Load<Sprite>("SkinSprites/"+sSkinsList.Skins [sShamanList.Shamans[sPlayerInfoGO.playerinfo [0].slots[1]].SkinIndex].Skin_Sprite);
 			Details2.SetActive(true);
@@ -748,13 +752,15 @@ public partial class MetaWorldScript : MonoBehaviour {
 		if (sPlayerInfoGO.playerinfo [0].slots[2] > 0) {
 			Text2.SetActive (false);
 			Lock2.SetActive (false);
+			Center.transform.FindChild ("ShamanName3").gameObject.SetActive(true);
+			Center.transform.FindChild ("TeamShamanWindow3/TeamShaman3").gameObject.SetActive(true);
 			Center.transform.FindChild ("ShamanName3").GetComponent<Text> ().text =  Localization.Get ("StoryName_" + sSkinsList.Skins [sShamanList.Shamans[sPlayerInfoGO.playerinfo [0].slots[2]].SkinIndex].SkinID);
 			Center.transform.FindChild ("TeamShamanWindow3/TeamShaman3").GetComponent<Image> ().sprite = Resources.Load<Sprite>("SkinSprites/"+sSkinsList.Skins [sShamanList.Shamans[sPlayerInfoGO.playerinfo [0].slots[2]].SkinIndex].Skin_Sprite);
 			Details3.SetActive(true);
 		} else {
 			Center.transform.FindChild ("TeamShamanWindow3/TeamShaman3").gameObject.SetActive(false);
 			Center.transform.FindChild ("ShamanName3").gameObject.SetActive(false);
-			Text2.GetComponent<Text> ().text = Localization.Get ("TeamUnlock");
+			Text2.GetComponent<Text> ().text = Localization.Get ("TeamUnlock2");
 			Text2.SetActive (true);
 			Lock2.SetActive (true);
 			Details3.SetActive(false);	

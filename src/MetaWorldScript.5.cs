@@ -585,7 +585,7 @@ public partial class MetaWorldScript : MonoBehaviour
 
                 }
 
-                if (sTicketList.Tickets[Ticket_Index].Tag_Exclude1 == sSpiritTemplate.SpiritCardsList[Possible_Cards[j]].Tag1)
+                if (sTicketList.Tickets[Ticket_Index].Tag_Exclude1 == sSpiritTemplate.SpiritCardsList[Possible_Cards[j]].Tag1 && sTicketList.Tickets[Ticket_Index].Tag_Exclude1 != string.Empty)
                 {
                     remove = true;
 
@@ -639,17 +639,20 @@ public partial class MetaWorldScript : MonoBehaviour
             }
 
             float Drawing = UnityEngine.Random.value * RarityProportionSum;
+            float Proportion4 = sTicketList.Tickets[Ticket_Index].Rarity[3] ? sGlobalParameters.TicketDrawProportion_Rarity[3] : 0f;
+            float Proportion3 = sTicketList.Tickets[Ticket_Index].Rarity[2] ? sGlobalParameters.TicketDrawProportion_Rarity[2] : 0f;
+            float Proportion2 = sTicketList.Tickets[Ticket_Index].Rarity[1] ? sGlobalParameters.TicketDrawProportion_Rarity[1] : 0f;
 
             int Cur_Rarity = 1;
-            if (Drawing < sGlobalParameters.TicketDrawProportion_Rarity[3])
+            if (Drawing < Proportion4)
             {
                 Cur_Rarity = 4;
             }
-            else if (Drawing < sGlobalParameters.TicketDrawProportion_Rarity[3] + sGlobalParameters.TicketDrawProportion_Rarity[2])
+            else if (Drawing < Proportion4 + Proportion3)
             {
                 Cur_Rarity = 3;
             }
-            else if (Drawing < sGlobalParameters.TicketDrawProportion_Rarity[3] + sGlobalParameters.TicketDrawProportion_Rarity[2] + sGlobalParameters.TicketDrawProportion_Rarity[1])
+            else if (Drawing < Proportion4 + Proportion3 + Proportion2)
             {
                 Cur_Rarity = 2;
             }

@@ -514,7 +514,7 @@ public partial class MetaWorldScript : MonoBehaviour
             if(choice == 1)
             {
                 // find the matching Shaman 
-                if (sMissionsList.mission[curMissionIndex].Selection1 == sShamanList.Shamans[i].ShamanID)
+                if (slotDestination != -1 && sMissionsList.mission[curMissionIndex].Selection1 == sShamanList.Shamans[i].ShamanID)
 				{
 					sPlayerInfoGO.playerinfo[0].slots[slotDestination] = i;
 
@@ -526,7 +526,7 @@ public partial class MetaWorldScript : MonoBehaviour
             if (choice == 2)
 			{
                 // find the matching Shaman 
-				if (sMissionsList.mission[curMissionIndex].Selection2 == sShamanList.Shamans[i].ShamanID)
+				if (slotDestination != -1 && sMissionsList.mission[curMissionIndex].Selection2 == sShamanList.Shamans[i].ShamanID)
 				{
 					sPlayerInfoGO.playerinfo[0].slots[slotDestination] = i;
 
@@ -840,7 +840,7 @@ public partial class MetaWorldScript : MonoBehaviour
 			hudTopRight.UpdateEnergy(true, coinFlyStartPos + new Vector3(0, 1, 0), false);
 		}
 
-		int pointTimeRemaining = sGlobalParameters.Energy_SecondsPerPoint - timerSeconds;
+		int pointTimeRemaining = sGlobalParameters.Energy_SecondsPerPoint - timerSeconds % sGlobalParameters.Energy_SecondsPerPoint;
 		int minute = pointTimeRemaining / 60;
 		int seconds = pointTimeRemaining - (minute * 60);
 

@@ -215,10 +215,13 @@ public partial class MetaWorldScript : MonoBehaviour
 		tempPlayerInfo.mapstruct = new mapStruct ();
 		tempPlayerInfo.settings = new Settings();
 		tempPlayerInfo.collectedcards = new List<int>();
-		tempPlayerInfo = (SaveGameInterface)deserializer.Deserialize(file);
+		using (file)
+		{
+			tempPlayerInfo = (SaveGameInterface)deserializer.Deserialize(file);
 
 
-		file.Close ();
+			file.Close ();
+		}
 
 		sPlayerInfoGO.playerinfo [0] = tempPlayerInfo.playerinfo;
 		
@@ -383,11 +386,12 @@ public partial class MetaWorldScript : MonoBehaviour
 
 		XmlSerializer deserializer = new XmlSerializer (typeof(mapStruct));
 		
-		FileStream file = new FileStream (path, FileMode.Open);
+		using (FileStream file = new FileStream (path, FileMode.Open))
+		{
+			sMap = (mapStruct)deserializer.Deserialize(file);
 
-		sMap = (mapStruct)deserializer.Deserialize(file);
-
-		file.Close ();
+			file.Close ();
+		}
 	}
 
 	public void SaveMapInfo()

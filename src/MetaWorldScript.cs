@@ -563,7 +563,7 @@ public partial class MetaWorldScript : MonoBehaviour {
         for (int i = 0; i < (sSpiritTemplate.SpiritCardsList.Length); i++) {
             bool equipped = sSpiritTemplate.SpiritCardsInstance[i].Equipped;
             string type = sSpiritTemplate.SpiritCardsList[i].SpiritElement;
-            if (equipped == true && type == Type && sSpiritTemplate.SpiritCardsInstance[i].NumberOfCards > 0) {
+            if (equipped == false && type == Type && sSpiritTemplate.SpiritCardsInstance[i].NumberOfCards > 0) {
                 SortedFilteredSpiritList.Add(i);
             }
         }

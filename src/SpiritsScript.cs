@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using LinqWrap;
 using Blaze;
 
@@ -126,7 +127,7 @@ public class SpiritsScript : MonoBehaviour {
 					
 					for ( int i = 0 ; i < 9 ; i++ ){
 						
-						spiritcards[j].Power[i] = float.Parse(record.NextField());
+						spiritcards[j].Power[i] = float.Parse(record.NextField(), CultureInfo.InvariantCulture);
 					}
 					
 					spiritcards[j].SpiritElement = record.NextField();

@@ -568,4 +568,103 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 		Assert.Equal(new[] { 7 }, meta.collectedCards);
 		Assert.True(meta.sMap.ZoneEnable[0]);
 	}
+
+	// ---- team, spirits, tickets and design data ----
+
+	// Corsair, Tidecaller and Ashwalker in the slots, with two spirits of water and two of grass for three shamans.
+	static void ThreeShamans(XElement s)
+	{
+		Cards(s, 0, 1); Cards(s, 1, 1); Cards(s, 3, 1); Cards(s, 7, 1); Cards(s, 8, 2); Cards(s, 14, 1); Cards(s, 15, 2);
+		Set(s, "playerinfo/slots/int[1]", "2");
+		Set(s, "playerinfo/slots/int[2]", "4");
+		Set(s, "playerinfo/AutoEquipOn", "false");
+		foreach (var p in new[] { "1:0:8", "1:1:1", "1:2:15", "2:0:8", "2:1:3", "2:2:15" })
+			Set(s, "playerinfo/slot" + p.Split(':')[0] + "equipedspirits/int[" + p.Split(':')[1] + "]", p.Split(':')[2]);
+	}
+
+	// The first two missions completed and collected up to the new ally's choice; FIRST runs before it.
+	static void NewAllyChoice(string dir, params string[] first)
+	{
+		Completed(dir, "Mission0", 2);
+		Start(dir, "wait 1", "click MissionDialog_Center/Collect", "wait 1", "click CollectButton", "wait 3", "click LevelUpR/OkButton", "wait 1");
+		Completed(dir, "Mission0", 3);
+		Start(dir, first);
+		Run("wait 1", "click MissionDialog_Center/Collect", "wait 1", "click CollectButton", "wait 3");
+	}
+
+	[Fact]
+	public void TheTeamShowsAShamanChosenAfterItWasOpenedWithTheSlotEmpty()
+	{
+		string dir = Save();
+		NewAllyChoice(dir, "click TeamButton", "wait 1", "click Team_Center/Close", "wait 1");
+		Run("click Choose2", "wait 2", "click TeamButton", "wait 1");
+		Assert.Equal("Druid", Text("ShamanName2"));
+		Assert.Equal("SkinSprites/Skin_Druid", GameObject.Find("TeamShaman2").GetComponent<Image>().sprite.name);
+	}
+
+	[Fact]
+	public void ANewAllyChosenWithEverySlotTakenLeavesTheTeamAndCollectsTheReward()
+	{
+		NewAllyChoice(Save(ThreeShamans));
+		Run("click Choose2", "wait 2");
+		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.Contains("MissionComplete(Mission_NewAlly)", output.ToString());
+		Assert.Equal(new[] { 1, 2, 4 }, Info.slots);
+	}
+
+	[Fact]
+	public void AutoEquipWithoutAFreeSpiritLeavesTheCardsOfTheOtherShamans()
+	{
+		Start(Save(ThreeShamans), "click TeamButton", "wait 1", "click TeamDetails1", "wait 1", "slide Shaman_Center/AutoEquip 1", "wait 1");
+		Assert.Equal("Ripple", Text("Shaman_Center/MeleeFrame/SpiritName"));
+		Assert.Equal(0, Spirits.SpiritCardsInstance[8].OwnerIfEquipped);
+		Assert.Equal(2, Spirits.SpiritCardsInstance[15].OwnerIfEquipped);
+	}
+
+	[Fact]
+	public void TheAvailableFilterListsTheSpiritsThatNoShamanHolds()
+	{
+		Start(Save(Collection));
+		ShamanWithAutoEquipOff();
+		Run("click Ranged", "wait 1", "choose \"Spirit_Center/Dropdown Filter\" 3");
+		Assert.Equal(new[] { "Spark", "Cinder", "Blaze", "Salamander", "Phoenix", "Sunwyrm" }, Enumerable.Range(0, 6).Select(i => Text("Frame" + i + "/SpiritName")));
+	}
+
+	[Fact]
+	public void TicketDrawsKeepToTheTicketsRaritiesAndExcludeTags()
+	{
+		Start(Save());
+		MetaWorldScript meta = MetaWorldScript.instance;
+		TicketScript tickets = meta.GetComponent<TicketScript>();
+		UnityEngine.Random.InitState(5);
+		for (int i = 0; i < 40; i++) meta.Pick_Ticket(Array.FindIndex(tickets.Tickets, t => t.TicketID == "Ticket_Common"), 9);
+		Assert.All(meta.collectedCards, c => Assert.Contains(Spirits.SpiritCardsList[c].Rarities, new[] { "Factor_Rarity_1star", "Factor_Rarity_2star" }));
+		meta.collectedCards.Clear();
+		Spirits.SpiritCardsList[7].Tag1 = "";
+		meta.Pick_Ticket(Array.FindIndex(tickets.Tickets, t => t.TicketID == "Ticket_Pack_Water"));
+		Assert.Equal(new[] { 7 }, meta.collectedCards);
+	}
+
+	[Fact]
+	public void TheDesignDataReadsTheSameUnderACommaDecimalLocale()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "gv-meta-" + Guid.NewGuid().ToString("N"));
+			dirs.Add(dir);
+			Game.Start("Meta1", dir);
+			Game.Frames(0.3f);
+			MetaWorldScript meta = MetaWorldScript.instance;
+			Assert.Equal(0.5, meta.sGlobalParameters.Energy_HealthPerPoint);
+			Assert.Equal(1.2f, meta.sSkinsList.Skins[0].FireCasterAffinity);
+			Assert.Equal(0.75f, meta.sSkinsList.Skins[0].GrassTargetAffinity);
+			Assert.Equal(22f, Spirits.SpiritCardsList[0].Power[1]);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
 }
