@@ -1,12 +1,11 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Player;
 using UnityEngine;
 using Xunit;
 
-// The battle's parts built as the scenes would build them: the arrow, the health bars, the result window's music and the levels' data.
+// The battle's parts built as the scenes would build them: the arrow, the health bars and the result window's music.
 public class BattlePartsTests : IDisposable
 {
 	readonly string data = Path.Combine(Path.GetTempPath(), "gv-parts-" + Guid.NewGuid().ToString("N"));
@@ -94,21 +93,5 @@ public class BattlePartsTests : IDisposable
 		Assert.Equal("Audio/InGame_Ambience", voice.clip?.name);
 		Assert.True(voice.isPlaying);
 		Assert.True(voice.loop);
-	}
-
-	[Fact]
-	public void LevelsLoadOnADeviceWithACommaDecimalSeparator()
-	{
-		Game.Start("Meta1", data);
-		Game.Run("wait 3");
-		CultureInfo culture = CultureInfo.CurrentCulture;
-		try
-		{
-			CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
-			UnityEngine.Object.FindObjectOfType<LevelsScript>().Init();
-		}
-		finally { CultureInfo.CurrentCulture = culture; }
-		Opponent[] levels = UnityEngine.Object.FindObjectOfType<LevelsListScript>().level;
-		Assert.Equal(new[] { 0.5f, 0.8f, 1f }, levels.Take(3).Select(l => l.OpponentHealthFactor));
 	}
 }

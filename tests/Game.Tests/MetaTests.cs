@@ -716,7 +716,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	public void TheDesignDataReadsTheSameUnderACommaDecimalLocale()
 	{
 		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
 		try
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "gv-meta-" + Guid.NewGuid().ToString("N"));
@@ -728,6 +728,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 			Assert.Equal(1.2f, meta.sSkinsList.Skins[0].FireCasterAffinity);
 			Assert.Equal(0.75f, meta.sSkinsList.Skins[0].GrassTargetAffinity);
 			Assert.Equal(22f, Spirits.SpiritCardsList[0].Power[1]);
+			Assert.Equal(new[] { 0.5f, 0.8f, 1f }, UnityEngine.Object.FindObjectOfType<LevelsListScript>().level.Take(3).Select(l => l.OpponentHealthFactor));
 		}
 		finally
 		{
