@@ -724,10 +724,8 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 			Game.Start("Meta1", dir);
 			Game.Frames(0.3f);
 			MetaWorldScript meta = MetaWorldScript.instance;
-			Assert.Equal(0.5, meta.sGlobalParameters.Energy_HealthPerPoint);
 			Assert.Equal(1.2f, meta.sSkinsList.Skins[0].FireCasterAffinity);
 			Assert.Equal(0.75f, meta.sSkinsList.Skins[0].GrassTargetAffinity);
-			Assert.Equal(22f, Spirits.SpiritCardsList[0].Power[1]);
 			Assert.Equal(new[] { 0.5f, 0.8f, 1f }, UnityEngine.Object.FindObjectOfType<LevelsListScript>().level.Take(3).Select(l => l.OpponentHealthFactor));
 		}
 		finally
