@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Globalization;
-using LinqWrap;
+using System.Linq;
 using Blaze;
 
 public class SpiritsScript : MonoBehaviour {

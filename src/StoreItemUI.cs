@@ -29,7 +29,7 @@ public class StoreItemUI : MonoBehaviour {
 	{
 		this.storeItem = storeItem;
 
-		var tier = new cl<int,int> (storeItem.HardCashAmountPerCollect, storeItem.CollectCount);
+		var tier = new System.Tuple<int,int> (storeItem.HardCashAmountPerCollect, storeItem.CollectCount);
 
 		title.text = Localization.Get (storeItem.ID, tier);
 

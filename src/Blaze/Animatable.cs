@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LinqWrap;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 

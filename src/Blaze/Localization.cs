@@ -25,12 +25,12 @@ namespace Blaze
             }
         }
 
-        // The key itself when it has no row; args is null or a cl<int,int> for {0} and {1}.
+        // The key itself when it has no row; args is null or a Tuple<int,int> for {0} and {1}.
         public static string Get(string key, object args = null)
         {
             string[] row;
             string text = texts.TryGetValue(key, out row) ? row[column] : key;
-            cl<int, int> pair = args as cl<int, int>;
+            Tuple<int, int> pair = args as Tuple<int, int>;
             return pair == null ? text : string.Format(text, pair.Item1, pair.Item2);
         }
 
