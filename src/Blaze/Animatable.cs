@@ -315,17 +315,17 @@ namespace Blaze
             }
             else
             {
-                float evaluationTime;
+                float blend;
                 if (colorShift.direction == AnimDirection.Forward)
                 {
-                    evaluationTime = colorShift.color.Evaluate(colorShift.elapsed);
+                    blend = colorShift.color.Evaluate(colorShift.elapsed);
                 }
                 else
                 {
-                    evaluationTime = colorShift.color.Evaluate(colorShift.duration - colorShift.elapsed);
+                    blend = colorShift.color.Evaluate(colorShift.duration - colorShift.elapsed);
                 }
 
-                color = colorShift.from + (colorShift.to - colorShift.from) * evaluationTime;
+                color = colorShift.from + (colorShift.to - colorShift.from) * blend;
             }
         }
 
