@@ -54,8 +54,8 @@ public class OscillateScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		float delta_time_in = sGameWorld.Interpolation ( TranslationInType, Time.time - StartTime, 0f, 1f, DurationIn);
-		float delta_time_out = sGameWorld.Interpolation ( TranslationOutType, Time.time - StartTime - DurationIn, 0f, 1f, DurationOut);
+		float in_value = sGameWorld.Interpolation ( TranslationInType, Time.time - StartTime, 0f, 1f, DurationIn);
+		float out_value = sGameWorld.Interpolation ( TranslationOutType, Time.time - StartTime - DurationIn, 0f, 1f, DurationOut);
 
 
 		if (InEnable)
@@ -64,11 +64,11 @@ public class OscillateScript : MonoBehaviour {
 			// In state
 			if ( Time.time < StartTime + DurationIn )
 			{
-				GOToTranslate.transform.position = StartPosition + delta_time_in * Delta;
+				GOToTranslate.transform.position = StartPosition + in_value * Delta;
 			}
 			else if ( Time.time < StartTime + DurationIn + DurationOut)
 			{
-				GOToTranslate.transform.position = EndPosition - delta_time_out * Delta;
+				GOToTranslate.transform.position = EndPosition - out_value * Delta;
 			}
 			else
 			{
