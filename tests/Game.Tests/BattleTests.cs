@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The battle (scene Gym1) through the player: one test a battle job, then the rules.
+// The battle (scene Gym1) through the player: one test for each thing a user does in it, then the rules.
 public class BattleTests : IDisposable
 {
 	readonly TextWriter console = Console.Out;
@@ -73,11 +73,11 @@ public class BattleTests : IDisposable
 
 	static PlayerInfo Info { get { return GameObject.FindGameObjectWithTag("PlayerInfo").GetComponent<PlayerInfoListScript>().playerinfo[0]; } }
 
-	// ---- jobs ----
+	// ---- what a user does ----
 
 	// One game as a user plays it: the start, the tutorial won, a match from a map zone, a retreat, then a second match from the zone.
 	[Fact]
-	public void Jobs1_10_11_24_30_TheTutorialAMapMatchAndARetreat()
+	public void TheTutorialAMapMatchAndARetreat()
 	{
 		Game.Start("Meta1", data);
 		Run("wait 3");
@@ -139,7 +139,7 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
-	public void Job25_HoldingAnOpponentCardShowsItsStatsCard()
+	public void HoldingAnOpponentCardShowsItsStatsCard()
 	{
 		Game.Start("Gym1", data);
 		Game.Frames(1);
@@ -158,7 +158,7 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
-	public void Job26And28_AttackStartsTheTurnsAndTheEnemyMovesAndCasts()
+	public void AttackStartsTheTurnsAndTheEnemyMovesAndCasts()
 	{
 		Fight();
 		Assert.NotNull(Playing);
@@ -171,7 +171,7 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
-	public void Job27_ThePlayerMovesPicksASpiritTargetsAndCasts()
+	public void ThePlayerMovesPicksASpiritTargetsAndCasts()
 	{
 		Fight();
 		UnitScript me = Playing;
@@ -196,7 +196,7 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
-	public void Job29_ACampsDeathEndsTheMatchWithTheResultAndTheOutput()
+	public void ACampsDeathEndsTheMatchWithTheResultAndTheOutput()
 	{
 		Fight();
 		foreach (int i in new[] { 3, 4, 5 }) U(i).hitpoints = 1;
@@ -209,7 +209,7 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
-	public void Job31_TheDebugMenuSetsInvincibilityOneShotKillAndLanguage()
+	public void TheDebugMenuSetsInvincibilityOneShotKillAndLanguage()
 	{
 		Fight();
 		Run("click UI/HUD_DuringGame/DebugButton", "choose UI/Debug_Menu/InvincibilityDD 1", "choose UI/Debug_Menu/1ShotKillDD 1");
@@ -222,7 +222,7 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
-	public void Job32_TheCameraZoomsTowardsACastAndBack()
+	public void TheCameraZoomsTowardsACastAndBack()
 	{
 		Fight();
 		Run("click " + Playing.name, "click ConfirmButtonSupport", "wait 0.3");

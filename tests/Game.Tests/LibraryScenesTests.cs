@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 33, 34, 35, 39, 40, 41: the test scenes of the scripts, run through the player's commands.
+// The test scenes of the scripts (animations, popups, splash screen, gizmo drawers, skills demo), run through the player's commands.
 public class LibraryScenesTests : IDisposable
 {
 	readonly string data = Path.Combine(Path.GetTempPath(), "gv-scenes-" + Guid.NewGuid().ToString("N"));

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 36, 37, 38: the libraries' calls, run on the engine stand-in's frames.
+// The libraries' calls (tween and delay helpers, Logger, list and graphics extensions), run on the engine stand-in's frames.
 public class LibraryTests
 {
 	public LibraryTests() { Engine.Reset(); }

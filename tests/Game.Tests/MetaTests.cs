@@ -9,7 +9,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// The meta world (scene Meta1) through the player: one test a job, then the rules the jobs rest on.
+// The meta world (scene Meta1) through the player: one test for each thing a user does, then the rules they rest on.
 // Each test starts from a save in which the tutorial mission is won and collected, edited as a test needs.
 public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 {
@@ -121,10 +121,10 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	// Team, the first shaman's details, auto-equip turned off.
 	static void ShamanWithAutoEquipOff() { Run("click TeamButton", "wait 1", "click TeamDetails1", "wait 1", "slide Shaman_Center/AutoEquip 0", "wait 1", "click AutoEquip_Center/Continue", "wait 1"); }
 
-	// ---- jobs ----
+	// ---- what a user does ----
 
 	[Fact]
-	public void Job3_TheAmbientFollowsTheMusicSwitchAndPlayerPrefs()
+	public void TheAmbientFollowsTheMusicSwitchAndPlayerPrefs()
 	{
 		string dir = Save();
 		Start(dir, "click HUD_TopRight/Settings", "wait 1");
@@ -140,7 +140,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job4_SpiritScreenPagesFiltersSortsAndSelects()
+	public void SpiritScreenPagesFiltersSortsAndSelects()
 	{
 		Start(Save(Collection));
 		ShamanWithAutoEquipOff();
@@ -173,7 +173,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job5_EquipASpiritThenTradeOneWithTheAlly()
+	public void EquipASpiritThenTradeOneWithTheAlly()
 	{
 		Start(Save(s =>
 		{
@@ -203,7 +203,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job6_AutoEquipOnOffContinueAndCancel()
+	public void AutoEquipOnOffContinueAndCancel()
 	{
 		Start(Save(Collection), "click TeamButton", "wait 1", "click TeamDetails1", "wait 1");
 		Assert.Equal("On", Text("Handle/Text"));
@@ -226,7 +226,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job7_TheTeamShowsTheShamanAndTheLockedSlots()
+	public void TheTeamShowsTheShamanAndTheLockedSlots()
 	{
 		Start(Save(), "click TeamButton", "wait 1");
 		Assert.Equal("Your team", Text("TeamTitle"));
@@ -238,7 +238,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job8_EvolveWithAndWithoutEnoughCardsAndSoftCash()
+	public void EvolveWithAndWithoutEnoughCardsAndSoftCash()
 	{
 		Start(Save(Collection));
 		ShamanWithAutoEquipOff();
@@ -260,7 +260,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job9_TheMissionIntroWindowAndAcceptPutItsLevelOnTheMap()
+	public void TheMissionIntroWindowAndAcceptPutItsLevelOnTheMap()
 	{
 		Start(Save(), "click Mission0", "wait 1");
 		Assert.Equal("Ashwalkers were seen in the forest.", Text("MissionDialog_Center/Text3"));
@@ -287,7 +287,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job12_MissionRewardsXPSoftCashZoneShamanAndTicketChoice()
+	public void MissionRewardsXPSoftCashZoneShamanAndTicketChoice()
 	{
 		string dir = Completed(Save(), "Mission0", 2);
 		Start(dir, "wait 1", "click MissionDialog_Center/Collect", "wait 1");
@@ -325,7 +325,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job13_CrystalsOpenOneCardEachThenTheMapComesBack()
+	public void CrystalsOpenOneCardEachThenTheMapComesBack()
 	{
 		Start(Save(s => { foreach (int c in new[] { 7, 5, 16 }) At(s, "collectedcards").Add(new XElement("int", c)); }));
 		Run("click SpiritsCollect", "wait 3");
@@ -342,7 +342,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job14_LevelUpShowsTheHealthInUseAndCarriesTheXPOver()
+	public void LevelUpShowsTheHealthInUseAndCarriesTheXPOver()
 	{
 		Start(Save(), "click DebugButton", "wait 1", "type XPField 130", "click Debug_Menu/Close", "wait 2");
 		Assert.Equal("1", Text("LevelUpR/PreviousLevel"));
@@ -354,7 +354,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job15_EnergyRefillsWithItsTimerUpToTheMaximum()
+	public void EnergyRefillsWithItsTimerUpToTheMaximum()
 	{
 		Start(Save(s => { Set(s, "playerinfo/Energy", "10"); Set(s, "lastenergyrefilltime", Ago(20)); }), "wait 1");
 		Assert.Contains("Energy Refill: adding 3 energy for new total of 13", output.ToString());
@@ -366,7 +366,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job16_HeldZonesFarmCrystalsAndOpponentsComeBack()
+	public void HeldZonesFarmCrystalsAndOpponentsComeBack()
 	{
 		Start(Save(s =>
 		{
@@ -384,7 +384,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job17_NotificationsAreScheduledOnPauseAndCancelledOnResume()
+	public void NotificationsAreScheduledOnPauseAndCancelledOnResume()
 	{
 		Start(Save(), "click DebugButton", "wait 1", "type EnergyField 12", "pause");
 		string[] scheduled = output.ToString().Split('\n').Where(l => l.StartsWith("[Notification] scheduled")).ToArray();
@@ -397,7 +397,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job18_ASecondStartContinuesWithTheSavedGame()
+	public void ASecondStartContinuesWithTheSavedGame()
 	{
 		string dir = Save(Collection);
 		Start(dir);
@@ -416,7 +416,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job19_SettingsSwitchesShowTheirLabelsAndChangeTheSettings()
+	public void SettingsSwitchesShowTheirLabelsAndChangeTheSettings()
 	{
 		Start(Save(), "click HUD_TopRight/Settings", "wait 1");
 		Assert.Equal("Notifications", Text("NotificationsSwitch/Label"));
@@ -431,7 +431,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job20_DebugFieldsLanguageTestCompleteAndAddCard()
+	public void DebugFieldsLanguageTestCompleteAndAddCard()
 	{
 		Start(Save(), "click DebugButton", "wait 1", "type SoftCashField 1234", "type HCField 99", "type EnergyField abc", "wait 1.5");
 		Assert.Equal("1234", Text("HUD_TopRight/Elixir/Text"));
@@ -452,7 +452,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job21_StoreListsItemsBuysWithHardCashAndBillingAnswersUnpaid()
+	public void StoreListsItemsBuysWithHardCashAndBillingAnswersUnpaid()
 	{
 		string dir = Save(s => Set(s, "playerinfo/HardCash", "50"));
 		Start(dir, "click HUD_TopRight/Crystal", "wait 1");
@@ -502,7 +502,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job22_TheTransactionPopupPaysBuysOrCancels()
+	public void TheTransactionPopupPaysBuysOrCancels()
 	{
 		Start(Save());
 		TransactionManager.TryTransaction(ResourceType.SoftCash, 150, "Evolve", "Not enough elixir", null);
@@ -530,7 +530,7 @@ public class MetaTests : IClassFixture<MetaTests.AfterTutorial>, IDisposable
 	}
 
 	[Fact]
-	public void Job23_TheSharePopupGivesItsReward()
+	public void TheSharePopupGivesItsReward()
 	{
 		Start(Save());
 		SharePopup share = GameObject.Find("Canvas").transform.Find("SharePopup").GetComponent<SharePopup>();

@@ -5,7 +5,7 @@ using GalviVia;
 using UnityEngine;
 using Xunit;
 
-// The online start (job 2) through the player: the design data from a temp source folder (TitleData.csv and CSV/),
+// The online start through the player: the design data from a temp source folder (TitleData.csv and CSV/),
 // downloaded into a temp data folder, kept by CSV_VERSION and checked by CRC32 against MetaData.
 public class OnlineTests : IDisposable
 {
