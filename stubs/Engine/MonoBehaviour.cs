@@ -25,7 +25,7 @@ namespace UnityEngine
 		internal float resumeAt;
 		internal Coroutine waitFor;
 
-		// Runs the coroutine up to its next yield; returns false when it has ended.
+		// Runs the coroutine up to its next yield; marks it done when it has ended.
 		internal void Step()
 		{
 			atEndOfFrame = false;
