@@ -376,9 +376,9 @@ namespace GalviVia
             {
                 for (int i = 0; i < CloudCSVname.Length - 1; i++)
                 {
-                    CsvRecord reader = csvReader.ReadRecord();
-                    string name = reader.NextField();
-                    int value = reader.NextField<int>();
+                    CsvRecord record = csvReader.ReadRecord();
+                    string name = record.NextField();
+                    int value = record.NextField<int>();
                     for (int j = 0; j < CloudCSVname.Length - 1; j++)
                     {
                         if (name == CloudCSVname[j] + ".csv")
