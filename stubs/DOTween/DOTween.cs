@@ -167,16 +167,16 @@ namespace DG.Tweening
 	// The DO* shortcuts on engine components.
 	public static class ShortcutExtensions
 	{
-		static Vector3 V(Vector3 a, Vector3 b, float p) { return Vector3.LerpUnclamped(a, b, p); }
-		static float D(Vector3 a, Vector3 b) { return (b - a).magnitude; }
+		static Vector3 Lerp(Vector3 a, Vector3 b, float p) { return Vector3.LerpUnclamped(a, b, p); }
+		static float Distance(Vector3 a, Vector3 b) { return (b - a).magnitude; }
 
 		public static Tweener DOLocalMove(this Transform t, Vector3 end, float duration, bool snapping = false)
 		{
-			return DOTween.Make(t, () => t.localPosition, v => t.localPosition = v, end, duration, V, D);
+			return DOTween.Make(t, () => t.localPosition, v => t.localPosition = v, end, duration, Lerp, Distance);
 		}
 		public static Tweener DOScale(this Transform t, Vector3 end, float duration)
 		{
-			return DOTween.Make(t, () => t.localScale, v => t.localScale = v, end, duration, V, D);
+			return DOTween.Make(t, () => t.localScale, v => t.localScale = v, end, duration, Lerp, Distance);
 		}
 		public static Tweener DOLocalRotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast)
 		{
