@@ -165,35 +165,35 @@ public partial class MetaWorldScript : MonoBehaviour
         }
         using (CsvDocument csvDocument = new CsvDocument(text, fieldNames)) {
             List<Shaman> list = new List<Shaman>();
-            int num = 0;
+            int row = 0;
             CsvRecord csvRecord;
             while ((csvRecord = csvDocument.ReadRecord()) != null) {
                 list.Add(new Shaman());
-                list[num].ShamanID = csvRecord.NextField();
-                string b = csvRecord.NextField();
+                list[row].ShamanID = csvRecord.NextField();
+                string skinID = csvRecord.NextField();
                 for (int i = 0; i < sSkinsList.Skins.Length; i++) {
-                    if (b == sSkinsList.Skins[i].SkinID) {
-                        list[num].SkinIndex = i;
+                    if (skinID == sSkinsList.Skins[i].SkinID) {
+                        list[row].SkinIndex = i;
                     }
                 }
-                string b2 = csvRecord.NextField();
-                list[num].RangedOpponentLevel = int.Parse(csvRecord.NextField());
-                string b3 = csvRecord.NextField();
-                list[num].MeleeOpponentLevel = int.Parse(csvRecord.NextField());
-                string b4 = csvRecord.NextField();
-                list[num].BoostOpponentLevel = int.Parse(csvRecord.NextField());
+                string rangedSpiritID = csvRecord.NextField();
+                list[row].RangedOpponentLevel = int.Parse(csvRecord.NextField());
+                string meleeSpiritID = csvRecord.NextField();
+                list[row].MeleeOpponentLevel = int.Parse(csvRecord.NextField());
+                string boostSpiritID = csvRecord.NextField();
+                list[row].BoostOpponentLevel = int.Parse(csvRecord.NextField());
                 for (int j = 0; j < sSpiritTemplate.SpiritCardsList.Length; j++) {
-                    if (b2 == sSpiritTemplate.SpiritCardsList[j].SpiritID) {
-                        list[num].RangeSpiritIndex = j;
+                    if (rangedSpiritID == sSpiritTemplate.SpiritCardsList[j].SpiritID) {
+                        list[row].RangeSpiritIndex = j;
                     }
-                    if (b3 == sSpiritTemplate.SpiritCardsList[j].SpiritID) {
-                        list[num].MeleeSpiritIndex = j;
+                    if (meleeSpiritID == sSpiritTemplate.SpiritCardsList[j].SpiritID) {
+                        list[row].MeleeSpiritIndex = j;
                     }
-                    if (b4 == sSpiritTemplate.SpiritCardsList[j].SpiritID) {
-                        list[num].BoostSpiritIndex = j;
+                    if (boostSpiritID == sSpiritTemplate.SpiritCardsList[j].SpiritID) {
+                        list[row].BoostSpiritIndex = j;
                     }
                 }
-                num++;
+                row++;
             }
             sShamanList.Shamans = new Shaman[list.Count];
             for (int i = 0; i < list.Count; i++) {
@@ -231,36 +231,27 @@ public partial class MetaWorldScript : MonoBehaviour
         }
         using (CsvDocument csvDocument = new CsvDocument(text, fieldNames)) {
             List<Skin> list = new List<Skin>();
-            int num = 0;
+            int row = 0;
             CsvRecord csvRecord;
             while ((csvRecord = csvDocument.ReadRecord()) != null) {
                 list.Add(new Skin());
-                list[num].SkinID = csvRecord.NextField();
-                list[num].SkinName = csvRecord.NextField();
-                list[num].Model = csvRecord.NextField();
-                list[num].Skin_Sprite = csvRecord.NextField();
-                list[num].Skin_Description = csvRecord.NextField();
-                list[num].Skin_Stats = csvRecord.NextField();
-                string s = csvRecord.NextField();
-                list[num].SkinInGameIndex = int.Parse(s);
-                list[num].SkinElement = csvRecord.NextField();
-                string s2 = csvRecord.NextField();
-                list[num].FireCasterAffinity = float.Parse(s2, CultureInfo.InvariantCulture);
-                string s3 = csvRecord.NextField();
-                list[num].WaterCasterAffinity = float.Parse(s3, CultureInfo.InvariantCulture);
-                string s4 = csvRecord.NextField();
-                list[num].GrassCasterAffinity = float.Parse(s4, CultureInfo.InvariantCulture);
-                string s5 = csvRecord.NextField();
-                list[num].FireTargetAffinity = float.Parse(s5, CultureInfo.InvariantCulture);
-                string s6 = csvRecord.NextField();
-                list[num].WaterTargetAffinity = float.Parse(s6, CultureInfo.InvariantCulture);
-                string s7 = csvRecord.NextField();
-                list[num].GrassTargetAffinity = float.Parse(s7, CultureInfo.InvariantCulture);
-                string s8 = csvRecord.NextField();
-                list[num].Health = float.Parse(s8, CultureInfo.InvariantCulture);
-                string s9 = csvRecord.NextField();
-                list[num].Movement = int.Parse(s9);
-                num++;
+                list[row].SkinID = csvRecord.NextField();
+                list[row].SkinName = csvRecord.NextField();
+                list[row].Model = csvRecord.NextField();
+                list[row].Skin_Sprite = csvRecord.NextField();
+                list[row].Skin_Description = csvRecord.NextField();
+                list[row].Skin_Stats = csvRecord.NextField();
+                list[row].SkinInGameIndex = int.Parse(csvRecord.NextField());
+                list[row].SkinElement = csvRecord.NextField();
+                list[row].FireCasterAffinity = float.Parse(csvRecord.NextField(), CultureInfo.InvariantCulture);
+                list[row].WaterCasterAffinity = float.Parse(csvRecord.NextField(), CultureInfo.InvariantCulture);
+                list[row].GrassCasterAffinity = float.Parse(csvRecord.NextField(), CultureInfo.InvariantCulture);
+                list[row].FireTargetAffinity = float.Parse(csvRecord.NextField(), CultureInfo.InvariantCulture);
+                list[row].WaterTargetAffinity = float.Parse(csvRecord.NextField(), CultureInfo.InvariantCulture);
+                list[row].GrassTargetAffinity = float.Parse(csvRecord.NextField(), CultureInfo.InvariantCulture);
+                list[row].Health = float.Parse(csvRecord.NextField(), CultureInfo.InvariantCulture);
+                list[row].Movement = int.Parse(csvRecord.NextField());
+                row++;
             }
             sSkinsList.Skins = new Skin[list.Count];
             for (int i = 0; i < list.Count; i++) {
@@ -309,74 +300,74 @@ public partial class MetaWorldScript : MonoBehaviour
         }
         using (CsvDocument csvDocument = new CsvDocument(text, fieldNames)) {
             List<Ticket> list = new List<Ticket>();
-            int num = 0;
+            int row = 0;
             CsvRecord csvRecord;
             while ((csvRecord = csvDocument.ReadRecord()) != null) {
                 list.Add(new Ticket());
                 // Data from the CSV
-                list[num].TicketID = csvRecord.NextField();
-                list[num].TicketAsset = csvRecord.NextField();
-                list[num].TicketString = csvRecord.NextField();
-                list[num].Rarity = new bool[5];
-                list[num].Zone = new bool[9];
+                list[row].TicketID = csvRecord.NextField();
+                list[row].TicketAsset = csvRecord.NextField();
+                list[row].TicketString = csvRecord.NextField();
+                list[row].Rarity = new bool[5];
+                list[row].Zone = new bool[9];
                 for (int j = 0; j < 5; j++) {
                     if (csvRecord.NextField() == "TRUE") {
-                        list[num].Rarity[j] = true;
+                        list[row].Rarity[j] = true;
                     }
                     else {
-                        list[num].Rarity[j] = false;
+                        list[row].Rarity[j] = false;
                     }
                 }
                 for (int k = 0; k < 9; k++) {
                     if (csvRecord.NextField() == "TRUE") {
-                        list[num].Zone[k] = true;
+                        list[row].Zone[k] = true;
                     }
                     else {
-                        list[num].Zone[k] = false;
+                        list[row].Zone[k] = false;
                     }
                 }
                 if (csvRecord.NextField() == "TRUE") {
-                    list[num].Ranged = true;
+                    list[row].Ranged = true;
                 }
                 else {
-                    list[num].Ranged = false;
+                    list[row].Ranged = false;
                 }
                 if (csvRecord.NextField() == "TRUE") {
-                    list[num].Melee = true;
+                    list[row].Melee = true;
                 }
                 else {
-                    list[num].Melee = false;
+                    list[row].Melee = false;
                 }
                 if (csvRecord.NextField() == "TRUE") {
-                    list[num].Support = true;
+                    list[row].Support = true;
                 }
                 else {
-                    list[num].Support = false;
+                    list[row].Support = false;
                 }
                 if (csvRecord.NextField() == "TRUE") {
-                    list[num].Boost = true;
+                    list[row].Boost = true;
                 }
                 else {
-                    list[num].Boost = false;
+                    list[row].Boost = false;
                 }
                 if (csvRecord.NextField() == "TRUE") {
-                    list[num].Passive = true;
+                    list[row].Passive = true;
                 }
                 else {
-                    list[num].Passive = false;
+                    list[row].Passive = false;
                 }
                 if (csvRecord.NextField() == "TRUE") {
-                    list[num].Counter = true;
+                    list[row].Counter = true;
                 }
                 else {
-                    list[num].Counter = false;
+                    list[row].Counter = false;
                 }
-                list[num].Tag_Required1 = csvRecord.NextField();
-                list[num].Tag_Required2 = csvRecord.NextField();
-                list[num].Tag_Exclude1 = csvRecord.NextField();
-                list[num].Tag_Exclude2 = csvRecord.NextField();
-                list[num].available = false;
-                num++;
+                list[row].Tag_Required1 = csvRecord.NextField();
+                list[row].Tag_Required2 = csvRecord.NextField();
+                list[row].Tag_Exclude1 = csvRecord.NextField();
+                list[row].Tag_Exclude2 = csvRecord.NextField();
+                list[row].available = false;
+                row++;
             }
             sTicketList.Tickets = new Ticket[list.Count];
             for (int i = 0; i < list.Count; i++) {
