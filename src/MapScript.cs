@@ -434,7 +434,7 @@ public class MapScript : MonoBehaviour {
                     sMeta.sMap.lastRewardTime = sMeta.sMap.lastRewardTime + tmpTimer;
                     if (sMeta.sMap.lastRewardTime > DateTime.Now)
                         sMeta.sMap.lastRewardTime = DateTime.Now;
-                    sMeta.GetComponent<MetaWorldScript>().Pick_Ticket(Farm_Ticket(), Farm_Ticket(), true);
+                    sMeta.Pick_Ticket(Farm_Ticket(), Farm_Ticket(), true);
 
                     sMeta.LastCrystalFillTime = sMeta.sMap.lastRewardTime;
                     sMeta.SavePlayerInfo("MapScript Update", false);

@@ -580,7 +580,7 @@ public partial class MetaWorldScript : MonoBehaviour
 
         SetTo_Frame = GameObject.Find("Equip");
         Equip = GameObject.Find("Equip");
-        EquipText = Equip.gameObject.GetComponentInChildren<Text>();
+        EquipText = Equip.GetComponentInChildren<Text>();
 
         SpiritStats = GameObject.Find("SpiritStats");
         placeHolderLeft = GameObject.Find("PlaceHolderLeft");
@@ -592,7 +592,7 @@ public partial class MetaWorldScript : MonoBehaviour
         SpiritEvolve = GameObject.Find("Evolve");
 
         SpiritEvolveButton = GameObject.Find("SpiritEvolveButton");
-        EvolveText = SpiritEvolveButton.gameObject.GetComponentInChildren<Text>();
+        EvolveText = SpiritEvolveButton.GetComponentInChildren<Text>();
 
         EvolveImage = GameObject.Find("EvolveImage");
         EvolveImage2 = GameObject.Find("EvolveImage2");
@@ -619,7 +619,7 @@ public partial class MetaWorldScript : MonoBehaviour
             {
                 if (sActiveMissionsList.activemission[i].missionindex == 0 && sActiveMissionsList.activemission[i].active)
                 {
-                    GetComponent<MetaWorldScript>().AM_UpdateSuperParameters();
+                    AM_UpdateSuperParameters();
                     AnalyticsManager.Instance.TrackMissionStart(sMissionsList.mission[0].MissionID);
                     StartLevel(0, 0, true);
                     GameObject.Find("StartScreen").SetActive(false);
@@ -794,13 +794,13 @@ public partial class MetaWorldScript : MonoBehaviour
             DebugMenuToActivate.SetActive(true);
         }
 			
-		GameObject.Find("HUD_BottomRight").transform.FindChild("TeamButton").transform.FindChild("Text").GetComponent<Text>().text = Localization.Get("TeamButton", null);
-		GameObject.Find("HUD_BottomRight").transform.FindChild("SingleAttackButton").transform.FindChild("Text").GetComponent<Text>().text = Localization.Get("SingleAttackButton", null);
-		GameObject.Find("HUD_BottomRight").transform.FindChild("EventsButton").transform.FindChild("Text").GetComponent<Text>().text = Localization.Get("EventButton", null);
-		GameObject.Find("HUD_BottomRight").transform.FindChild("EventsButton").transform.FindChild("TextLevel").GetComponent<Text>().text = Localization.Get("EventLevel", null);
-		GameObject.Find("HUD_BottomRight").transform.FindChild("GuildsButton").transform.FindChild("Text").GetComponent<Text>().text = Localization.Get("GuildButton", null);
-		GameObject.Find("HUD_BottomRight").transform.FindChild("GuildsButton").transform.FindChild("TextLevel").GetComponent<Text>().text = Localization.Get("GuildLevel", null);
-        GameObject.Find("HUD_BottomRight").transform.FindChild("SpiritsShopButton").transform.FindChild("Text").GetComponent<Text>().text = Localization.Get("SpiritsShopButton", null);
+		GameObject.Find("HUD_BottomRight").transform.FindChild("TeamButton").FindChild("Text").GetComponent<Text>().text = Localization.Get("TeamButton", null);
+		GameObject.Find("HUD_BottomRight").transform.FindChild("SingleAttackButton").FindChild("Text").GetComponent<Text>().text = Localization.Get("SingleAttackButton", null);
+		GameObject.Find("HUD_BottomRight").transform.FindChild("EventsButton").FindChild("Text").GetComponent<Text>().text = Localization.Get("EventButton", null);
+		GameObject.Find("HUD_BottomRight").transform.FindChild("EventsButton").FindChild("TextLevel").GetComponent<Text>().text = Localization.Get("EventLevel", null);
+		GameObject.Find("HUD_BottomRight").transform.FindChild("GuildsButton").FindChild("Text").GetComponent<Text>().text = Localization.Get("GuildButton", null);
+		GameObject.Find("HUD_BottomRight").transform.FindChild("GuildsButton").FindChild("TextLevel").GetComponent<Text>().text = Localization.Get("GuildLevel", null);
+        GameObject.Find("HUD_BottomRight").transform.FindChild("SpiritsShopButton").FindChild("Text").GetComponent<Text>().text = Localization.Get("SpiritsShopButton", null);
 
     }
 

@@ -222,7 +222,7 @@ public partial class MetaWorldScript : MonoBehaviour
         {
             foreach (KeyValuePair<string, int> entry in sConfigGO.ingameoutput.rewards)
             {
-                if ((entry.Key + "").ToString() == sTicketList.Tickets[i].TicketID)
+                if (entry.Key == sTicketList.Tickets[i].TicketID)
                 {
                     for (int rewardCounter = 0; rewardCounter < entry.Value; rewardCounter++)
                         Pick_Ticket(i, -1000);
@@ -353,7 +353,7 @@ public partial class MetaWorldScript : MonoBehaviour
         HUDmovedIn = true;
         if (GameObject.Find("HUD_TopRight") != null)
         {
-            GameObject.Find("HUD_TopRight").gameObject.SetActive(true);
+            GameObject.Find("HUD_TopRight").SetActive(true);
             GameObject.Find("HUD_TopRight/Settings").GetComponent<Animatable>().Move(new Vector3(361.0f, -83.0f, 0), null);
         }
     }

@@ -59,20 +59,20 @@ public partial class MetaWorldScript : MonoBehaviour
 		{
 			if (HaveCardsToEvolve)
 			{
-				GameObject.Find ("HUD_BottomRight").gameObject.transform.FindChild ("EvolveButton").gameObject.SetActive (true);
+				GameObject.Find ("HUD_BottomRight").transform.FindChild ("EvolveButton").gameObject.SetActive (true);
 			}
 			else
 			{
-				GameObject.Find ("HUD_BottomRight").gameObject.transform.FindChild ("EvolveButton").gameObject.SetActive (false);
+				GameObject.Find ("HUD_BottomRight").transform.FindChild ("EvolveButton").gameObject.SetActive (false);
 			}
 
 			if (tutorialDone)
 			{
-				GameObject.Find ("HUD_BottomRight").gameObject.transform.FindChild ("SingleAttackButton").gameObject.SetActive (true);
+				GameObject.Find ("HUD_BottomRight").transform.FindChild ("SingleAttackButton").gameObject.SetActive (true);
 			}
 			else
 			{
-				GameObject.Find ("HUD_BottomRight").gameObject.transform.FindChild ("SingleAttackButton").gameObject.SetActive (false);			
+				GameObject.Find ("HUD_BottomRight").transform.FindChild ("SingleAttackButton").gameObject.SetActive (false);			
 			}
 
 			if (spiritEvolveTimeEnable && Time.time > spiritEvolveTimeStart + spiritEvolveTimeDelta)

@@ -11,7 +11,7 @@ public partial class MetaWorldScript : MonoBehaviour
 {
 	public void Spirit_SortingDropDown()
 	{
-		switch (DropDownSorting.gameObject.GetComponent<Dropdown>().value) 
+		switch (DropDownSorting.GetComponent<Dropdown>().value) 
 		{
 			case 0:
 				Spirit_SortRecent();
@@ -437,7 +437,7 @@ public partial class MetaWorldScript : MonoBehaviour
 		SpiritTemplate MyRangedCard   = sSpiritTemplate.SpiritCardsList[RangedCardIndex];
 		string SpriteRanged = "SpiritSprites/" + MyRangedCard.Card_Asset_2D;
 		Sprite RangedCardSprite = Resources.Load<Sprite>(SpriteRanged);
-		RangedCard.gameObject.GetComponent<Image>().sprite = RangedCardSprite;
+		RangedCard.GetComponent<Image>().sprite = RangedCardSprite;
 		Spirit_Frame(GameObject.Find("RangedFrame"), RangedCardIndex);
 		
 		// Melee Card
@@ -445,7 +445,7 @@ public partial class MetaWorldScript : MonoBehaviour
 		SpiritTemplate MyMeleeCard   = sSpiritTemplate.SpiritCardsList[MeleeCardIndex];
 		string SpriteMelee = "SpiritSprites/" + MyMeleeCard.Card_Asset_2D;
 		Sprite MeleeCardSprite = Resources.Load<Sprite>(SpriteMelee);
-		MeleeCard.gameObject.GetComponent<Image>().sprite = MeleeCardSprite;
+		MeleeCard.GetComponent<Image>().sprite = MeleeCardSprite;
 		Spirit_Frame(GameObject.Find("MeleeFrame"), MeleeCardIndex);
 		
 		// Support Card
@@ -453,7 +453,7 @@ public partial class MetaWorldScript : MonoBehaviour
 		SpiritTemplate MySupportCard   = sSpiritTemplate.SpiritCardsList[SupportCardIndex];
 		string SpriteSupport = "SpiritSprites/" + MySupportCard.Card_Asset_2D;
 		Sprite SupportCardSprite = Resources.Load<Sprite>(SpriteSupport);
-		SupportCard.gameObject.GetComponent<Image>().sprite = SupportCardSprite;
+		SupportCard.GetComponent<Image>().sprite = SupportCardSprite;
 		Spirit_Frame(GameObject.Find("SupportFrame"), SupportCardIndex);
 		
 		ShamanImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("SkinSprites/" + sSkinsList.Skins[sShamanList.Shamans[(sPlayerInfoGO.playerinfo[0].slots[unitIndex])].SkinIndex].Skin_Sprite);

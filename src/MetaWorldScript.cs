@@ -223,20 +223,20 @@ public partial class MetaWorldScript : MonoBehaviour {
             m_Instance = this;
             DontDestroyOnLoad(gameObject);
 
-            iConfigGO = Instantiate(ConfigGO) as GameObject;
+            iConfigGO = Instantiate(ConfigGO);
 
-            iPlayerInfoGO = Instantiate(PlayerInfoGO) as GameObject;
+            iPlayerInfoGO = Instantiate(PlayerInfoGO);
 
-            iSpiritTemplateGO = Instantiate(SpiritTemplateGO) as GameObject;
+            iSpiritTemplateGO = Instantiate(SpiritTemplateGO);
 
-            iUnitTemplateGO = Instantiate(UnitTemplateGO) as GameObject;
+            iUnitTemplateGO = Instantiate(UnitTemplateGO);
 
-            iUnitsListGO = Instantiate(UnitsListGO) as GameObject;
-            iLevelsListGO = Instantiate(LevelsListGO) as GameObject;
-            iMissionsListGO = Instantiate(MissionsListGO) as GameObject;
-            iActiveMissionsListGO = Instantiate(ActiveMissionsListGO) as GameObject;
-            iInstanceMissionsListGO = Instantiate(InstanceMissionsListGO) as GameObject;
-            iDialogsGO = Instantiate(DialogsGO) as GameObject;
+            iUnitsListGO = Instantiate(UnitsListGO);
+            iLevelsListGO = Instantiate(LevelsListGO);
+            iMissionsListGO = Instantiate(MissionsListGO);
+            iActiveMissionsListGO = Instantiate(ActiveMissionsListGO);
+            iInstanceMissionsListGO = Instantiate(InstanceMissionsListGO);
+            iDialogsGO = Instantiate(DialogsGO);
         }
         else {
             Destroy(gameObject);
@@ -484,7 +484,7 @@ public partial class MetaWorldScript : MonoBehaviour {
     }
 
     public void Spirit_FilterDropDown() {
-        switch (DropDownFilter.gameObject.GetComponent<Dropdown>().value) {
+        switch (DropDownFilter.GetComponent<Dropdown>().value) {
             case 0:
                 Spirit_FilterAll();
                 break;
