@@ -12,7 +12,7 @@ public class MapScript : MonoBehaviour {
 	public GameObject[] Lock;
 	public GameObject[] Opponent;
 	int countUnnocupiedZonesVar;
-	int tmpIndex;
+	int levelIndex;
 	int envIndex;
 
     public GameObject PrepareToFightGO;
@@ -84,19 +84,13 @@ public class MapScript : MonoBehaviour {
 		}
 
 		for (int i=1; i<sMeta.sMap.ZoneEnable.Length; i++){
-			string tmpString2 = "MapPositions/Zone" + i + "/LevelOpportunity";
-			GameObject tmpGO2 = transform.FindChild(tmpString2).gameObject;
-			LevelOpportunity[i] = tmpGO2;
+			LevelOpportunity[i] = transform.FindChild("MapPositions/Zone" + i + "/LevelOpportunity").gameObject;
 			LevelOpportunity[i].SetActive(false);
 
-			string tmpString3 = "MapPositions/Zone" + i + "/Lock";
-			GameObject tmpGO3 = transform.FindChild(tmpString3).gameObject;
-			Lock[i] = tmpGO3;
+			Lock[i] = transform.FindChild("MapPositions/Zone" + i + "/Lock").gameObject;
 			Lock[i].SetActive(false);
 
-			string tmpString4 = "MapPositions/Zone" + i + "/Opponent";
-			GameObject tmpGO4 = transform.FindChild(tmpString4).gameObject;
-			Opponent[i] = tmpGO4;
+			Opponent[i] = transform.FindChild("MapPositions/Zone" + i + "/Opponent").gameObject;
 			Opponent[i].SetActive(false);
 		}
 
@@ -114,8 +108,7 @@ public class MapScript : MonoBehaviour {
 	}
 
 	public void StartLevel(){
-		int i = tmpIndex;
-		sMeta.StartLevel(i, envIndex, false);
+		sMeta.StartLevel(levelIndex, envIndex, false);
 	}
 
 	public void StartLevelWithDelay(float delay = 0.0f){
@@ -197,11 +190,11 @@ public class MapScript : MonoBehaviour {
         
         for (int i = 0; i < sMeta.sLevelsList.level.Length; i++){
 			if (sMeta.sLevelsList.level[i].OpponentCrowns > sMeta.sPlayerInfoGO.playerinfo[0].Crowns-10 && sMeta.sLevelsList.level[i].OpponentCrowns < sMeta.sPlayerInfoGO.playerinfo[0].Crowns+10 ){
-                tmpIndex = i;
+                levelIndex = i;
 				break;
 			}
 			if (i == sMeta.sLevelsList.level.Length-1){
-                tmpIndex = i;
+                levelIndex = i;
 				break;
 			}
 		}
@@ -276,7 +269,7 @@ public class MapScript : MonoBehaviour {
         GameObject.FindGameObjectWithTag("Init").GetComponent<AudioManagerScript>().Play(2);
 		sMeta.MoveOutHUD();
 
-		tmpIndex = sMeta.sMap.ZoneLevel[index];
+		levelIndex = sMeta.sMap.ZoneLevel[index];
 		envIndex = index;
 
 		PrepareToFightGO.SetActive(true);
@@ -465,8 +458,7 @@ public class MapScript : MonoBehaviour {
 
         if (MatchTimeEnable && Time.time > MatchTimeStart + MatchTimeDelay) {
 			MatchTimeEnable = false;
-			int i = tmpIndex;
-			sMeta.StartLevel(i, envIndex, false);
+			sMeta.StartLevel(levelIndex, envIndex, false);
 		}
 	}
 

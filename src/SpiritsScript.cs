@@ -115,13 +115,9 @@ public class SpiritsScript : MonoBehaviour {
 					spiritcards[j].SkyAsset2D = record.NextField();
 					spiritcards[j].Prefab3D = record.NextField();
 
-					string m = record.NextField();
-					
-					spiritcards[j].SpiritInGameIndex = (int.Parse(m));
+					spiritcards[j].SpiritInGameIndex = int.Parse(record.NextField());
 
-					string p = record.NextField();
-					
-					spiritcards[j].MinimumZone = (int.Parse(p));
+					spiritcards[j].MinimumZone = int.Parse(record.NextField());
 
 					spiritcards[j].Power = new float[9];
 					
