@@ -81,12 +81,12 @@ public partial class MetaWorldScript : MonoBehaviour
             Destroy(crystalInst.gameObject);
         }
 
-        Sprite sCurr2D = Resources.Load<Sprite>("SpiritSprites/"+MySpirit.Card_Asset_2D);
+        Sprite cardSprite = Resources.Load<Sprite>("SpiritSprites/"+MySpirit.Card_Asset_2D);
 		Color glowColor = GetSpiritColor(MySpirit);
 
 		crystalInst = Instantiate(crystalRewardPrefab);
         Spirit_Frame_temp(crystalInst.transform.FindChild("RootShake/CardImage/AnimationFrame").gameObject, MySpirit);
-        crystalInst.InitCrystal(sCurr2D.texture, glowColor, OnCompleteCrystalAnimation);
+        crystalInst.InitCrystal(cardSprite.texture, glowColor, OnCompleteCrystalAnimation);
 
     }
 

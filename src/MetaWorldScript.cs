@@ -350,13 +350,13 @@ public partial class MetaWorldScript : MonoBehaviour {
         }
         Spirit_Stat_GO.transform.FindChild("SpiritName").GetComponent<Text>().text = Localization.Get(sSpiritCard.SpiritName);
         Spirit_Stat_GO.transform.FindChild("Element").GetComponent<Text>().text = Localization.Get("SpiritStatsLine2") + "      " + Localization.Get(sSpiritCard.SpiritElement);
-        int mint = (int)(Duration)Enum.Parse(typeof(Duration), sSpiritCard.Duration);
-        mint++;
+        int turns = (int)(Duration)Enum.Parse(typeof(Duration), sSpiritCard.Duration);
+        turns++;
         if (sSpiritCard.Duration == Duration.Factor_Duration_Turns1.ToString()) {
             Spirit_Stat_GO.transform.FindChild("Power").GetComponent<Text>().text = Localization.Get("SpiritStatsLine4") + (int)sSpiritCard.Power[sSpiritCardInstance.Level - 1];
         }
         else {
-            Spirit_Stat_GO.transform.FindChild("Power").GetComponent<Text>().text = Localization.Get("SpiritStatsLine4") + (int)sSpiritCard.Power[sSpiritCardInstance.Level - 1] + " /" + mint.ToString();
+            Spirit_Stat_GO.transform.FindChild("Power").GetComponent<Text>().text = Localization.Get("SpiritStatsLine4") + (int)sSpiritCard.Power[sSpiritCardInstance.Level - 1] + " /" + turns.ToString();
         }
         Spirit_Stat_GO.transform.FindChild("Area").GetComponent<Text>().text = Localization.Get("SpiritStatsLine6") + Localization.Get(sSpiritCard.AOEShape);
         Spirit_Stat_GO.transform.FindChild("Effect").GetComponent<Text>().text = string.Empty;

@@ -49,9 +49,9 @@ namespace Player
 			Transform f = fight.transform;
 			Txt("PTFTitle", f);
 			for (int i = 1; i <= 2; i++) Txt("PTFText" + i, Img("PTFLock" + i, f).transform);
-			GameObject go2 = Anim("GoToInGame", f, typeof(Image), typeof(Button), typeof(CanvasGroup));
-			go2.GetComponent<Button>().onClick.AddListener(() => map.StartLevelWithDelay());
-			Anim("CollectText", go2.transform, typeof(Text));
+			GameObject goToInGame = Anim("GoToInGame", f, typeof(Image), typeof(Button), typeof(CanvasGroup));
+			goToInGame.GetComponent<Button>().onClick.AddListener(() => map.StartLevelWithDelay());
+			Anim("CollectText", goToInGame.transform, typeof(Text));
 			for (int i = 1; i <= 3; i++)
 			{
 				Txt("CollectText", Anim("PTFTeamDetails" + i, f).transform);
