@@ -39,8 +39,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				int countValue = int.Parse(record.NextField());
-				this.sGlobalParameters.Evolve_ExtraCards[index]=countValue;
+				this.sGlobalParameters.Evolve_ExtraCards[index]=int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 17)
@@ -72,8 +71,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			{
                 if (value != "Evolve_CostR1")
                     break;
-				int outputValue = int.Parse(record.NextField());
-				this.sGlobalParameters.Evolve_Cost[index, 0]=outputValue;
+				this.sGlobalParameters.Evolve_Cost[index, 0]=int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 13)
@@ -103,8 +101,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			{
                 if (value != "Evolve_CostR2")
                     break;
-				int outputValue = int.Parse(record.NextField());
-				this.sGlobalParameters.Evolve_Cost[index, 1]=outputValue;
+				this.sGlobalParameters.Evolve_Cost[index, 1]=int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 13)
@@ -136,8 +133,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				int outputValue = int.Parse(record.NextField());
-				this.sGlobalParameters.Evolve_Cost[index, 2]=outputValue;
+				this.sGlobalParameters.Evolve_Cost[index, 2]=int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 13)
@@ -170,8 +166,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				int outputValue = int.Parse(record.NextField());
-				this.sGlobalParameters.Evolve_Cost[index, 3]=outputValue;
+				this.sGlobalParameters.Evolve_Cost[index, 3]=int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 13)
@@ -203,8 +198,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				int outputValue = int.Parse(record.NextField());
-				this.sGlobalParameters.Evolve_Cost[index, 4]=outputValue;
+				this.sGlobalParameters.Evolve_Cost[index, 4]=int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 13)
@@ -221,8 +215,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Miss_Rare_Odds")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
-			this.sGlobalParameters.Miss_Rare_Odds=outputValue;
+			this.sGlobalParameters.Miss_Rare_Odds=double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 		}
 		//Miss_Rare_Effect
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -231,8 +224,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Miss_Rare_Effect")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
-			this.sGlobalParameters.Miss_Rare_Effect=outputValue;
+			this.sGlobalParameters.Miss_Rare_Effect=double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 		}
 		//Miss_Likely_Odds
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -241,8 +233,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Miss_Likely_Odds")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
-			this.sGlobalParameters.Miss_Likely_Odds=outputValue;
+			this.sGlobalParameters.Miss_Likely_Odds=double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 		}
 		//Miss_Likely_Effect
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -251,8 +242,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Miss_Likely_Effect")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
-			this.sGlobalParameters.Miss_Likely_Effect=outputValue;
+			this.sGlobalParameters.Miss_Likely_Effect=double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 		}
 		//Crit_Rare_Odds
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -261,8 +251,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Crit_Rare_Odds")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
-			this.sGlobalParameters.Crit_Rare_Odds=outputValue;
+			this.sGlobalParameters.Crit_Rare_Odds=double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 		}
 		//Crit_Rare_Effect
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -271,8 +260,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Crit_Rare_Effect")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
-			this.sGlobalParameters.Crit_Rare_Effect=outputValue;
+			this.sGlobalParameters.Crit_Rare_Effect=double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 		}
 		//Crit_Likely_Odds
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -281,8 +269,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Crit_Likely_Odds")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
-			this.sGlobalParameters.Crit_Likely_Odds=outputValue;
+			this.sGlobalParameters.Crit_Likely_Odds=double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 		}
 		//Crit_Likely_Effect
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -291,8 +278,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Crit_Likely_Effect")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
-			this.sGlobalParameters.Crit_Likely_Effect=outputValue;
+			this.sGlobalParameters.Crit_Likely_Effect=double.Parse(record.NextField().TrimEnd(new[]{'%', ' '}), CultureInfo.InvariantCulture)/100d;
 		}
 		//Energy_Start
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -301,8 +287,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Energy_Start")
 				record = gpfile.ReadRecord();
-			int outputValue = int.Parse(record.NextField());
-			this.sGlobalParameters.Energy_Start=outputValue;
+			this.sGlobalParameters.Energy_Start=int.Parse(record.NextField());
 		}
         //XP_BasePerMatch
         using (CsvDocument gpfile = new CsvDocument (file)) {
@@ -311,8 +296,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			while ((value = record.NextField ()) != "XP_BasePerMatch") {
 				record = gpfile.ReadRecord ();
 			}
-			int outputValue = int.Parse (record.NextField ());
-			sGlobalParameters.XP_BasePerMatch = outputValue;
+			sGlobalParameters.XP_BasePerMatch = int.Parse (record.NextField ());
         }
         //XP_ModifierPerLevelDifference
         using (CsvDocument gpfile = new CsvDocument (file)) {
@@ -321,8 +305,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			while ((value = record.NextField ()) != "XP_ModifierPerLevelDifference") {
 				record = gpfile.ReadRecord ();
 			}
-			int outputValue = int.Parse (record.NextField ());
-			sGlobalParameters.XP_ModifierPerLevelDifference = outputValue;
+			sGlobalParameters.XP_ModifierPerLevelDifference = int.Parse (record.NextField ());
         }
         //Energy_FreeMax
         using (CsvDocument gpfile = new CsvDocument (file)) {
@@ -331,8 +314,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			while ((value = record.NextField ()) != "Energy_FreeMax") {
 				record = gpfile.ReadRecord ();
 			}
-			int outputValue = int.Parse (record.NextField ());
-			sGlobalParameters.Energy_FreeMax = outputValue;
+			sGlobalParameters.Energy_FreeMax = int.Parse (record.NextField ());
 		}
 		//Energy_SecondsPerPoint
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -341,8 +323,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Energy_SecondsPerPoint")
 				record = gpfile.ReadRecord();
-			int outputValue = int.Parse(record.NextField());
-			this.sGlobalParameters.Energy_SecondsPerPoint=outputValue;
+			this.sGlobalParameters.Energy_SecondsPerPoint=int.Parse(record.NextField());
 		}
 
 		//Energy_HealthPerPoint
@@ -352,8 +333,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Energy_HealthPerPoint")
 				record = gpfile.ReadRecord();
-			double outputValue = double.Parse(record.NextField(), CultureInfo.InvariantCulture);
-			this.sGlobalParameters.Energy_HealthPerPoint=outputValue;
+			this.sGlobalParameters.Energy_HealthPerPoint=double.Parse(record.NextField(), CultureInfo.InvariantCulture);
 		}
 
 		//Player_LevelMax
@@ -363,8 +343,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Player_LevelMax")
 				record = gpfile.ReadRecord();
-			int outputValue = int.Parse(record.NextField());
-			this.sGlobalParameters.Player_LevelMax=outputValue;
+			this.sGlobalParameters.Player_LevelMax=int.Parse(record.NextField());
 		}
 		//Calculate PlayerXP_Level
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -389,8 +368,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				int outputValue = int.Parse(record.NextField());
-				this.sGlobalParameters.PlayerXP_Level[index]=outputValue;
+				this.sGlobalParameters.PlayerXP_Level[index]=int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 14)
@@ -423,8 +401,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{
 					break;
 				}
-				int outputValue = int.Parse(record.NextField());
-				this.sGlobalParameters.Shaman_Health_Level[index] = outputValue;
+				this.sGlobalParameters.Shaman_Health_Level[index] = int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
 				var val = record.NextField();
 				if (val.Length >= 19)
@@ -457,8 +434,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				float outputValue = float.Parse(record.NextField(), CultureInfo.InvariantCulture);
-				this.sGlobalParameters.RecaptureDelay[index]=outputValue;
+				this.sGlobalParameters.RecaptureDelay[index]=float.Parse(record.NextField(), CultureInfo.InvariantCulture);
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 14)
@@ -492,8 +468,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				int outputValue= int.Parse(record.NextField());
-				this.sGlobalParameters.Crystal_FillRate_ZonesHeld[index]=outputValue;
+				this.sGlobalParameters.Crystal_FillRate_ZonesHeld[index]=int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 26)
@@ -510,8 +485,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Missions_GenericsPerDay")
 				record = gpfile.ReadRecord();
-			int outputValue = int.Parse(record.NextField());
-			this.sGlobalParameters.Missions_GenericsPerDay=outputValue;
+			this.sGlobalParameters.Missions_GenericsPerDay=int.Parse(record.NextField());
 		}
 		//Crystal_MaxTickets
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -520,8 +494,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Crystal_MaxTickets")
 				record = gpfile.ReadRecord();
-			int outputValue = int.Parse(record.NextField());
-			this.sGlobalParameters.Crystal_MaxTickets=outputValue;
+			this.sGlobalParameters.Crystal_MaxTickets=int.Parse(record.NextField());
 		}
 		//Shaman_DefaultMove
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -530,8 +503,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Shaman_DefaultMove")
 				record = gpfile.ReadRecord();
-			int outputValue = int.Parse(record.NextField());
-			this.sGlobalParameters.Shaman_DefaultMove=outputValue;
+			this.sGlobalParameters.Shaman_DefaultMove=int.Parse(record.NextField());
 		}
 		//Last_Tutorial_Mission
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -540,8 +512,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Last_Tutorial_Mission")
 				record = gpfile.ReadRecord();
-			string outputValue = record.NextField();
-			this.sGlobalParameters.Last_Tutorial_Mission=outputValue;
+			this.sGlobalParameters.Last_Tutorial_Mission=record.NextField();
 		}
 		//Show_ButtomHUD_Mission
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -550,8 +521,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Show_ButtomHUD_Mission")
 				record = gpfile.ReadRecord();
-			string outputValue = record.NextField();
-			this.sGlobalParameters.Show_ButtomHUD_Mission=outputValue;
+			this.sGlobalParameters.Show_ButtomHUD_Mission=record.NextField();
 		}
 		//Energy_HardCashPerPoint
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -560,8 +530,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Energy_HardCashPerPoint")
 				record = gpfile.ReadRecord();
-			int outputValue = int.Parse(record.NextField());
-			this.sGlobalParameters.Energy_HardCashPerPoint=outputValue;
+			this.sGlobalParameters.Energy_HardCashPerPoint=int.Parse(record.NextField());
 		}
 		//Starter_Shaman
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -570,8 +539,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Starter_Shaman")
 				record = gpfile.ReadRecord();
-			string outputValue = record.NextField();
-			this.sGlobalParameters.Starter_Shaman=outputValue;
+			this.sGlobalParameters.Starter_Shaman=record.NextField();
 		}
 		//Energy_PointRecoveredPerSun
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -580,8 +548,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Energy_PointRecoveredPerSun")
 				record = gpfile.ReadRecord();
-			int outputValue = int.Parse(record.NextField());
-			this.sGlobalParameters.Energy_PointRecoveredPerSun=outputValue;
+			this.sGlobalParameters.Energy_PointRecoveredPerSun=int.Parse(record.NextField());
 		}
 		//FacebookLogAppEvent
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -590,8 +557,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="FacebookLogAppEvent")
 				record = gpfile.ReadRecord();
-			string outputValue = record.NextField();
-			this.sGlobalParameters.FacebookLogAppEvent=outputValue;
+			this.sGlobalParameters.FacebookLogAppEvent=record.NextField();
 		}
 		//EnergyCostPerMatch
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -600,8 +566,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 			string value;
 			while((value = record.NextField())!="Energy_CostPerMatch")
 				record = gpfile.ReadRecord();
-			int outputValue = int.Parse(record.NextField());
-			this.sGlobalParameters.Energy_CostPerMatch=outputValue;
+			this.sGlobalParameters.Energy_CostPerMatch=int.Parse(record.NextField());
 		}
 		//Calculate Ticket_Recaptured_Zone
 		using (CsvDocument gpfile = new CsvDocument (file))
@@ -626,8 +591,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				var outputValue = record.NextField();
-				this.sGlobalParameters.Ticket_Recaptured_Zone[index]=outputValue;
+				this.sGlobalParameters.Ticket_Recaptured_Zone[index]=record.NextField();
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 22)
@@ -660,8 +624,7 @@ public partial class MetaWorldScript : MonoBehaviour {
 				{ 
 					break;
 				}
-				int outputValue = int.Parse(record.NextField());
-				this.sGlobalParameters.TicketDrawProportion_Rarity[index]=outputValue;
+				this.sGlobalParameters.TicketDrawProportion_Rarity[index]=int.Parse(record.NextField());
 				record = gpfile.ReadRecord();
                 var val = record.NextField();
                 if (val.Length >= 27)
