@@ -223,20 +223,20 @@ public partial class MetaWorldScript : MonoBehaviour {
             m_Instance = this;
             DontDestroyOnLoad(gameObject);
 
-            iConfigGO = Instantiate(ConfigGO) as GameObject;
+            iConfigGO = Instantiate(ConfigGO);
 
-            iPlayerInfoGO = Instantiate(PlayerInfoGO) as GameObject;
+            iPlayerInfoGO = Instantiate(PlayerInfoGO);
 
-            iSpiritTemplateGO = Instantiate(SpiritTemplateGO) as GameObject;
+            iSpiritTemplateGO = Instantiate(SpiritTemplateGO);
 
-            iUnitTemplateGO = Instantiate(UnitTemplateGO) as GameObject;
+            iUnitTemplateGO = Instantiate(UnitTemplateGO);
 
-            iUnitsListGO = Instantiate(UnitsListGO) as GameObject;
-            iLevelsListGO = Instantiate(LevelsListGO) as GameObject;
-            iMissionsListGO = Instantiate(MissionsListGO) as GameObject;
-            iActiveMissionsListGO = Instantiate(ActiveMissionsListGO) as GameObject;
-            iInstanceMissionsListGO = Instantiate(InstanceMissionsListGO) as GameObject;
-            iDialogsGO = Instantiate(DialogsGO) as GameObject;
+            iUnitsListGO = Instantiate(UnitsListGO);
+            iLevelsListGO = Instantiate(LevelsListGO);
+            iMissionsListGO = Instantiate(MissionsListGO);
+            iActiveMissionsListGO = Instantiate(ActiveMissionsListGO);
+            iInstanceMissionsListGO = Instantiate(InstanceMissionsListGO);
+            iDialogsGO = Instantiate(DialogsGO);
         }
         else {
             Destroy(gameObject);
@@ -350,13 +350,13 @@ public partial class MetaWorldScript : MonoBehaviour {
         }
         Spirit_Stat_GO.transform.FindChild("SpiritName").GetComponent<Text>().text = Localization.Get(sSpiritCard.SpiritName);
         Spirit_Stat_GO.transform.FindChild("Element").GetComponent<Text>().text = Localization.Get("SpiritStatsLine2") + "      " + Localization.Get(sSpiritCard.SpiritElement);
-        int mint = (int)(Duration)Enum.Parse(typeof(Duration), sSpiritCard.Duration);
-        mint++;
+        int turns = (int)(Duration)Enum.Parse(typeof(Duration), sSpiritCard.Duration);
+        turns++;
         if (sSpiritCard.Duration == Duration.Factor_Duration_Turns1.ToString()) {
             Spirit_Stat_GO.transform.FindChild("Power").GetComponent<Text>().text = Localization.Get("SpiritStatsLine4") + (int)sSpiritCard.Power[sSpiritCardInstance.Level - 1];
         }
         else {
-            Spirit_Stat_GO.transform.FindChild("Power").GetComponent<Text>().text = Localization.Get("SpiritStatsLine4") + (int)sSpiritCard.Power[sSpiritCardInstance.Level - 1] + " /" + mint.ToString();
+            Spirit_Stat_GO.transform.FindChild("Power").GetComponent<Text>().text = Localization.Get("SpiritStatsLine4") + (int)sSpiritCard.Power[sSpiritCardInstance.Level - 1] + " /" + turns.ToString();
         }
         Spirit_Stat_GO.transform.FindChild("Area").GetComponent<Text>().text = Localization.Get("SpiritStatsLine6") + Localization.Get(sSpiritCard.AOEShape);
         Spirit_Stat_GO.transform.FindChild("Effect").GetComponent<Text>().text = string.Empty;
@@ -484,7 +484,7 @@ public partial class MetaWorldScript : MonoBehaviour {
     }
 
     public void Spirit_FilterDropDown() {
-        switch (DropDownFilter.gameObject.GetComponent<Dropdown>().value) {
+        switch (DropDownFilter.GetComponent<Dropdown>().value) {
             case 0:
                 Spirit_FilterAll();
                 break;
