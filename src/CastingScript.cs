@@ -13,7 +13,7 @@ public class CastingScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		currenttime = Time.time;
-		Visual = (GameObject)gameObject.transform.FindChild("Visual").gameObject;
+		Visual = gameObject.transform.FindChild("Visual").gameObject;
 		StartlocalScale = Visual.transform.localScale;
 
 		float x = Visual.transform.localScale.x;

@@ -33,29 +33,29 @@ public class DamageIndicatorScript : MonoBehaviour {
 		intCameraComponent = intCamera.GetComponent<Camera> ();
 		UI_Root = GameObject.FindGameObjectWithTag ("UIRoot");
 		UI_HealthBarBG = new GameObject[6];
-		UI_HealthBarBG [0] = (GameObject)UI_Root.transform.FindChild ("HB0Holder/HealthBarBG0").gameObject;
-		UI_HealthBarBG [1] = (GameObject)UI_Root.transform.FindChild ("HB1Holder/HealthBarBG1").gameObject;
-		UI_HealthBarBG [2] = (GameObject)UI_Root.transform.FindChild ("HB2Holder/HealthBarBG2").gameObject;
-		UI_HealthBarBG [3] = (GameObject)UI_Root.transform.FindChild ("HB3Holder/HealthBarBG3").gameObject;
-		UI_HealthBarBG [4] = (GameObject)UI_Root.transform.FindChild ("HB4Holder/HealthBarBG4").gameObject;
-		UI_HealthBarBG [5] = (GameObject)UI_Root.transform.FindChild ("HB5Holder/HealthBarBG5").gameObject;
+		UI_HealthBarBG [0] = UI_Root.transform.FindChild ("HB0Holder/HealthBarBG0").gameObject;
+		UI_HealthBarBG [1] = UI_Root.transform.FindChild ("HB1Holder/HealthBarBG1").gameObject;
+		UI_HealthBarBG [2] = UI_Root.transform.FindChild ("HB2Holder/HealthBarBG2").gameObject;
+		UI_HealthBarBG [3] = UI_Root.transform.FindChild ("HB3Holder/HealthBarBG3").gameObject;
+		UI_HealthBarBG [4] = UI_Root.transform.FindChild ("HB4Holder/HealthBarBG4").gameObject;
+		UI_HealthBarBG [5] = UI_Root.transform.FindChild ("HB5Holder/HealthBarBG5").gameObject;
 
 
 		Indicator = new GameObject[5];
-		Indicator[0] = (GameObject)transform.FindChild("Char1").gameObject;
-		Indicator[1] = (GameObject)transform.FindChild("Char2").gameObject;
-		Indicator[2] = (GameObject)transform.FindChild("Char3").gameObject;
-		Indicator[3] = (GameObject)transform.FindChild("Char4").gameObject;
-		Indicator[4] = (GameObject)transform.FindChild("Char5").gameObject;
+		Indicator[0] = transform.FindChild("Char1").gameObject;
+		Indicator[1] = transform.FindChild("Char2").gameObject;
+		Indicator[2] = transform.FindChild("Char3").gameObject;
+		Indicator[3] = transform.FindChild("Char4").gameObject;
+		Indicator[4] = transform.FindChild("Char5").gameObject;
 
 		AnimationStartTime = Time.time;
 	
 
 		int ReadLevel = (int)(DamageLevel / 1000);
 		int ReadRemainder = (int)(DamageLevel) - (1000 * ReadLevel);
-		int DamageHundreds = (int)(ReadRemainder / 100);
+		int DamageHundreds = ReadRemainder / 100;
 		ReadRemainder = ReadRemainder - (100 * DamageHundreds);
-		int DamageTens = (int)(ReadRemainder / 10);
+		int DamageTens = ReadRemainder / 10;
 		ReadRemainder = ReadRemainder - (10 * DamageTens);
 		int DamageRest = ReadRemainder;
 

@@ -236,7 +236,7 @@ public partial class GameWorldScript : MonoBehaviour {
 			if(!u.playerindexenable) {
 				continue;
 			}
-			GameObject model = Instantiate(sUnitsManager.UnitList[u.playerindex].PrefabGO) as GameObject;
+			GameObject model = Instantiate(sUnitsManager.UnitList[u.playerindex].PrefabGO);
 			model.name = u.playermodel;
 			model.transform.SetParent(InstanciatedUnit[i].transform, false);
 			sInstanciatedUnit[i].CurrentGridID = u.position;

@@ -84,7 +84,7 @@ public partial class GameWorldScript : MonoBehaviour
             {
                 ElementResult = sInstanciatedUnit[firstunit].UnitAbilities.Spirit[2]; AbilitySlotIndex = 2;
             }
-            CardsPreviewGO.transform.FindChild("card_01/card").GetComponent<Renderer>().material = (Material)Instantiate(sAbilityManager.AbilityList[sInstanciatedUnit[firstunit].UnitAbilities.Spirit[AbilitySlotIndex]].AssetsAndTimings.InGameSpiritCard);
+            CardsPreviewGO.transform.FindChild("card_01/card").GetComponent<Renderer>().material = Instantiate(sAbilityManager.AbilityList[sInstanciatedUnit[firstunit].UnitAbilities.Spirit[AbilitySlotIndex]].AssetsAndTimings.InGameSpiritCard);
             CardsPreviewGO.transform.FindChild("card_01/card").GetComponent<CardInfoScript>().SpiritIndex = ElementResult;
             CardsPreviewGO.transform.FindChild("card_01/card").GetComponent<CardInfoScript>().UnitID = firstunit;
             CardsPreviewGO.transform.FindChild("card_01/card").GetComponent<CardInfoScript>().SlotIndex = AbilitySlotIndex;
@@ -116,7 +116,7 @@ public partial class GameWorldScript : MonoBehaviour
             {
                 ElementResult = sInstanciatedUnit[secondunit].UnitAbilities.Spirit[2]; AbilitySlotIndex = 2;
             }
-            CardsPreviewGO.transform.FindChild("card_02/card").GetComponent<Renderer>().material = (Material)Instantiate(sAbilityManager.AbilityList[sInstanciatedUnit[secondunit].UnitAbilities.Spirit[AbilitySlotIndex]].AssetsAndTimings.InGameSpiritCard);
+            CardsPreviewGO.transform.FindChild("card_02/card").GetComponent<Renderer>().material = Instantiate(sAbilityManager.AbilityList[sInstanciatedUnit[secondunit].UnitAbilities.Spirit[AbilitySlotIndex]].AssetsAndTimings.InGameSpiritCard);
             CardsPreviewGO.transform.FindChild("card_02/card").GetComponent<CardInfoScript>().SpiritIndex = ElementResult;
             CardsPreviewGO.transform.FindChild("card_02/card").GetComponent<CardInfoScript>().UnitID = secondunit;
             CardsPreviewGO.transform.FindChild("card_02/card").GetComponent<CardInfoScript>().SlotIndex = AbilitySlotIndex;
@@ -147,7 +147,7 @@ public partial class GameWorldScript : MonoBehaviour
             {
                 ElementResult = sInstanciatedUnit[thirdunit].UnitAbilities.Spirit[2]; AbilitySlotIndex = 2;
             }
-            CardsPreviewGO.transform.FindChild("card_03/card").GetComponent<Renderer>().material = (Material)Instantiate(sAbilityManager.AbilityList[sInstanciatedUnit[thirdunit].UnitAbilities.Spirit[AbilitySlotIndex]].AssetsAndTimings.InGameSpiritCard);
+            CardsPreviewGO.transform.FindChild("card_03/card").GetComponent<Renderer>().material = Instantiate(sAbilityManager.AbilityList[sInstanciatedUnit[thirdunit].UnitAbilities.Spirit[AbilitySlotIndex]].AssetsAndTimings.InGameSpiritCard);
             CardsPreviewGO.transform.FindChild("card_03/card").GetComponent<CardInfoScript>().SpiritIndex = ElementResult;
             CardsPreviewGO.transform.FindChild("card_03/card").GetComponent<CardInfoScript>().UnitID = thirdunit;
             CardsPreviewGO.transform.FindChild("card_03/card").GetComponent<CardInfoScript>().SlotIndex = AbilitySlotIndex;

@@ -372,9 +372,9 @@ public partial class GameWorldScript : MonoBehaviour {
 		}
 		for (var i = 0; i < Unit.Length; i++) {
 			if (StartingLevel == 1) {
-				InstanciatedUnit [i] = Instantiate (Unit2 [i]) as GameObject;
+				InstanciatedUnit [i] = Instantiate (Unit2 [i]);
 			} else {
-				InstanciatedUnit [i] = Instantiate (Unit [i]) as GameObject;
+				InstanciatedUnit [i] = Instantiate (Unit [i]);
 			}
 			
 			sInstanciatedUnit [i] = InstanciatedUnit [i].GetComponent<UnitScript>();

@@ -879,7 +879,7 @@ public class GridScript : MonoBehaviour
 		{
 			if (UnitAvailable[i])
 			{
-				int GridIndex = (int)sGameWorld.sInstanciatedUnit[i].CurrentGridID;
+				int GridIndex = sGameWorld.sInstanciatedUnit[i].CurrentGridID;
 
 				if (sGameWorld.sInstanciatedUnit[i].isEnemy == true)
 				{
