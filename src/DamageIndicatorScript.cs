@@ -51,21 +51,21 @@ public class DamageIndicatorScript : MonoBehaviour {
 		AnimationStartTime = Time.time;
 	
 
-		int ReadLevel = (int)(DamageLevel / 1000);
-		int ReadRemainder = (int)(DamageLevel) - (1000 * ReadLevel);
+		int DamageThousands = (int)(DamageLevel / 1000);
+		int ReadRemainder = (int)(DamageLevel) - (1000 * DamageThousands);
 		int DamageHundreds = ReadRemainder / 100;
 		ReadRemainder = ReadRemainder - (100 * DamageHundreds);
 		int DamageTens = ReadRemainder / 10;
 		ReadRemainder = ReadRemainder - (10 * DamageTens);
 		int DamageRest = ReadRemainder;
 
-		SelectTexture (ReadLevel, 0);
+		SelectTexture (DamageThousands, 0);
 		SelectTexture (DamageHundreds, 1);
 		SelectTexture (DamageTens, 2);
 		SelectTexture (DamageRest, 3);
 		SelectTexture (10, 4);
 
-		if (ReadLevel == 0)
+		if (DamageThousands == 0)
 		{
 			Indicator[0].SetActive (false);
 			if(DamageHundreds == 0)
