@@ -356,10 +356,10 @@ public class GridScript : MonoBehaviour
 							ytargetID = Mathf.FloorToInt(targetID / GRID_WIDTH);
 							xtargetID = targetID - ytargetID * GRID_WIDTH;
 
-							int distX = Mathf.Abs(xtargetID - xfromID) + Mathf.Abs(ytargetID - yfromID);
-							if (distX < targetDistance)
+							int distance = Mathf.Abs(xtargetID - xfromID) + Mathf.Abs(ytargetID - yfromID);
+							if (distance < targetDistance)
 							{
-								targetDistance = distX;
+								targetDistance = distance;
 								targetGridID = AttackOptionsList[j].TargetGridID;
 							}
 						}
@@ -587,8 +587,7 @@ public class GridScript : MonoBehaviour
 			}
 		}
 		// calculate the closest range to ideal elemental options
-		int returnvalue = FindBestMove2(UnitID, 2);
-		return returnvalue;
+		return FindBestMove2(UnitID, 2);
 	}
 
 	public int SelectPositionToBoost(int UnitID, int TargetID)
@@ -654,8 +653,7 @@ public class GridScript : MonoBehaviour
 			}
 		}
 		// return closest range to ideal element
-		int returnvalue = FindBestMove2(UnitID, 1);
-		return returnvalue;
+		return FindBestMove2(UnitID, 1);
 	}
 
 
@@ -936,9 +934,9 @@ public class GridScript : MonoBehaviour
 	public void FillAllAttackOptions(int unitID, int CurrentGridID)
 	{
 		AttackOptionsList.Clear();
-		for (int This = 0; This < MovePreviewPoints.Count; This++) // scan all possible movepoints
+		for (int i = 0; i < MovePreviewPoints.Count; i++) // scan all possible movepoints
 		{
-			FillAttackOptionsFromPosition(unitID,MovePreviewPoints[This]);
+			FillAttackOptionsFromPosition(unitID,MovePreviewPoints[i]);
 
 		}
 	}
@@ -946,8 +944,6 @@ public class GridScript : MonoBehaviour
 	
 	public void FillAttackOptionsFromPosition(int unitID, int CurrentGridID)
 	{
-		bool DotNeedWallCheck = true;
-
 		AttackOption[] newAttackOptions = new AttackOption[4];
 		for (int j = 0; j < newAttackOptions.Length; j++)
 		{
@@ -960,8 +956,8 @@ public class GridScript : MonoBehaviour
 		{
 				Debug.Log("Break here");
 		}
-		int upgradedmove = 0;
-		float upgradedmove2 = sGameWorld.sInstanciatedUnit[unitID].ExtraAttack;
+		int firstOpponent = 0;
+		float extraAttack = sGameWorld.sInstanciatedUnit[unitID].ExtraAttack;
 
 		int fromID = CurrentGridID;
 		int yfromID = Mathf.FloorToInt (fromID / GRID_WIDTH);
@@ -991,23 +987,23 @@ public class GridScript : MonoBehaviour
 		//where the each units of any data regarding units are at this position. when player flag, this starts at 3 and focus on first enemy unit in the array.
 		if (sGameWorld.sInstanciatedUnit[unitID].isEnemy == false)
 		{
-			upgradedmove = 3;
+			firstOpponent = 3;
 		}
 
 		for (int i = 0; i < 3; i++)
 		{
-			if (sGameWorld.sInstanciatedUnit[i + upgradedmove].isDead == true)
+			if (sGameWorld.sInstanciatedUnit[i + firstOpponent].isDead == true)
 			{
 				newAttackOptions[i].Available = false;
 				AttackOptionsList.Add(newAttackOptions[i]);
 			}
 			else
 			{
-				int toID = sGameWorld.sInstanciatedUnit[i + upgradedmove].CurrentGridID;
+				int toID = sGameWorld.sInstanciatedUnit[i + firstOpponent].CurrentGridID;
 				int yID = Mathf.FloorToInt(toID / GRID_WIDTH);
 				int xID = toID - yID * GRID_WIDTH;
 
-				toPos = GetPosFromSquareUnit(sGameWorld.sInstanciatedUnit[i + upgradedmove].CurrentGridID);
+				toPos = GetPosFromSquareUnit(sGameWorld.sInstanciatedUnit[i + firstOpponent].CurrentGridID);
 				distance = Mathf.Abs(xID - xfromID) + Mathf.Abs(yID - yfromID);
 
 				Vector3 backvect = new Vector3();
@@ -1024,7 +1020,7 @@ public class GridScript : MonoBehaviour
 					if(hit[j].collider.tag == "GenericUnit"){
 						if (hit[j].collider.gameObject.GetComponent<UnitScript>().CurrentGridID != CurrentGridID)
 						{
-							if (hit[j].collider.gameObject.GetComponent<UnitScript>().CurrentGridID != sGameWorld.sInstanciatedUnit[i + upgradedmove].CurrentGridID)
+							if (hit[j].collider.gameObject.GetComponent<UnitScript>().CurrentGridID != sGameWorld.sInstanciatedUnit[i + firstOpponent].CurrentGridID)
 							{
 								if (hit[j].collider.gameObject.GetComponent<UnitScript>().UnitID != unitID)
 								{
@@ -1062,7 +1058,7 @@ public class GridScript : MonoBehaviour
 					float UnitAffinity = sGameWorld.TestElements(0, sAbilityManager.AbilityList[decidespell].EffectType.ES, sGameWorld.sInstanciatedUnit[unitID].UnitPrimaryElement, unitID);
 					powertouse *= UnitAffinity;
 
-					powertouse += upgradedmove2;
+					powertouse += extraAttack;
 
 					for (int iez = 0; iez < sAbilityManager.AbilityList[decidespell].Pattern.ShapeX.Length; iez++)
 					{
@@ -1117,8 +1113,7 @@ public class GridScript : MonoBehaviour
 						}
 					}
 						
-					int oto = 1 + (int)(sAbilityManager.AbilityList[decidespell].EffectType.OverTime);
-					newAttackOptions[i].OverTimeDivider = oto;
+					newAttackOptions[i].OverTimeDivider = 1 + (int)(sAbilityManager.AbilityList[decidespell].EffectType.OverTime);
 
 					AttackOptionsList.Add(newAttackOptions[i]);
 
@@ -1155,7 +1150,7 @@ public class GridScript : MonoBehaviour
 		for (int ez = 0; ez < sAbilityManager.AbilityList[power4decidespell].Pattern.ShapeX.Length; ez++)
 		{
 			int index = fromID + sAbilityManager.AbilityList[power4decidespell].Pattern.ShapeX[ez] * GRID_WIDTH + sAbilityManager.AbilityList[power4decidespell].Pattern.ShapeY[ez];
-			if (GridData[index].UnitOnSquare == DotNeedWallCheck || index == fromID)
+			if (GridData[index].UnitOnSquare == true || index == fromID)
 			{
 				for (int jz = 0; jz < sGameWorld.sInstanciatedUnit.Length; jz++)
 				{
@@ -1208,8 +1203,7 @@ public class GridScript : MonoBehaviour
 			}
 		}
 
-		int oto4 = 1 + (int)(sAbilityManager.AbilityList[power4decidespell].EffectType.OverTime);
-		newAttackOptions[3].OverTimeDivider = oto4;
+		newAttackOptions[3].OverTimeDivider = 1 + (int)(sAbilityManager.AbilityList[power4decidespell].EffectType.OverTime);
 
 		AttackOptionsList.Add(newAttackOptions[3]);
 	}
@@ -1250,7 +1244,7 @@ public class GridScript : MonoBehaviour
 			}
 		}
 		int RealobjectiveID = 0;
-		float upgradedmove = 1000.0f;
+		float closestDistance = 1000.0f;
 
 
 		int currentgridID = sGameWorld.sInstanciatedUnit[unitID].CurrentGridID;
@@ -1258,7 +1252,7 @@ public class GridScript : MonoBehaviour
 		int testx = currentgridID - testy * GRID_WIDTH;
 
 		int ytestID, xtestID;
-		int CurrentModeDefault = 100;
+		int distance = 100;
 		for (int id = 0; id < sGameWorld.sInstanciatedUnit.Length; id++)
 		{
 			
@@ -1268,18 +1262,18 @@ public class GridScript : MonoBehaviour
 				{
 					ytestID = Mathf.FloorToInt(sGameWorld.sInstanciatedUnit[id].CurrentGridID / GRID_WIDTH);
 					xtestID = sGameWorld.sInstanciatedUnit[id].CurrentGridID - ytestID * GRID_WIDTH;
-					CurrentModeDefault = Mathf.Abs(xtestID - testx) + Mathf.Abs(ytestID - testy);
+					distance = Mathf.Abs(xtestID - testx) + Mathf.Abs(ytestID - testy);
 
 					if(type == 0 || type == 2){
-						if (CurrentModeDefault < upgradedmove)
+						if (distance < closestDistance)
 						{
 							RealobjectiveID = id;
-							upgradedmove = CurrentModeDefault;
+							closestDistance = distance;
 						}
 					}else if(type == 1 && checkintersect){
 						if (sGameWorld.sInstanciatedUnit [id].CurrentGridID == targetID) {
 							RealobjectiveID = id;
-							upgradedmove = CurrentModeDefault;
+							closestDistance = distance;
 							FlushAOEPreview (0.0f);
 						}
 					}
@@ -1296,13 +1290,13 @@ public class GridScript : MonoBehaviour
 		// find closest enemy, and select the maximal range ability that reaches it.
 		//keep closest range in case no power is available
 
-		for(int uy = 0; uy < sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Spirit.Length; uy++){
-			int yes = sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Spirit[uy];
+		for(int slot = 0; slot < sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Spirit.Length; slot++){
+			int spirit = sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Spirit[slot];
 
-			if((sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Power[uy] > bestPowerAbility) && sAbilityManager.AbilityList[yes].EffectType.Range >= upgradedmove && sAbilityManager.AbilityList[yes].EffectType.Range < maxrange2){
-				bestRangedAbility = yes;
-				bestPowerAbility = sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Power[uy];
-				maxrange2 = sAbilityManager.AbilityList[yes].EffectType.Range;
+			if((sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Power[slot] > bestPowerAbility) && sAbilityManager.AbilityList[spirit].EffectType.Range >= closestDistance && sAbilityManager.AbilityList[spirit].EffectType.Range < maxrange2){
+				bestRangedAbility = spirit;
+				bestPowerAbility = sGameWorld.sInstanciatedUnit[unitID].UnitAbilities.Power[slot];
+				maxrange2 = sAbilityManager.AbilityList[spirit].EffectType.Range;
 			}
 
 		}
@@ -1318,12 +1312,12 @@ public class GridScript : MonoBehaviour
 
 						ytestID = Mathf.FloorToInt(sGameWorld.sInstanciatedUnit[it].CurrentGridID / GRID_WIDTH);
 						xtestID = sGameWorld.sInstanciatedUnit[it].CurrentGridID - ytestID * GRID_WIDTH;
-						CurrentModeDefault = Mathf.Abs(xtestID - testx) + Mathf.Abs(ytestID - testy);
+						distance = Mathf.Abs(xtestID - testx) + Mathf.Abs(ytestID - testy);
 						// now calculate the found power, then test if units are affected by this power.
 
 
 						// searching elemental damage
-						if (CurrentModeDefault <= sAbilityManager.AbilityList[bestRangedAbility].EffectType.Range)
+						if (distance <= sAbilityManager.AbilityList[bestRangedAbility].EffectType.Range)
 						{
 
 
