@@ -55,18 +55,18 @@ public partial class GameWorldScript : MonoBehaviour {
 					UI_Status_DamageSign[i] = 1;
 				}
 				//Shield
-				ExtraDamage = 0;
+				float ExtraShield = 0;
 				for(int j = 0; j < sInstanciatedUnit[i].effectslist.Count; j++) {
 					if(sInstanciatedUnit[i].effectslist[j].numberOfTurns > 0 &&
 					   sInstanciatedUnit[i].effectslist[j].type == EffectType.Shield) {
-						ExtraDamage += sInstanciatedUnit[i].effectslist[j].impactOverTime;
+						ExtraShield += sInstanciatedUnit[i].effectslist[j].impactOverTime;
 					}
 				} 
-				if(ExtraDamage < 0) {
+				if(ExtraShield < 0) {
 					UI_Status_ShieldEnable[i] = true;
 					UI_Status_ShieldSign[i] = -1;
 				}
-				else if(ExtraDamage == 0){
+				else if(ExtraShield == 0){
 					UI_Status_ShieldEnable[i] = false;
 				}
 				else {

@@ -447,11 +447,11 @@ public partial class GameWorldScript : MonoBehaviour {
 		if(DialogIntroEnable)
 		{
 			DialogIndex++;
-			string temp = sLevelsList.level[sConfig.LevelIndex].DialogIntro;
+			string introdialog = sLevelsList.level[sConfig.LevelIndex].DialogIntro;
 
 			if(DialogIndex < sMissionDialogs.dialogline.Length)
 			{
-				if(sMissionDialogs.dialogline[DialogIndex].DialogID == temp)
+				if(sMissionDialogs.dialogline[DialogIndex].DialogID == introdialog)
 				{
 					MissionIntroDisplay();
 				}else
@@ -470,11 +470,11 @@ public partial class GameWorldScript : MonoBehaviour {
 		}else //outro
 		{
 			DialogIndex++;
-			string temp = sLevelsList.level[sConfig.LevelIndex].DialogOutro;
+			string outrodialog = sLevelsList.level[sConfig.LevelIndex].DialogOutro;
 
 			if(DialogIndex < sMissionDialogs.dialogline.Length)
 			{
-				if(sMissionDialogs.dialogline[DialogIndex].DialogID == temp)
+				if(sMissionDialogs.dialogline[DialogIndex].DialogID == outrodialog)
 				{
 					MissionIntroDisplay();
 				}else

@@ -9,24 +9,24 @@ public partial class GameWorldScript : MonoBehaviour
     {
         if (StartingLevel == 2)
         {
-            int inActive = 0;
-            int enActive = 0;
+            int playableFriends = 0;
+            int playableEnemies = 0;
             for (int i = 0; i < 3; i++)
             {
                 if (UnitsPlayableFlex[i])
                 {
-                    inActive++;
+                    playableFriends++;
                 }
             }
             for (int i = 3; i < 6; i++)
             {
                 if (UnitsPlayableFlex[i])
                 {
-                    enActive++;
+                    playableEnemies++;
                 }
             }
             
-            if (inActive == 1)
+            if (playableFriends == 1)
             {
                 int order = 1;
                 for (int i = 0; i < 3; i++)
@@ -42,7 +42,7 @@ public partial class GameWorldScript : MonoBehaviour
                     }
                 }
             }
-            else if (inActive == 2)
+            else if (playableFriends == 2)
             {
                 float r = UnityEngine.Random.value;
                 if (r < 0.5f)
@@ -119,7 +119,7 @@ public partial class GameWorldScript : MonoBehaviour
                 }
             }
 
-            if (enActive == 1)
+            if (playableEnemies == 1)
             {
                 int order = 1;
                 for (int i = 3; i < 6; i++)
@@ -135,7 +135,7 @@ public partial class GameWorldScript : MonoBehaviour
                     }
                 }
             }
-            else if (enActive == 2)
+            else if (playableEnemies == 2)
             {
                 float r = UnityEngine.Random.value;
                 if (r < 0.5f)
