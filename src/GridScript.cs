@@ -383,10 +383,10 @@ public class GridScript : MonoBehaviour
 		IdealRangeOptionsList = new List<AttackOption>();
 
 
-		int access = 0;
+		int firstOpponent = 0;
 		if (sGameWorld.sInstanciatedUnit[UnitID].isEnemy == false)
 		{
-			access = 3;
+			firstOpponent = 3;
 		}
 
 		if(type == 0 || type == 3){
@@ -395,11 +395,11 @@ public class GridScript : MonoBehaviour
 				bool killunit = false;
 				for (int o = 0; o < 3; o++)
 				{
-					float checkDamage = AttackOptionsList[n].ImpactOnUnit[o + access];
+					float checkDamage = AttackOptionsList[n].ImpactOnUnit[o + firstOpponent];
 
-					if (sGameWorld.sInstanciatedUnit[o+access].isDead == false)
+					if (sGameWorld.sInstanciatedUnit[o+firstOpponent].isDead == false)
 					{
-						if ((sGameWorld.sInstanciatedUnit[o+access].hitpoints - checkDamage) <= 0)
+						if ((sGameWorld.sInstanciatedUnit[o+firstOpponent].hitpoints - checkDamage) <= 0)
 						{
 							killunit = true;
 						}
@@ -416,11 +416,11 @@ public class GridScript : MonoBehaviour
 				bool killunit = false;
 				for (int o = 0; o < 3; o++)
 				{
-					float checkDamage = ShortAttackOptionsList[n].ImpactOnUnit[o + access];
+					float checkDamage = ShortAttackOptionsList[n].ImpactOnUnit[o + firstOpponent];
 
-					if (sGameWorld.sInstanciatedUnit[o+access].isDead == false)
+					if (sGameWorld.sInstanciatedUnit[o+firstOpponent].isDead == false)
 					{
-						if ((sGameWorld.sInstanciatedUnit[o+access].hitpoints - checkDamage) <= 0)
+						if ((sGameWorld.sInstanciatedUnit[o+firstOpponent].hitpoints - checkDamage) <= 0)
 						{
 							killunit = true;
 						}
@@ -530,13 +530,13 @@ public class GridScript : MonoBehaviour
 		int unitindex = -1;
 		for (int n = 0; n < 3; n++)
 		{
-			if (sGameWorld.sInstanciatedUnit[n + access].isDead == false)
+			if (sGameWorld.sInstanciatedUnit[n + firstOpponent].isDead == false)
 			{
-				float testelmt = sGameWorld.TestElements(1, sGameWorld.sInstanciatedUnit[UnitID].UnitPrimaryElement, sGameWorld.sInstanciatedUnit[n + access].UnitPrimaryElement, (n + access));
+				float testelmt = sGameWorld.TestElements(1, sGameWorld.sInstanciatedUnit[UnitID].UnitPrimaryElement, sGameWorld.sInstanciatedUnit[n + firstOpponent].UnitPrimaryElement, (n + firstOpponent));
 				if (testelmt > bestelmt)
 				{
 					bestelmt = testelmt;
-					unitindex = (n + access);
+					unitindex = (n + firstOpponent);
 				}
 			}
 		}
