@@ -326,7 +326,7 @@ public partial class GameWorldScript : MonoBehaviour
 
     public void YouLose_Close()
     {
-        audiomanager.SetupClip(2, AudioTag.button_press, 2);
+        audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
         audiomanager.Play(2);
 
         if (sConfig.FromMeta)
@@ -363,7 +363,7 @@ public partial class GameWorldScript : MonoBehaviour
 
     public void YouWin_Close()
     {
-        audiomanager.SetupClip(2, AudioTag.button_press, 2);
+        audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
         audiomanager.Play(2);
 
         GameObject.Find("YouWinR/ContentGroup/ContinueButton").GetComponent<CanvasGroup>().interactable = false;

@@ -25,7 +25,7 @@ public class UIWrapperScript : MonoBehaviour {
 	
     public void wMission_ToggleInvisible() {
 		
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		sMission.Mission_ToggleInvisible();
 		GameObject.Find("Mission_Center/Cancel").GetComponent<CanvasGroup>().interactable = false;
@@ -33,7 +33,7 @@ public class UIWrapperScript : MonoBehaviour {
 
     public void wMission_ToggleVisible(int index) {
 		
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		sMission.Mission_ToggleVisible(index);
 	}
@@ -43,7 +43,7 @@ public class UIWrapperScript : MonoBehaviour {
 	}
 
     public void wDialogContinue() {
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		GameObject.Find("MissionDialog_Center/Collect").GetComponent<CanvasGroup>().interactable = false;
 		sMission.DialogContinue();
@@ -68,7 +68,7 @@ public class UIWrapperScript : MonoBehaviour {
     public void wToggle(GameObject Window) {
 
 		Window.GetComponent<CanvasGroup>().interactable = true;
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		sMeta.Toggle(Window, delay: 0.33f);
 	}
@@ -77,7 +77,7 @@ public class UIWrapperScript : MonoBehaviour {
     public void wToggleNoDelay(GameObject Window) {
 		 
 		sMeta.Toggle(Window, delay: 0);
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		Window.GetComponent<CanvasGroup>().interactable = true;
 		sMeta.MoveOutHUD();
@@ -89,7 +89,7 @@ public class UIWrapperScript : MonoBehaviour {
 
     public void wToggleWithOverlay(GameObject Window) {
 
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		
 					audiomanager.Play(2);
 		Window.GetComponent<CanvasGroup>().interactable = true;
@@ -111,7 +111,7 @@ public class UIWrapperScript : MonoBehaviour {
 	//---------------------------------------------
 
 
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		Window.GetComponent<CanvasGroup>().interactable = false;
 		sMeta.ToggleInvisible(Window);
@@ -141,7 +141,7 @@ public class UIWrapperScript : MonoBehaviour {
 	}
 
     public void wSpirit_Equip() {
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		sMeta.Spirit_Equip();
 	}
@@ -175,13 +175,13 @@ public class UIWrapperScript : MonoBehaviour {
 	}
 
     public void wShaman_AutoEquip() {
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		sMeta.Shaman_AutoEquip();
 	}
 
     public void wAutoEquipContinue() {
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		sMeta.AutoEquipContinue();
 	}
@@ -194,7 +194,7 @@ public class UIWrapperScript : MonoBehaviour {
 	}
 
     public void wSpirit_Open(string str) {
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		sMeta.Spirit_Open(str);
 	}
@@ -234,7 +234,7 @@ public class UIWrapperScript : MonoBehaviour {
 	}
 
     public void wTicketSelection(int i) {
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		sMeta.Ticket_Selection(i);
 	}
@@ -275,7 +275,7 @@ public class UIWrapperScript : MonoBehaviour {
     }
 
     public void wStartScreenOnClick() {
-		audiomanager.SetupClip(2, AudioTag.button_press, 2);
+		audiomanager.SetupClip(2, AudioTag.button_press, AudioMix.UI_Dry);
 		audiomanager.Play(2);
 		sMeta.StartScreenOnClick();
     }
