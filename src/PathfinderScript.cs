@@ -56,31 +56,31 @@ public class PathFinderScript : MonoBehaviour {
 		
 		for (int i = 0; i < 4; i++) {
 
-			int checkposx;
 			int checkposy;
+			int checkposx;
 
-			checkposx = 0;
 			checkposy = 0;
+			checkposx = 0;
 
 			if (i == 0) {
-				checkposx = 1;
-				checkposy = 0;}
+				checkposy = 1;
+				checkposx = 0;}
 			else if (i == 1) {
-				checkposx = 0;
-				checkposy = 1;}
+				checkposy = 0;
+				checkposx = 1;}
 			else if (i == 2) {
-				checkposx = -1;
-				checkposy = 0;}
+				checkposy = -1;
+				checkposx = 0;}
 			else if (i == 3) {
-				checkposx = 0;
-				checkposy = -1;}
+				checkposy = 0;
+				checkposx = -1;}
 
-			if (RestX+checkposy < SourceData.GRID_WIDTH && RestX+checkposy >= 0 && RestY+checkposx < SourceData.GRID_HEIGHT && RestY+checkposx >= 0) 
+			if (RestX+checkposx < SourceData.GRID_WIDTH && RestX+checkposx >= 0 && RestY+checkposy < SourceData.GRID_HEIGHT && RestY+checkposy >= 0) 
 			{
 				PNode NeighborPNode = new PNode();
 				NeighborPNode.cost = 1;
 				NeighborPNode.Parent = CurPNode;
-				NeighborPNode.gridID = (RestY+checkposx)*SourceData.GRID_WIDTH+RestX+checkposy;
+				NeighborPNode.gridID = (RestY+checkposy)*SourceData.GRID_WIDTH+RestX+checkposx;
                 NeighborPNode.UnitOnSquare = SourceData.GridData[NeighborPNode.gridID].UnitOnSquare | SourceData.GridData[NeighborPNode.gridID].WallOnSquare | SourceData.GridData[NeighborPNode.gridID].HoleOnSquare;
                 NeighborPNode.ValidGrid = SourceData.GridData[NeighborPNode.gridID].ValidGrid;
 
@@ -143,39 +143,39 @@ public class PathFinderScript : MonoBehaviour {
         for (int i = 0; i < 4; i++)
         {
 
-            int checkposx;
             int checkposy;
+            int checkposx;
 
-            checkposx = 0;
             checkposy = 0;
+            checkposx = 0;
 
             if (i == 0)
             {
-                checkposx = 1;
-                checkposy = 0;
+                checkposy = 1;
+                checkposx = 0;
             }
             else if (i == 1)
             {
-                checkposx = 0;
-                checkposy = 1;
+                checkposy = 0;
+                checkposx = 1;
             }
             else if (i == 2)
             {
-                checkposx = -1;
-                checkposy = 0;
+                checkposy = -1;
+                checkposx = 0;
             }
             else if (i == 3)
             {
-                checkposx = 0;
-                checkposy = -1;
+                checkposy = 0;
+                checkposx = -1;
             }
 
-            if (RestX + checkposy < SourceData.GRID_WIDTH && RestX + checkposy >= 0 && RestY + checkposx < SourceData.GRID_HEIGHT && RestY + checkposx >= 0)
+            if (RestX + checkposx < SourceData.GRID_WIDTH && RestX + checkposx >= 0 && RestY + checkposy < SourceData.GRID_HEIGHT && RestY + checkposy >= 0)
             {
                 PNode NeighborPNode = new PNode();
                 NeighborPNode.cost = 1;
                 NeighborPNode.Parent = CurPNode;
-                NeighborPNode.gridID = (RestY + checkposx) * SourceData.GRID_WIDTH + RestX + checkposy;
+                NeighborPNode.gridID = (RestY + checkposy) * SourceData.GRID_WIDTH + RestX + checkposx;
                 NeighborPNode.UnitOnSquare = SourceData.GridData[NeighborPNode.gridID].UnitOnSquare | SourceData.GridData[NeighborPNode.gridID].WallOnSquare | SourceData.GridData[NeighborPNode.gridID].HoleOnSquare;
                 NeighborPNode.ValidGrid = SourceData.GridData[NeighborPNode.gridID].ValidGrid;
 
@@ -216,28 +216,28 @@ public class PathFinderScript : MonoBehaviour {
 
 			for (int i = 0; i < 4; i++) {
 
-				int checkposx;
 				int checkposy;
+				int checkposx;
 
-				checkposx = 0;
 				checkposy = 0;
+				checkposx = 0;
 
 				if (i == 0) {
-					checkposx = 1;
-					checkposy = 0;
-				} else if (i == 1) {
-					checkposx = 0;
 					checkposy = 1;
-				} else if (i == 2) {
-					checkposx = -1;
-					checkposy = 0;
-				} else if (i == 3) {
 					checkposx = 0;
+				} else if (i == 1) {
+					checkposy = 0;
+					checkposx = 1;
+				} else if (i == 2) {
 					checkposy = -1;
+					checkposx = 0;
+				} else if (i == 3) {
+					checkposy = 0;
+					checkposx = -1;
 				}
 
-				if (RestX + checkposy < SourceData.GRID_WIDTH && RestX + checkposy >= 0 && RestY + checkposx < SourceData.GRID_HEIGHT && RestY + checkposx >= 0) {
-					int ID = (RestY + checkposx) * SourceData.GRID_WIDTH + RestX + checkposy;
+				if (RestX + checkposx < SourceData.GRID_WIDTH && RestX + checkposx >= 0 && RestY + checkposy < SourceData.GRID_HEIGHT && RestY + checkposy >= 0) {
+					int ID = (RestY + checkposy) * SourceData.GRID_WIDTH + RestX + checkposx;
 
 					bool NeedProcess = true;
 					foreach (PNode checkclose in CloseList) {
