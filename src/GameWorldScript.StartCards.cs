@@ -12,8 +12,8 @@ public partial class GameWorldScript : MonoBehaviour
         if (StartingLevel == 0 || StartingLevel == 2)
         {
 
-            bool[] udalive = new bool[3];
-            float[] udapos = new float[3];
+            bool[] enemyAlive = new bool[3];
+            float[] enemyPosX = new float[3];
             int[] realpos = new int[3];
             int cnt = 0;
 
@@ -22,24 +22,24 @@ public partial class GameWorldScript : MonoBehaviour
             {
                 if (sInstanciatedUnit[ii].isDead == false)
                 {
-                    udalive[cnt] = true;
-                    udapos[cnt] = sGrid.GetPosFromSquareUnit(sInstanciatedUnit[ii].CurrentGridID).x;
+                    enemyAlive[cnt] = true;
+                    enemyPosX[cnt] = sGrid.GetPosFromSquareUnit(sInstanciatedUnit[ii].CurrentGridID).x;
                 }
                 else
                 {
-                    udalive[cnt] = false;
-                    udapos[cnt] = -1000000.0f;
+                    enemyAlive[cnt] = false;
+                    enemyPosX[cnt] = -1000000.0f;
                 }
                 cnt++;
             }
 
-            if (udapos[1] > udapos[0])
+            if (enemyPosX[1] > enemyPosX[0])
             {
-                if (udapos[2] > udapos[1])
+                if (enemyPosX[2] > enemyPosX[1])
                 {
                     realpos[0] = 0; realpos[1] = 1; realpos[2] = 2;
                 }
-                else if (udapos[2] > udapos[0])
+                else if (enemyPosX[2] > enemyPosX[0])
                 {
                     realpos[0] = 0; realpos[1] = 2; realpos[2] = 1;
                 }
@@ -50,11 +50,11 @@ public partial class GameWorldScript : MonoBehaviour
             }
             else
             {
-                if (udapos[2] > udapos[0])
+                if (enemyPosX[2] > enemyPosX[0])
                 {
                     realpos[0] = 1; realpos[1] = 0; realpos[2] = 2;
                 }
-                else if (udapos[2] > udapos[1])
+                else if (enemyPosX[2] > enemyPosX[1])
                 {
                     realpos[0] = 1; realpos[1] = 2; realpos[2] = 0;
                 }

@@ -1060,28 +1060,28 @@ public class GridScript : MonoBehaviour
 
 					powertouse += extraAttack;
 
-					for (int iez = 0; iez < sAbilityManager.AbilityList[decidespell].Pattern.ShapeX.Length; iez++)
+					for (int shapeCell = 0; shapeCell < sAbilityManager.AbilityList[decidespell].Pattern.ShapeX.Length; shapeCell++)
 					{
-						int index = toID + sAbilityManager.AbilityList[decidespell].Pattern.ShapeX[iez] * GRID_WIDTH + sAbilityManager.AbilityList[decidespell].Pattern.ShapeY[iez];
+						int index = toID + sAbilityManager.AbilityList[decidespell].Pattern.ShapeX[shapeCell] * GRID_WIDTH + sAbilityManager.AbilityList[decidespell].Pattern.ShapeY[shapeCell];
 						if (GridData[index].UnitOnSquare == true)
 						{	
-							for (int jez = 0; jez < sGameWorld.sInstanciatedUnit.Length; jez++)
+							for (int targetUnit = 0; targetUnit < sGameWorld.sInstanciatedUnit.Length; targetUnit++)
 							{
-								if (jez == unitID)
+								if (targetUnit == unitID)
 								{
 									if (sAbilityManager.AbilityList[decidespell].EffectType.ExcludeCaster == false)
 									{
 										if (CurrentGridID == index)
 										{	
-											if(!sGameWorld.sInstanciatedUnit[jez].isDead){
-												float unitElementTest = sGameWorld.TestElements(1, sAbilityManager.AbilityList[decidespell].EffectType.ES, sGameWorld.sInstanciatedUnit[jez].UnitPrimaryElement, jez);
+											if(!sGameWorld.sInstanciatedUnit[targetUnit].isDead){
+												float unitElementTest = sGameWorld.TestElements(1, sAbilityManager.AbilityList[decidespell].EffectType.ES, sGameWorld.sInstanciatedUnit[targetUnit].UnitPrimaryElement, targetUnit);
 												float unitpower = powertouse * unitElementTest;
 
-												if (sGameWorld.sInstanciatedUnit[unitID].isEnemy ^ sGameWorld.sInstanciatedUnit[jez].isEnemy == true)
+												if (sGameWorld.sInstanciatedUnit[unitID].isEnemy ^ sGameWorld.sInstanciatedUnit[targetUnit].isEnemy == true)
 												{
-													newAttackOptions[i].ImpactOnUnit[jez] = unitpower;
+													newAttackOptions[i].ImpactOnUnit[targetUnit] = unitpower;
 												}else{
-													newAttackOptions[i].ImpactOnUnit[jez] = -unitpower;
+													newAttackOptions[i].ImpactOnUnit[targetUnit] = -unitpower;
 												}
 											}
 												
@@ -1091,18 +1091,18 @@ public class GridScript : MonoBehaviour
 								}
 								else
 								{
-									if (sGameWorld.sInstanciatedUnit[jez].CurrentGridID == index)
+									if (sGameWorld.sInstanciatedUnit[targetUnit].CurrentGridID == index)
 									{
-										if(!sGameWorld.sInstanciatedUnit[jez].isDead){
+										if(!sGameWorld.sInstanciatedUnit[targetUnit].isDead){
 
-											float unitElementTest = sGameWorld.TestElements(1, sAbilityManager.AbilityList[decidespell].EffectType.ES, sGameWorld.sInstanciatedUnit[jez].UnitPrimaryElement, jez);
+											float unitElementTest = sGameWorld.TestElements(1, sAbilityManager.AbilityList[decidespell].EffectType.ES, sGameWorld.sInstanciatedUnit[targetUnit].UnitPrimaryElement, targetUnit);
 											float unitpower = powertouse * unitElementTest;
 
-											if (sGameWorld.sInstanciatedUnit[unitID].isEnemy ^ sGameWorld.sInstanciatedUnit[jez].isEnemy == true)
+											if (sGameWorld.sInstanciatedUnit[unitID].isEnemy ^ sGameWorld.sInstanciatedUnit[targetUnit].isEnemy == true)
 											{
-												newAttackOptions[i].ImpactOnUnit[jez] = unitpower;
+												newAttackOptions[i].ImpactOnUnit[targetUnit] = unitpower;
 											}else{
-												newAttackOptions[i].ImpactOnUnit[jez] = -unitpower;
+												newAttackOptions[i].ImpactOnUnit[targetUnit] = -unitpower;
 											}
 											
 										}
@@ -1147,35 +1147,35 @@ public class GridScript : MonoBehaviour
 		float power4PotentialDamage = power4powertouse * power4UnitAffinity;
 		
 
-		for (int ez = 0; ez < sAbilityManager.AbilityList[power4decidespell].Pattern.ShapeX.Length; ez++)
+		for (int shapeCell = 0; shapeCell < sAbilityManager.AbilityList[power4decidespell].Pattern.ShapeX.Length; shapeCell++)
 		{
-			int index = fromID + sAbilityManager.AbilityList[power4decidespell].Pattern.ShapeX[ez] * GRID_WIDTH + sAbilityManager.AbilityList[power4decidespell].Pattern.ShapeY[ez];
+			int index = fromID + sAbilityManager.AbilityList[power4decidespell].Pattern.ShapeX[shapeCell] * GRID_WIDTH + sAbilityManager.AbilityList[power4decidespell].Pattern.ShapeY[shapeCell];
 			if (GridData[index].UnitOnSquare == true || index == fromID)
 			{
-				for (int jz = 0; jz < sGameWorld.sInstanciatedUnit.Length; jz++)
+				for (int targetUnit = 0; targetUnit < sGameWorld.sInstanciatedUnit.Length; targetUnit++)
 				{
 					int Squarestochange;
 
-					if (jz == unitID)
+					if (targetUnit == unitID)
 					{
 						Squarestochange = fromID;
 					}
 					else
 					{
-						Squarestochange = sGameWorld.sInstanciatedUnit[jz].CurrentGridID;
+						Squarestochange = sGameWorld.sInstanciatedUnit[targetUnit].CurrentGridID;
 					}
 
 
 					if (Squarestochange == index)
 					{
-						if(!sGameWorld.sInstanciatedUnit[jz].isDead){
+						if(!sGameWorld.sInstanciatedUnit[targetUnit].isDead){
 							float usedvalue;
 
 							if (powboost == false)
 							{
-								usedvalue = sGameWorld.sInstanciatedUnit[jz].extrahitpoints;
+								usedvalue = sGameWorld.sInstanciatedUnit[targetUnit].extrahitpoints;
 							}else{
-								usedvalue = sGameWorld.sInstanciatedUnit[jz].ExtraAttack;
+								usedvalue = sGameWorld.sInstanciatedUnit[targetUnit].ExtraAttack;
 							}
 
 							if (power4PotentialDamage > usedvalue)
@@ -1188,12 +1188,12 @@ public class GridScript : MonoBehaviour
 							}
 
 
-							if (sGameWorld.sInstanciatedUnit[unitID].isEnemy ^ sGameWorld.sInstanciatedUnit[jz].isEnemy == true)
+							if (sGameWorld.sInstanciatedUnit[unitID].isEnemy ^ sGameWorld.sInstanciatedUnit[targetUnit].isEnemy == true)
 							{
-								newAttackOptions[3].ImpactOnUnit[jz] = -usedvalue;
+								newAttackOptions[3].ImpactOnUnit[targetUnit] = -usedvalue;
 
 							}else{
-								newAttackOptions[3].ImpactOnUnit[jz] = usedvalue;
+								newAttackOptions[3].ImpactOnUnit[targetUnit] = usedvalue;
 
 
 							}
