@@ -118,21 +118,21 @@ public partial class MetaWorldScript : MonoBehaviour
         string j0_m = String.Empty;
         string j0_r = String.Empty;
         string j0_s = String.Empty;
-        int j0_level = 0;
+        int j0_m_level = 0;
         int j0_r_level = 0;
         int j0_p_level = 0;
 
         string j1_m = String.Empty;
         string j1_r = String.Empty;
         string j1_s = String.Empty;
-        int j1_level = 0;
+        int j1_m_level = 0;
         int j1_r_level = 0;
         int j1_p_level = 0;
 
         string j2_m = String.Empty;
         string j2_r = String.Empty;
         string j2_s = String.Empty;
-        int j2_level = 0;
+        int j2_m_level = 0;
         int j2_r_level = 0;
         int j2_p_level = 0;
 
@@ -152,7 +152,7 @@ public partial class MetaWorldScript : MonoBehaviour
                 j0_r = sSpiritTemplate.SpiritCardsList[sShamanList.Shamans[j].RangeSpiritIndex].SpiritID;
                 j0_s = sSpiritTemplate.SpiritCardsList[sShamanList.Shamans[j].BoostSpiritIndex].SpiritID;
                 j0_r_level = sShamanList.Shamans[j].RangedOpponentLevel;
-                j0_level = sShamanList.Shamans[j].MeleeOpponentLevel;
+                j0_m_level = sShamanList.Shamans[j].MeleeOpponentLevel;
                 j0_p_level = sShamanList.Shamans[j].BoostOpponentLevel;
             }
             // Shaman 1
@@ -164,7 +164,7 @@ public partial class MetaWorldScript : MonoBehaviour
                 j1_m = sSpiritTemplate.SpiritCardsList[sShamanList.Shamans[j].MeleeSpiritIndex].SpiritID;
                 j1_s = sSpiritTemplate.SpiritCardsList[sShamanList.Shamans[j].BoostSpiritIndex].SpiritID;
                 j1_r_level = sShamanList.Shamans[j].RangedOpponentLevel;
-                j1_level = sShamanList.Shamans[j].MeleeOpponentLevel;
+                j1_m_level = sShamanList.Shamans[j].MeleeOpponentLevel;
                 j1_p_level = sShamanList.Shamans[j].BoostOpponentLevel;
             }
             // Shaman 2
@@ -176,7 +176,7 @@ public partial class MetaWorldScript : MonoBehaviour
                 j2_m = sSpiritTemplate.SpiritCardsList[sShamanList.Shamans[j].MeleeSpiritIndex].SpiritID;
                 j2_s = sSpiritTemplate.SpiritCardsList[sShamanList.Shamans[j].BoostSpiritIndex].SpiritID;
                 j2_r_level = sShamanList.Shamans[j].RangedOpponentLevel;
-                j2_level = sShamanList.Shamans[j].MeleeOpponentLevel;
+                j2_m_level = sShamanList.Shamans[j].MeleeOpponentLevel;
                 j2_p_level = sShamanList.Shamans[j].BoostOpponentLevel;
             }
         }
@@ -250,11 +250,11 @@ public partial class MetaWorldScript : MonoBehaviour
             if (j0_m == sSpiritTemplate.SpiritCardsList[l].SpiritID)
             {
                 sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.name = sSpiritTemplate.SpiritCardsList[l].SpiritName;
-                sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.power = sSpiritTemplate.SpiritCardsList[l].Power[j0_level - 1];
+                sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.power = sSpiritTemplate.SpiritCardsList[l].Power[j0_m_level - 1];
                 sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.index = sSpiritTemplate.SpiritCardsList[l].SpiritInGameIndex;
                 sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.element = sSpiritTemplate.SpiritCardsList[l].SpiritElement;
                 sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.rarity = sSpiritTemplate.SpiritCardsList[l].Rarities;
-                sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.level = j0_level;
+                sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.level = j0_m_level;
                 sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.pattern = sSpiritTemplate.SpiritCardsList[l].AOEShape;
                 sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.forcedmovement = sSpiritTemplate.SpiritCardsList[l].ForcedMovement;
                 sConfigGO.ingameinput.enemyplayableunits[0].playablemelee.terrainmodifier = sSpiritTemplate.SpiritCardsList[l].TerrainModifiers;
@@ -301,11 +301,11 @@ public partial class MetaWorldScript : MonoBehaviour
             if (j1_m == sSpiritTemplate.SpiritCardsList[l].SpiritID)
             {
                 sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.name = sSpiritTemplate.SpiritCardsList[l].SpiritName;
-                sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.power = sSpiritTemplate.SpiritCardsList[l].Power[j1_level - 1];
+                sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.power = sSpiritTemplate.SpiritCardsList[l].Power[j1_m_level - 1];
                 sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.index = sSpiritTemplate.SpiritCardsList[l].SpiritInGameIndex;
                 sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.element = sSpiritTemplate.SpiritCardsList[l].SpiritElement;
                 sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.rarity = sSpiritTemplate.SpiritCardsList[l].Rarities;
-                sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.level = j1_level;
+                sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.level = j1_m_level;
                 sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.pattern = sSpiritTemplate.SpiritCardsList[l].AOEShape;
                 sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.forcedmovement = sSpiritTemplate.SpiritCardsList[l].ForcedMovement;
                 sConfigGO.ingameinput.enemyplayableunits[1].playablemelee.terrainmodifier = sSpiritTemplate.SpiritCardsList[l].TerrainModifiers;
@@ -339,11 +339,11 @@ public partial class MetaWorldScript : MonoBehaviour
             if (j2_m == sSpiritTemplate.SpiritCardsList[l].SpiritID)
             {
                 sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.name = sSpiritTemplate.SpiritCardsList[l].SpiritName;
-                sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.power = sSpiritTemplate.SpiritCardsList[l].Power[j2_level - 1];
+                sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.power = sSpiritTemplate.SpiritCardsList[l].Power[j2_m_level - 1];
                 sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.index = sSpiritTemplate.SpiritCardsList[l].SpiritInGameIndex;
                 sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.element = sSpiritTemplate.SpiritCardsList[l].SpiritElement;
                 sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.rarity = sSpiritTemplate.SpiritCardsList[l].Rarities;
-                sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.level = j2_level;
+                sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.level = j2_m_level;
                 sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.pattern = sSpiritTemplate.SpiritCardsList[l].AOEShape;
                 sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.forcedmovement = sSpiritTemplate.SpiritCardsList[l].ForcedMovement;
                 sConfigGO.ingameinput.enemyplayableunits[2].playablemelee.terrainmodifier = sSpiritTemplate.SpiritCardsList[l].TerrainModifiers;
